@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace AnimationOrTween
+{
+	public enum EnableCondition
+	{
+		DoNothing			= 0,
+		EnableThenPlay		= 1,
+		IgnoreDisabledState = 2,
+	}
+}

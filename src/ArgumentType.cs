@@ -1,0 +1,6 @@
+public enum ArgumentType
+{
+    Integer,
+    Float,
+    String
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class BookNav
+{
+	public BookStates State;
+	public UIButton Button;
+}

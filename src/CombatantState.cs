@@ -1,0 +1,10 @@
+public enum CombatantState
+{
+	None,
+	Unavailable,
+	Sad,
+	Hungry,
+	Sick,
+	Death,
+	HasJob
+}

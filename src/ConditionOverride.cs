@@ -1,0 +1,64 @@
+/*
+ * Overrides a sibling SequentialEvent's gating condition and the condition it sets, using
+ * inspector strings. Start caches the linked manager's combatant name and the event. On each
+ * enable, the strings can be prefixed with that name and are then copied onto the event.
+ */
+using UnityEngine;
+
+public class ConditionOverride : MonoBehaviour
+{
+	public bool usePrefix;
+
+	private string localConditionPrefix;
+
+	public SequentialEventManager mySEM;
+
+	public string goConditionName;
+
+	public string goConditionValue;
+
+	public string setConditionName;
+
+	public string setConditionValue;
+
+	private SequentialEvent myEvent;
+
+	public ConditionOverride()
+	{
+	}
+
+	private void Start()
+	{
+		this.localConditionPrefix = this.mySEM.GetComponent<CombatAction>().GetCombatant().name;
+		this.myEvent = base.GetComponent<SequentialEvent>();
+	}
+
+	private void OnEnable()
+	{
+		if (this.usePrefix)
+		{
+			// Values are prefixed as well as names, so both the key and the expected value become
+			// specific to the combatant.
+			this.goConditionName = string.Concat(this.localConditionPrefix, this.goConditionName);
+			this.goConditionValue = string.Concat(this.localConditionPrefix, this.goConditionValue);
+			this.setConditionName = string.Concat(this.localConditionPrefix, this.setConditionName);
+			this.setConditionValue = string.Concat(this.localConditionPrefix, this.setConditionValue);
+		}
+		// An empty name leaves the event's existing gating untouched; a non-empty one turns gating
+		// on and replaces the name and value.
+		if (this.goConditionName != string.Empty)
+		{
+			this.myEvent.ConditionalEvent = true;
+			this.myEvent.ConditionName = this.goConditionName;
+			this.myEvent.ConditionValue = this.goConditionValue;
+		}
+		// The same rule applies to the condition the event sets: empty keeps the event's own
+		// settings.
+		if (this.setConditionName != string.Empty)
+		{
+			this.myEvent.SetsCondition = true;
+			this.myEvent.SetCondition = this.setConditionName;
+			this.myEvent.SetValue = this.setConditionValue;
+		}
+	}
+}

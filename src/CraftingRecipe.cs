@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CraftingRecipe
+{
+	public string resultId;
+	public string[] ingredientsIds;
+}

@@ -1,0 +1,9 @@
+public enum DeathSituation
+{
+	Starvation,
+
+	DefenseCombat,
+	Adventure,
+	Assasination,
+	Injury
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DebugLog : MonoBehaviour {
+		public string text;
+	
+		void OnEnable()
+		{
+			Debug.Log(text);
+		}
+}

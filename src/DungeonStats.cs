@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DungeonStats : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class EnableNotice : MonoBehaviour 
+{
+	[SerializeField] private bool logPosition;
+	[SerializeField] private bool logRotation;
+
+	void OnEnable()
+	{
+	}
+}

@@ -1,0 +1,13 @@
+/*
+ * Component whose OnEnable handler runs no code.
+ */
+using UnityEngine;
+
+public class EndCombatEvent : MonoBehaviour {
+
+    void OnEnable()
+    {
+              
+    }
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum FadeInOutStatus
+{
+	In,
+	Out,
+	InOut,
+	In_OutAfterCollision,
+	InAfterCollision,
+	OutAfterCollision,
+	InOutAfterCollision
+};

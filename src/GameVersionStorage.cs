@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GameVersionStorage : ScriptableObject {
+
+    public string gameVersion;
+    public int gameBuild;
+}

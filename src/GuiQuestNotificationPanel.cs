@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GuiQuestNotificationPanel : MonoBehaviour
+{
+    void OnClick()
+    {
+        GuiQuestNotification.GetInstance().Proceed();
+    }
+}

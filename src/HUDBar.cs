@@ -1,0 +1,6 @@
+public enum HUDBar
+{
+	Action,
+	Skill,
+	Target
+}

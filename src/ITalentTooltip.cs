@@ -1,0 +1,4 @@
+public interface ITalentTooltip
+{
+	void SkillTooltipp(int skillnumber, int lvl);
+}

@@ -1,0 +1,8 @@
+namespace InControl
+{
+	public interface BindingSourceListener
+	{
+		void Reset();
+		BindingSource Listen( BindingListenOptions listenOptions, InputDevice device );
+	}
+}

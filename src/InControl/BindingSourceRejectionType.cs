@@ -1,0 +1,13 @@
+using System;
+
+
+namespace InControl
+{
+	[Serializable]
+	public enum BindingSourceRejectionType
+	{
+		None,
+		DuplicateBindingOnAction,
+		DuplicateBindingOnActionSet
+	}
+}

@@ -1,0 +1,15 @@
+using System;
+
+
+namespace InControl
+{
+	[Serializable]
+	public enum BindingSourceType
+	{
+		None,
+		DeviceBindingSource,
+		KeyBindingSource,
+		MouseBindingSource,
+		UnknownDeviceBindingSource,
+	}
+}

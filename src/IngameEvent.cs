@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class IngameEvent : MonoBehaviour
+{
+	private string id;
+
+	private int duration;
+}

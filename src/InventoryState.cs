@@ -1,0 +1,8 @@
+//state for the _fightInventory
+public enum InventoryState
+{
+	Clicked,
+	Equiped,
+	Unequiped,
+	Combined
+}

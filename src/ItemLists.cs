@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ItemLists : MonoBehaviour
+{
+	public enum ConsumableKind
+	{
+		heal
+	}
+}

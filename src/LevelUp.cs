@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LevelUp : MonoBehaviour
+{
+    public Combatant luckyDuck;
+
+    void OnEnable()
+    {
+        luckyDuck.Level++;
+    }
+}

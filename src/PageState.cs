@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class PageState
+{
+	public SD_ButtonState State;
+	public UIButton Button;
+}

@@ -1,0 +1,7 @@
+public enum PassiveTalentID
+{
+	Medical,
+	Gear,
+	Body,
+	Guard
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace PixelCrushers.DialogueSystem {
+    public delegate void DeselectedUsableObjectDelegate(Usable usable);
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace PixelCrushers.DialogueSystem {
+    public delegate void SelectedUsableObjectDelegate(Usable usable);
+
+}

@@ -1,0 +1,6 @@
+public enum RandomCountingQuestType
+{
+    CrafItems,
+    KillEnemies,
+    GatherResources
+}
