@@ -25,5 +25,7 @@ public enum BookStates
 	
 	Shop,
 
-	CloseBook
+	CloseBook,
+
+	Startup
 }

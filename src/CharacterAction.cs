@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Logging;
 
 public class CharacterAction : MonoBehaviour
 {

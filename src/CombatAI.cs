@@ -435,7 +435,7 @@ public class CombatAI : MonoBehaviour
 		{
 			if(targets.mFighters.Length == 1)//only hitting one unit with this skill
 			{
-				List<BuffBase> buffs = ZombieManager.GetInstance().buffManager.GetBuffsByTargetOnly<BuffBase>(targets.mFighters[0]);
+				List<BuffBase> buffs = new List<BuffBase>(ZombieManager.GetInstance().buffManager.GetBuffsByTargetOnly<BuffBase>(targets.mFighters[0]));
 				foreach(BuffBase b in buffs)
 				{
 					if(skill.mBuffs[0].mBuffID == b.mBuffID)

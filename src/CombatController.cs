@@ -188,7 +188,7 @@ public class CombatController : MonoBehaviour
 		ZombieCombatant z = transform.root.GetComponent<ZombieCombatant>();
 		
 		Vector3 old = z.GetMyModel.position;
-		if(z.alignment == Combatant.Alignment.Good)
+		if(z.alignment == Combatant.Alignment.goodGuy)
 			z.RotateModel (old + Vector3.left);
 		else
 			z.RotateModel (old + Vector3.right);
@@ -235,7 +235,7 @@ public class CombatController : MonoBehaviour
 					DoAction();
 				}
 			}
-			else if(myCombatant.alignment == Combatant.Alignment.Good)
+			else if(myCombatant.alignment == Combatant.Alignment.goodGuy)
 			{
 				DeadAgeCombatHUD.Instance.WhosTurnIsIt = myCombatant;
 				DeadAgeCombatHUD.Instance.Visible(true);
@@ -698,7 +698,7 @@ public class CombatController : MonoBehaviour
 					myAmmo = (Ammunition)myCombatant.mEquipment.AmmoSlot;
 				}
 				
-				if (myCombatant.alignment == Combatant.Alignment.Good && (myAmmo == null || myAmmo.Amount < counter.mCounterAmmo))
+				if (myCombatant.alignment == Combatant.Alignment.goodGuy && (myAmmo == null || myAmmo.Amount < counter.mCounterAmmo))
 				{
 					Debug.Log("Not enough ammo for counter attack!");
 					ZombieManager.GetInstance().combatManager.DoAText2Floater(myCombatant, Color.yellow, Localization.Get("NoAmmo"));
@@ -706,7 +706,7 @@ public class CombatController : MonoBehaviour
 				else
 				{
 					TriggerHitAnimation(new Encounter(new Combatant[] {dmg.attacker}), counter.mCounterSDFX, counterDmg);
-					if (myCombatant.alignment == Combatant.Alignment.Good)
+					if (myCombatant.alignment == Combatant.Alignment.goodGuy)
 					{
 						
 						myAmmo.Amount -= counter.mCounterAmmo;

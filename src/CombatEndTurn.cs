@@ -31,7 +31,7 @@ public class CombatEndTurn : MonoBehaviour {
 		
 		ZombieCombatant me = transform.root.GetComponent<ZombieCombatant>();
         Vector3 pos = me.GetMyModel.position;
-        if (me.alignment == Combatant.Alignment.GOODGUY){
+        if (me.alignment == Combatant.Alignment.goodGuy){
 
 			Debug.Log(me + " gets aligned its rotation" );
 			me.RotateModel(pos + Vector3.left);

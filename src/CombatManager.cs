@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using GuiList = Combatant.GuiList;
 
 public class CombatManager : MonoBehaviour {
 	public delegate void OnCheckHits(List<Combatant> l);
@@ -433,7 +432,7 @@ public class CombatManager : MonoBehaviour {
 		ManagerSama.GetInstance().adventureManager.SurpriseEncounter = false;
 		if (RoundStart != null)
 			RoundStart();
-		if(FadeScreenBlocker.GetInstance().fade != FadeScreenBlocker.FadeEffect.Off)
+		if(FadeScreenBlocker.GetInstance().fade != 0)
 			FadeScreenBlocker.OnFadeFinished += StartFirstTurn;
 		else
 			StartNextCombatant();
@@ -610,19 +609,19 @@ public class CombatManager : MonoBehaviour {
 				if(pSkill.mAttackType == SkillActive.AttackType.Ranged && attacker.mEquipment.WeaponSlot != null)
 				{
 					Weapon weapon = attacker.mEquipment.WeaponSlot;
-					dmg.PhysicalDamage += weapon.GetAttributeAmount(Combatant.GuiList.Attribute.Attrib_Damage);
-					dmg.PsiDamage += weapon.GetAttributeAmount(Combatant.GuiList.Attribute.Attrib_Damage_Psy);
+					dmg.PhysicalDamage += weapon.GetAttributeAmount(GuiList.Attribute.Attrib_Damage);
+					dmg.PsiDamage += weapon.GetAttributeAmount(GuiList.Attribute.Attrib_Damage_Psy);
 					Damage.Log("Damage with equipped ranged weapon "+attacker.mEquipment.WeaponSlot.ToString()+" is "+dmg.PhysicalDamage);
 					if(attacker.mEquipment.AmmoSlot != null){
-						dmg.PhysicalDamage += attacker.mEquipment.AmmoSlot.GetAttributeAmount(Combatant.GuiList.Attribute.Attrib_Damage);
+						dmg.PhysicalDamage += attacker.mEquipment.AmmoSlot.GetAttributeAmount(GuiList.Attribute.Attrib_Damage);
 						Damage.Log("Ranged weapon damage increased to "+dmg.PhysicalDamage+" by loaded ammunition");
 						Damage.Log("Ranged weapon psi damage increased to "+dmg.PsiDamage+" by loaded ammunition");
 					}
 				}
 				if(pSkill.mAttackType == SkillActive.AttackType.Melee && attacker.mEquipment.Melee != null)
 				{
-					dmg.PhysicalDamage += attacker.mEquipment.Melee.GetAttributeAmount(Combatant.GuiList.Attribute.Attrib_Damage);
-					dmg.PsiDamage += attacker.mEquipment.Melee.GetAttributeAmount(Combatant.GuiList.Attribute.Attrib_Damage_Psy);
+					dmg.PhysicalDamage += attacker.mEquipment.Melee.GetAttributeAmount(GuiList.Attribute.Attrib_Damage);
+					dmg.PsiDamage += attacker.mEquipment.Melee.GetAttributeAmount(GuiList.Attribute.Attrib_Damage_Psy);
 					Damage.Log("Damage with equipped melee weapon "+attacker.mEquipment.Melee.ToString()+" is "+dmg.PhysicalDamage);
 				}
 				dmg.PhysicalDamage *= pSkill.mPhysicalPercent/100f;
@@ -646,7 +645,7 @@ public class CombatManager : MonoBehaviour {
 						if(showEffect!=null){
 							hits = showEffect.hitDelay.Length;
 						}
-						dmg.PsiDamage += Mathf.Round(attacker.mEquipment.AmmoSlot.GetAttributeAmount(Combatant.GuiList.Attribute.Attrib_Damage_Psy)/(float)hits);
+						dmg.PsiDamage += Mathf.Round(attacker.mEquipment.AmmoSlot.GetAttributeAmount(GuiList.Attribute.Attrib_Damage_Psy)/(float)hits);
 					}
 				}
 				if(pSkill.mNoDamage){
@@ -707,17 +706,17 @@ public class CombatManager : MonoBehaviour {
 		if(pBuff.mCounterType == SkillActive.AttackType.Ranged && attacker.mEquipment.WeaponSlot != null)
 		{
 			Weapon weapon = attacker.mEquipment.WeaponSlot;
-			counterDmg.PhysicalDamage += weapon.GetAttributeAmount(Combatant.GuiList.Attribute.Attrib_Damage);
-			counterDmg.PsiDamage += weapon.GetAttributeAmount(Combatant.GuiList.Attribute.Attrib_Damage_Psy);
+			counterDmg.PhysicalDamage += weapon.GetAttributeAmount(GuiList.Attribute.Attrib_Damage);
+			counterDmg.PsiDamage += weapon.GetAttributeAmount(GuiList.Attribute.Attrib_Damage_Psy);
 			if(attacker.mEquipment.AmmoSlot != null){
-				counterDmg.PhysicalDamage += attacker.mEquipment.AmmoSlot.GetAttributeAmount(Combatant.GuiList.Attribute.Attrib_Damage);
-				counterDmg.PsiDamage += attacker.mEquipment.AmmoSlot.GetAttributeAmount(Combatant.GuiList.Attribute.Attrib_Damage_Psy);
+				counterDmg.PhysicalDamage += attacker.mEquipment.AmmoSlot.GetAttributeAmount(GuiList.Attribute.Attrib_Damage);
+				counterDmg.PsiDamage += attacker.mEquipment.AmmoSlot.GetAttributeAmount(GuiList.Attribute.Attrib_Damage_Psy);
 			}
 		}
 		else if(pBuff.mCounterType == SkillActive.AttackType.Melee && attacker.mEquipment.Melee != null)
 		{
-			counterDmg.PhysicalDamage += attacker.mEquipment.Melee.GetAttributeAmount(Combatant.GuiList.Attribute.Attrib_Damage);
-			counterDmg.PsiDamage += attacker.mEquipment.Melee.GetAttributeAmount(Combatant.GuiList.Attribute.Attrib_Damage_Psy);
+			counterDmg.PhysicalDamage += attacker.mEquipment.Melee.GetAttributeAmount(GuiList.Attribute.Attrib_Damage);
+			counterDmg.PsiDamage += attacker.mEquipment.Melee.GetAttributeAmount(GuiList.Attribute.Attrib_Damage_Psy);
 		}
 		else if(pBuff.mCounterType == SkillActive.AttackType.Prop && pBuff.ActiveProp != null){
 			Debug.Log("Prop will do "+counterDmg.PsiDamage+" psi damage");
@@ -758,7 +757,7 @@ public class CombatManager : MonoBehaviour {
 			}
 			// crit
 			
-			float critChance = dmg.Attacker.GetAttribute(Combatant.GuiList.Attribute.Attrib_Crit);
+			float critChance = dmg.Attacker.GetAttribute(GuiList.Attribute.Attrib_Crit);
 			if(critOverride>=0){
 				critChance = critOverride;
 			}
@@ -1210,13 +1209,13 @@ public class CombatManager : MonoBehaviour {
 		TitleManager.CheckTitleError(transform.root.GetComponent<ManagerSama>());
 		if(showPostfight && TitleManager.gameTitle == TitleManager.GameTitle.DeadAge){
 			
-			if(ZombieManager.GetInstance().adventureManager.defenseCombat!=null && ZombieManager.GetInstance().adventureManager.Advance()!=AdventureManager.CombatResult.playerWon){
+			if(ZombieManager.GetInstance().adventureManager.defenseCombat!=null && ZombieManager.GetInstance().adventureManager.Advance()!=3){
 				// Run next wave
 				EndRound();
 				
 				ButtonClickNotificator.FireEvent(AllButtons.Wave_advance, string.Empty);
 				
-				ZombieManager.GetInstance().adventureManager.Prepare();
+				ZombieManager.GetInstance().adventureManager.Prepare(true);
 				ZombieManager.GetInstance().BeginCombatOrAdvance();
 			} else {
 				ResetSkillCooldowns();

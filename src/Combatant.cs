@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 
 
-using GuiList;
+using static GuiList;
 [Serializable]
 /// <summary>
 /// Represents a Combatant
@@ -1223,7 +1223,7 @@ public class Combatant : MonoBehaviour
 		if(alignment == Alignment.goodGuy)
 			ZombieManager.GetInstance().partyManager.CombatantDied(this);
 		else
-		if (statOnDeath != Parameter.None)
+		if (statOnDeath != 0)
 			Stats.IncreaseStat(new Statistic(statOnDeath, 1, false), true);
 	}
 	
@@ -1236,7 +1236,7 @@ public class Combatant : MonoBehaviour
 		days = ndays;
 	}
 	
-	public void ResetState(CombatantState nState = CombatantState.OK, int ndays = -1) {
+	public void ResetState(CombatantState nState = CombatantState.None, int ndays = -1) {
 		state = nState;
 		days = ndays;
 	}
@@ -1347,7 +1347,7 @@ public class Combatant : MonoBehaviour
 	[XmlArray ("PassiveTalents")]
 	[XmlArrayItem("PassiveTalent")]
 	public List<PassiveTalent> passiveSkills;
-	public CombatantState state = CombatantState.OK;
+	public CombatantState state = CombatantState.None;
 	public int days;
 	public int mFreeTalentPoints = 0;
 }

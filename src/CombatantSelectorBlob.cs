@@ -25,7 +25,7 @@ public class CombatantSelectorBlob : MonoBehaviour
         if (TitleManager.gameTitle == TitleManager.GameTitle.AngelApocalypse)
         {
             Debug.Log("Shadow says game is Angel Apocalypse");
-            if (transform.root.GetComponent<Combatant>().alignment == Combatant.Alignment.GOOD)
+            if (transform.root.GetComponent<Combatant>().alignment == Combatant.Alignment.goodGuy)
             {
                 goodGuy = true;
             }
@@ -42,7 +42,7 @@ public class CombatantSelectorBlob : MonoBehaviour
                 DeadAgeModel tmpModel = transform.root.GetComponent<DeadAgeModel>();
                 tmpModel.selectorblob = this.transform;
 
-                if (tmpModel.ModelOwner.alignment == Combatant.Alignment.GOOD)
+                if (tmpModel.ModelOwner.alignment == Combatant.Alignment.goodGuy)
                 {
                     goodGuy = true;
                     gameObject.name = tmpModel.ModelOwner.gameObject.name + " Shadow";
@@ -55,7 +55,7 @@ public class CombatantSelectorBlob : MonoBehaviour
             }
             else
             {
-                if (transform.root.GetComponent<Combatant>().alignment == Combatant.Alignment.GOOD)
+                if (transform.root.GetComponent<Combatant>().alignment == Combatant.Alignment.goodGuy)
                 {
                     goodGuy = true;
                 }

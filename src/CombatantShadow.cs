@@ -36,7 +36,7 @@ public class CombatantShadow : MonoBehaviour {
 
         if (TitleManager.gameTitle == TitleManager.GameTitle.AngelApocalypse)
         {
-            if (transform.root.GetComponent<Combatant>().alignment == Combatant.Alignment.GOOD)
+            if (transform.root.GetComponent<Combatant>().alignment == Combatant.Alignment.goodGuy)
             {
                 goodGuy = true;
             }
@@ -53,7 +53,7 @@ public class CombatantShadow : MonoBehaviour {
                 DeadAgeModel tmpModel = transform.root.GetComponent<DeadAgeModel>();
                 tmpModel.shadow = this.transform;
 
-                if (tmpModel.ModelOwner.alignment == Combatant.Alignment.GOOD)
+                if (tmpModel.ModelOwner.alignment == Combatant.Alignment.goodGuy)
                 {
                     goodGuy = true;
                     gameObject.name = tmpModel.ModelOwner.gameObject.name + " Shadow";
@@ -66,7 +66,7 @@ public class CombatantShadow : MonoBehaviour {
             }
             else
             {
-                if (transform.root.GetComponent<Combatant>().alignment == Combatant.Alignment.GOOD)
+                if (transform.root.GetComponent<Combatant>().alignment == Combatant.Alignment.goodGuy)
                 {
                     goodGuy = true;
                 }

@@ -5,6 +5,12 @@ using UnityEngine;
 
 [System.Serializable]
 public class CombatantTalentAB {
+	// the HUD's names for SkillActive.SkillTarget, in the same order
+	public enum Target {
+		TARGET_SINGLE_ENEMY, TARGET_ENEMY_AS_GROUP, TARGET_SINGLE_ALLY, TARGET_ALLIED_AREA,
+		TARGET_SELF, TARGET_GROUP_WITH_USER, TARGET_ALLY_GROUP, TARGET_ALL_COMBATANTS,
+		TARGET_ERRATIC, TARGET_ERRATIC_ALLY, TARGET_ERRATIC_ENEMY, TARGET_ERRATIC_ENEMY_AS_GROUP
+	}
 	public int mTalentLevel;
 	public string mTalentID = string.Empty;
 	[XmlIgnore]

@@ -106,7 +106,7 @@ public class CraftingInterface : Page {
 		if (PlatformSimulator.Instance.SimulateAndroid()) { return; }
 
 
-		if(Book.state == BookStates.Main)
+		if(Book.state == Book.State.none)
 		{
 			JoystickManager.Instance.EnterLastBereich = true;
 			GuiQuestion.Instance.SetQuestion("CraftingQuestion","WantToCraft","Yes", "GUI_Back", PopupFeedback);
@@ -131,7 +131,7 @@ public class CraftingInterface : Page {
 
 	public void StartCrafting()
 	{
-		if(Book.state == BookStates.Main)
+		if(Book.state == Book.State.none)
 		{
 			if(activeRecepie.IsPossible)
 			{
@@ -222,7 +222,7 @@ public class CraftingInterface : Page {
 				desc += string.Format(Localization.Get("CraftWeaponResult_1"));
 			}else{
 				desc += string.Format(Localization.Get("CraftWeaponResult_2"), rec.result.quality - 1); }
-		}else if(rec.result.IsConsumable() && rec.result.contype == GuiList.ConsumableType.med){
+		}else if(rec.result.IsConsumable() && rec.result.contype == Consumable.ConsumableType.HP){
 			desc += string.Format(Localization.Get("CraftMedikitResult"), Consumable.GetPercent(rec.result.quality));
 		}else if(rec.result.IsSyringe()){
 			if(rec.result.quality == 1){

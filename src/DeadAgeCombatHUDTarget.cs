@@ -143,7 +143,7 @@ public class DeadAgeCombatHUDTarget : MonoBehaviour, IHudHighlight
                     Renderer rend = ((ZombieCombatant)thing).GetMyModel.GetComponent<DeadAgeModel>().selectorblob.GetComponent<CombatantSelectorBlob>().circle.GetComponent<Renderer>();
                     List<Material> mate = new List<Material>();
                     string load = "Highlight";
-                    if (thing.alignment == Combatant.Alignment.FRIENDLY)
+                    if (thing.alignment == Combatant.Alignment.goodGuy)
                     {
                         load = "Highlight_Green";
                     }

@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 using UnityEngine;
-using DialogueSystem;
+using PixelCrushers.DialogueSystem;
 
 public class DeadAgeHUDBar : MonoBehaviour 
 {
@@ -344,7 +344,7 @@ public class DeadAgeHUDBar : MonoBehaviour
 		CombatAI combatAI = whosturn.GetCombatController().GetAI();
 
 		Encounter targetGroup = new Encounter();
-		switch(skill.mGeneralTarget)
+		switch((CombatantTalentAB.Target)skill.mGeneralTarget)
 		{
 			//TARGET_SINGLE_ENEMY
 		case CombatantTalentAB.Target.TARGET_SINGLE_ENEMY:
@@ -588,7 +588,7 @@ public class DeadAgeHUDBar : MonoBehaviour
 
 	public void HighlightButton(HUDBar bar, int button)
 	{
-		if(bar == HUDBar.Bottom)
+		if(bar == HUDBar.Action)
 		{
 			switch(button)
 			{

@@ -99,7 +99,7 @@ public class DebugCombatGUI : MonoBehaviour {
             if ((myGuy.alignment == Combatant.Alignment.goodGuy && locals.Skill.mAICategory < Ability.AICategory.Support) ||
                 (myGuy.alignment == Combatant.Alignment.badGuy && locals.Skill.mAICategory >= Ability.AICategory.Support))
             {
-                System.Collections.Generic.List<Combatant> targets = manager.combatManager.GetCombatantGroup(Combatant.Alignment.badGuy);
+                System.Collections.Generic.List<Combatant> targets = new System.Collections.Generic.List<Combatant>(manager.combatManager.GetCombatantGroup(Combatant.Alignment.badGuy));
                 foreach (Combatant t in targets)
                 {
                     if (GUILayout.Button("" + t.gameObject.name))
@@ -112,7 +112,7 @@ public class DebugCombatGUI : MonoBehaviour {
             }
             else
             {
-                System.Collections.Generic.List<Combatant> targets = manager.combatManager.GetCombatantGroup(Combatant.Alignment.goodGuy);
+                System.Collections.Generic.List<Combatant> targets = new System.Collections.Generic.List<Combatant>(manager.combatManager.GetCombatantGroup(Combatant.Alignment.goodGuy));
                 foreach (Combatant t in targets)
                 {
                     if (GUILayout.Button("" + t.gameObject.name))

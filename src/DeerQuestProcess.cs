@@ -12,7 +12,7 @@ public class DeerQuestProcess : EventProcess
 	{
 		base.Start();
 		this.states.Add("Result", "0");
-		GuiPopup.ShowPopup(GuiPopup.PopupType.Icon, "explore_forest_deer", string.Empty, null, false);
+		GuiPopup.ShowPopup(PopupType.Icon, "explore_forest_deer", string.Empty, null, false);
 		DialogueQueue.GetInstance().AddDialogue("Forest_Deer_Quest", false);
 	}
 
@@ -45,8 +45,8 @@ public class DeerQuestProcess : EventProcess
 		{
 			if (this.states["Result"] == "1")
 			{
-				ZombieResource item = new ZombieResource(GuiList.Ressource.Food, UnityEngine.Random.Range(3, 4));
-				GuiPopup.ShowPopup(GuiPopup.PopupType.Text, "Berry_Popup", "Berry_Popup_Text", item, false);
+				ZombieResource item = new ZombieResource(Ressource.Food, UnityEngine.Random.Range(3, 4));
+				GuiPopup.ShowPopup(PopupType.Text, "Berry_Popup", "Berry_Popup_Text", item, false);
 			}
 			else
 			{

@@ -93,7 +93,7 @@ public class GuiInventory : Page, ISetItem {
 
     public override void UpdateData()
     {
-        if (LeftSide.GetActiveCombatant == null && Book.state == BookStates.Camp)
+        if (LeftSide.GetActiveCombatant == null && Book.state == Book.State.none)
         {
             LeftSide.NextCampMember();
         }
@@ -191,7 +191,7 @@ public class GuiInventory : Page, ISetItem {
             {
                 ZombieManager.GetInstance().partyManager.AddItem(gear, true, false);
                 SetShowcase(GuiList.ItemType.none);
-                GuiPartyInventory.SetAdvancedFilter(GuiList.ItemType.none);
+                GuiPartyInventory.SetAdvancedFilter(GuiList.ItemType.none, 0);
                 if (gearButtons.ContainsKey(activeType))
                 {
                     gearButtons[activeType].Highlight(false);

@@ -12,7 +12,7 @@ public class GuiItemStat : MonoBehaviour
 	{
 		// The row is hidden for Attribute.None or when either child is missing, so the lookups
 		// below can assume both children exist.
-		if(attribute.attrib != GuiList.Attribute.None && GetComponentInChildren<UISprite>() != null && GetComponentInChildren<UILabel>() != null)
+		if(attribute.attrib != GuiList.Attribute.Attrib_None && GetComponentInChildren<UISprite>() != null && GetComponentInChildren<UILabel>() != null)
 		{
 			gameObject.SetActive(true);
 			

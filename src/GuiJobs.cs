@@ -138,7 +138,7 @@ public class GuiJobs : Page {
 			tempJob = job;
 			
 			//Implemented a retreat notification instead of a retreat question!
-			if(Book.state != BookStates.Main  && tempJob.recepies[0].Count == 0)
+			if(Book.state != Book.State.none  && tempJob.recepies[0].Count == 0)
 			{
 				NotificationManager.DisplayNotification("JobRetreat","JobRetreat_Text", 2);
 				return false;
@@ -169,7 +169,7 @@ public class GuiJobs : Page {
 	{
         Debug.Log("Recipe Set: " + rec.result.GetItemName());
 		tempRec = rec;
-		if(Book.state != BookStates.Main)
+		if(Book.state != Book.State.none)
 		{
 			NotificationManager.DisplayNotification("JobRetreat","JobRetreat_Text", 2);
 			return;

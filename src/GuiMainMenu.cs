@@ -4,7 +4,6 @@
  * it also collects typed characters to unlock debug mode, and it opens settings on Escape.
  */
 using System;
-using Generated.Quests;
 using UnityEngine;
 
 public class GuiMainMenu : Page

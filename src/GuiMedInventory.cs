@@ -19,7 +19,7 @@ public class GuiMedInventory : Page, ISetItem
 	
     private void Awake()
     {
-        if (Book.state == BookStates.Shop)
+        if (LeftSide.instance != null && LeftSide.instance.state == BookStates.Shop)
         {
             sellButtonLabel.text = Localization.Get("Button_Sell");
         }
@@ -36,7 +36,7 @@ public class GuiMedInventory : Page, ISetItem
 
     public override void UpdateData()
     {
-        if (Book.state == BookStates.Shop)
+        if (LeftSide.instance != null && LeftSide.instance.state == BookStates.Shop)
         {
             sellButtonLabel.text = Localization.Get("Button_Sell");
         }
@@ -56,7 +56,7 @@ public class GuiMedInventory : Page, ISetItem
     public override void Activate()
     {
         base.Activate();
-        if (Book.state == BookStates.Shop)
+        if (LeftSide.instance != null && LeftSide.instance.state == BookStates.Shop)
         {
             sellButtonLabel.text = Localization.Get("Button_Sell");
         }
@@ -370,7 +370,7 @@ public class GuiMedInventory : Page, ISetItem
 
     public override void Question()
     {
-        if (Book.state == BookStates.Shop)
+        if (LeftSide.instance != null && LeftSide.instance.state == BookStates.Shop)
         {
             GuiQuestion.Instance.SetQuestion("Destroy_Item", "Destroy_Question_Sell", "Button_Sell", "GUI_Back", Feedback, activeItem.GetCost().value);
         }
@@ -382,7 +382,7 @@ public class GuiMedInventory : Page, ISetItem
 
     public void AmountQuestion(ConsumableStack stack)
     {
-        if (Book.state == BookStates.Shop)
+        if (LeftSide.instance != null && LeftSide.instance.state == BookStates.Shop)
         {
             GuiAmountQuestion.Instance.SetQuestion("Destroy_Item", "Destroy_AmountQuestion_Sell", "Button_Sell", "GUI_Back", AmountFeedback, stack.currentAmount, stack.GetCost().value);
         }
@@ -397,7 +397,7 @@ public class GuiMedInventory : Page, ISetItem
         if (value)
         {
             Item item = activeItem;
-            if (Book.state == BookStates.Shop)
+            if (LeftSide.instance != null && LeftSide.instance.state == BookStates.Shop)
             {
                 AudioSystem.Instance.StartCoroutine(AudioSystem.Instance.PlayEffect(AudioSystem.SoundFX.guiGold));
                 ZombieManager.GetInstance().partyManager.UpdateRessource(item.GetCost().ress, item.GetCost().value, false);
@@ -450,7 +450,7 @@ public class GuiMedInventory : Page, ISetItem
         {
             Item item = activeItem;
             ConsumableStack stack = (ConsumableStack)item;
-            if (Book.state == BookStates.Shop)
+            if (LeftSide.instance != null && LeftSide.instance.state == BookStates.Shop)
             {
                 AudioSystem.Instance.StartCoroutine(AudioSystem.Instance.PlayEffect(AudioSystem.SoundFX.guiGold));
                 ZombieManager.GetInstance().partyManager.UpdateRessource(activeItem.GetCost().ress, activeItem.GetCost().value * amount, false);

@@ -44,7 +44,7 @@ public class GuiOverview : Page {
 	public override void UpdateData (){
 		Debug.Log("Update Overview");
 
-        if (Book.state == Book.BookState.camp)
+        if (Book.state == Book.State.none)
             CreateCampOverview();
 		else if (ZombieManager.GetInstance().adventureManager.IsCampDefending())
 			CreateDefenseOverview();
@@ -71,7 +71,7 @@ public class GuiOverview : Page {
     {
         Debug.Log("Update Overview without scrolling");
 
-        if (Book.state == Book.BookState.camp)
+        if (Book.state == Book.State.none)
             CreateCampOverview();
         else if (ZombieManager.GetInstance().adventureManager.IsCampDefending())
             CreateDefenseOverview();
@@ -245,7 +245,7 @@ public class GuiOverview : Page {
             {
                 LeftSide.GetActiveCombatant.AddXP(100);
                 LeftSide.GetActiveCombatant.LevelUp();
-                if (Book.state == Book.BookState.camp)
+                if (Book.state == Book.State.none)
                 {
                     members[ZombieManager.GetInstance().partyManager.GetCombatantNumber(LeftSide.GetActiveCombatant, true)].experience.SetProgress(LeftSide.GetActiveCombatant.Exp, LeftSide.GetActiveCombatant.GetRequiredXP());
                 }

@@ -80,7 +80,7 @@ public class GuiPartyInventory : Page, ISetItem
 	void Awake()
 	{
 		instance = this;
-		if (Book.state == BookStates.FromVendor)
+		if (LeftSide.instance != null && LeftSide.instance.state == BookStates.Shop)
 		{
 			sellButtonLabel.text = Localization.Get("Button_Sell");
 		}
@@ -131,7 +131,7 @@ public class GuiPartyInventory : Page, ISetItem
 	public override void Activate()
 	{	
 		base.Activate();
-		if (Book.state == BookStates.FromVendor)
+		if (LeftSide.instance != null && LeftSide.instance.state == BookStates.Shop)
 		{
 			sellButtonLabel.text = Localization.Get("Button_Sell");
 		}
@@ -165,7 +165,7 @@ public class GuiPartyInventory : Page, ISetItem
 	
 	public override void UpdateData()
 	{
-		if (Book.state == BookStates.FromVendor)
+		if (LeftSide.instance != null && LeftSide.instance.state == BookStates.Shop)
 		{
 			sellButtonLabel.text = Localization.Get("Button_Sell");
 		}
@@ -641,7 +641,7 @@ public class GuiPartyInventory : Page, ISetItem
 	
 	public override void Question()
 	{
-		if (Book.state == BookStates.FromVendor)
+		if (LeftSide.instance != null && LeftSide.instance.state == BookStates.Shop)
 		{
 			GuiQuestion.Instance.SetQuestion("Destroy_Item", "Destroy_Question_Sell", "Button_Sell", "GUI_Back", Feedback, ActiveItem.GetCost().value);
 		}
@@ -654,7 +654,7 @@ public class GuiPartyInventory : Page, ISetItem
 	
 	public void AmountQuestion(ItemStack stack)
 	{
-		if (Book.state == BookStates.FromVendor) {
+		if (LeftSide.instance != null && LeftSide.instance.state == BookStates.Shop) {
 			GuiAmountQuestion.Instance.SetQuestion("Destroy_Item","Destroy_AmountQuestion_Sell","Button_Sell","GUI_Back", AmountFeedback, stack.currentAmount, stack.GetCost().value);
 		}
 		else
@@ -668,7 +668,7 @@ public class GuiPartyInventory : Page, ISetItem
 		if (value)
 		{
 			Item item = ActiveItem;
-			if (Book.state == BookStates.FromVendor)
+			if (LeftSide.instance != null && LeftSide.instance.state == BookStates.Shop)
 			{
 				AudioSystem.Instance.StartCoroutine(AudioSystem.Instance.PlayEffect(AudioSystem.SoundFX.guiGold));
 				ZombieManager.GetInstance().partyManager.UpdateRessource(item.GetCost().ress, item.GetCost().value, false);
@@ -729,7 +729,7 @@ public class GuiPartyInventory : Page, ISetItem
 		{
 			Item item = ActiveItem;
 			ItemStack stack = (ItemStack) item;
-			if (Book.state == BookStates.FromVendor)
+			if (LeftSide.instance != null && LeftSide.instance.state == BookStates.Shop)
 			{
 				AudioSystem.Instance.StartCoroutine(AudioSystem.Instance.PlayEffect(AudioSystem.SoundFX.guiGold));
 				ZombieManager.GetInstance().partyManager.UpdateRessource(activeItem.GetCost().ress, activeItem.GetCost().value * amount, false);

@@ -1,4 +1,3 @@
-using Achievements;
 using System;
 using UnityEngine;
 

@@ -4,7 +4,6 @@
  * show and hide the selection and background panels.
  */
 using UnityEngine;
-using Parrot;
 
 public class IntroUI : MonoBehaviour 
 {

@@ -574,7 +574,7 @@ public class ItemShowcase : MonoBehaviour
             Consumable c = (Consumable)i;
             // Only medkits write row 0; other consumables leave that row as it was and hide the
             // rest.
-            if(c.type == Consumable.consumableTypes.medKit)
+            if(c.type == Consumable.ConsumableType.HP)
             {
                 stats[0].SetEffect("Attrib_Life", "+ " + Consumable.GetPercent(c.quality)+ "%");
             }
@@ -996,7 +996,7 @@ public class ItemShowcase : MonoBehaviour
                                 {
                                     GuiInventory gP = (GuiInventory)parent;
                                     //Ausführen, mit aktuell voreingestelltem Buch...
-                                    GuiInventory.Book.UpdateData();
+                                    Book.UpdateData();
                                 }
 
                                 AudioSystem.Instance.StartCoroutine(AudioSystem.Instance.PlayEffect(AudioSystem.SoundFX.craft));
@@ -1009,13 +1009,13 @@ public class ItemShowcase : MonoBehaviour
                             }
                         }
                     }
-                    else if (g.getItemType() >= GuiList.ItemType.helmet && g.getItemType() <= GuiList.ItemType.necklace)
+                    else if (g.getItemType() >= GuiList.ItemType.chest && g.getItemType() <= GuiList.ItemType.legs)
                     {
                         //item Gear level upgraden !
                         if (g.mItemLevel < 10)
                         {
-                            // Any kit type other than 0 applies to item types from helmet to
-                            // necklace in enum order, with the same level cap of 10.
+                            // Any kit type other than 0 applies to the armor slots chest to legs,
+                            // with the same level cap of 10.
                             g.UpgradeLevel(1);
 
                             //item i löschen
@@ -1031,7 +1031,7 @@ public class ItemShowcase : MonoBehaviour
                             {
                                 GuiInventory gP = (GuiInventory)parent;
                                 //Ausführen, mit aktuell voreingestelltem Buch...
-                                GuiInventory.Book.UpdateData();
+                                Book.UpdateData();
                             }
 
                             AudioSystem.Instance.StartCoroutine(AudioSystem.Instance.PlayEffect(AudioSystem.SoundFX.craft));

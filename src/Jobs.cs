@@ -9,7 +9,7 @@ public class Jobs  {
 
 		[XmlArray("Recepies")]
 		[XmlArrayItem("Recepie")]
-		public List<Recepie>[] recepies;
+		public List<List<Recepie>> recepies;
 
 		public int currentValue;
 		public int maxValue;
@@ -24,8 +24,8 @@ public class Jobs  {
 
 			requirements = new List<JobRequirement>();
 
-			recepies = new List<Recepie>[3];
-			for(int i = 0; i < 3;i++){recepies[i] = new List<Recepie>();}
+			// One list per job level, filled when the job database is read.
+			recepies = new List<List<Recepie>>();
 
 			levels = new LevelRequirement[3];
 			for(int i = 0; i < 3;i++){levels[i] = new LevelRequirement();}

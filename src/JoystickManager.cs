@@ -199,7 +199,7 @@ public class JoystickManager : MonoBehaviour
                     bereiche[i].ExitSelectionMode(true);
                 }
 
-                GuiQuestion.Instance.SetQuestion("Control_Info", "Control_Info_Mouse", "Ok");
+                GuiQuestion.Instance.SetQuestion("Control_Info", "Control_Info_Mouse", "Ok", null, null);
                 if (controllerMode != null) controllerMode.Invoke();
             }
 

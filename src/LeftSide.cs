@@ -201,7 +201,7 @@ public class LeftSide : BookSide
         {
             ZombieCombatant returnCombatant = null;
 
-            if (Book.state == BookStates.CampInventory)
+            if (Book.state == Book.State.none)
             {
                 if (ZombieManager.GetInstance().partyManager.GetCombatantByNumber(activeCombatantantNr, true) == null)
                 {

@@ -10,7 +10,7 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
-using GuiList;
+using static GuiList;
 
 
 public class LootManager{

@@ -10,7 +10,7 @@ public class MeleeWeapon : Weapon {
     {
     }
 
-    public MeleeWeapon(int level, List<BaseAttribute> attrib)
+    public MeleeWeapon(int level, List<BaseAttribute> attrib = null)
         : base(level, attrib, GuiList.WeaponType.melee)
     {
         mItemType = GuiList.ItemType.weapon;

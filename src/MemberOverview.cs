@@ -91,7 +91,7 @@ public class MemberOverview : MonoBehaviour {
 
 	public void OnClick(){
 		if (this.callback != null){
-            if(Book.state == Book.BookState.camp)
+            if(Book.state == Book.State.none)
                 this.callback(ZombieManager.GetInstance().partyManager.GetCombatantNumber(this.activeMember, true));
             else if (ZombieManager.GetInstance().adventureManager.IsCampDefending())
                 this.callback(ZombieManager.GetInstance().partyManager.GetGuardNumber(this.activeMember));
@@ -117,7 +117,7 @@ public class MemberOverview : MonoBehaviour {
             {
                 if (activeMember != LeftSide.GetActiveCombatant)
                 {
-                    if (Book.state == Book.BookState.camp)
+                    if (Book.state == Book.State.none)
                         this.callback(ZombieManager.GetInstance().partyManager.GetCombatantNumber(this.activeMember, true));
                     else if (ZombieManager.GetInstance().adventureManager.IsCampDefending())
                         this.callback(ZombieManager.GetInstance().partyManager.GetGuardNumber(this.activeMember));

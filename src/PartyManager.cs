@@ -120,7 +120,7 @@ public class PartyManager
 		if( party.Count >= 4 )
 			return false;
 
-		if( party.Count >= 3 && Book.state == Book.State.PreFight )
+		if( party.Count >= 3 && Book.state == Book.State.prefight )
 			return false;
 
         party.Add( comb );
@@ -490,7 +490,7 @@ public class PartyManager
 
         for (int i = 0; i < combatants.Count; i++)
         {
-            if (combatants[i].state == CombatantState.Resting || combatants[i].state == CombatantState.Hungry)
+            if (combatants[i].state == CombatantState.None || combatants[i].state == CombatantState.Hungry)
             {
                 if (combatants[i].job == null && !IsInParty(combatants[i]))
                 {
@@ -529,11 +529,11 @@ public class PartyManager
     ///<summary>
     ///This method sets a gear slot of a combatant to droppable(false) or non-droppable(true)
     ///</summary>
-    public void SetUnequippable( string name, bool value, GuiList.ItemType slot = GuiList.ItemType.EMPTY ) {
+    public void SetUnequippable( string name, bool value, GuiList.ItemType slot = GuiList.ItemType.none ) {
 
 		for( int i=0; i < combatants.Count; i++ ) {
 			if( combatants[ i ].mCombatantID == name ) {
-				if( slot != GuiList.ItemType.EMPTY ) {
+				if( slot != GuiList.ItemType.none ) {
 					combatants[ i ].mEquipment.SetUnequippable( slot, value );
 					return;
 				}
@@ -556,11 +556,11 @@ public class PartyManager
     ///<summary>
     ///This method returns if a gear slot of a combatant is droppable (false) or non-droppable (true)
     ///</summary>
-    public bool GetUnequippable( string name, GuiList.ItemType slot = GuiList.ItemType.EMPTY ) {
+    public bool GetUnequippable( string name, GuiList.ItemType slot = GuiList.ItemType.none ) {
 
 		for( int i = 0; i < combatants.Count; i++ ) {
 			if( combatants[ i ].mCombatantID == name ) {
-				if( slot != GuiList.ItemType.EMPTY )
+				if( slot != GuiList.ItemType.none )
 					return combatants[ i ].mEquipment.IsUnequippable( slot );
 				return combatants[ i ].mEquipment.IsUnequippable( GuiList.ItemType.chest );
 			}

@@ -9,7 +9,7 @@ using UnityEngine;
 public class Pistol : RangedWeapon {
 	
 	public Pistol() : base() { }
-    public Pistol(int level, List<BaseAttribute> attrib)
+    public Pistol(int level, List<BaseAttribute> attrib = null)
         : base (level, attrib, GuiList.WeaponType.pistol)
     {
 	}

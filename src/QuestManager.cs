@@ -405,7 +405,7 @@ public class QuestManager
                     {
                         for (int j = 0; j < tmpQuest.questTrigger[i].reactions.Length; j++)
                         {
-                            if (tmpQuest.questTrigger[i].reactions[j].type == Reaction.Type.AddQuest)
+                            if (tmpQuest.questTrigger[i].reactions[j].type == Reaction.Type.ActivateQuest)
                             {
                                 if (tmpQuest.questTrigger[i].reactions[j].args[0] == "Quest_Lydia_Hank_Fail")
                                 {
@@ -430,7 +430,7 @@ public class QuestManager
                     {
                         for (int j = 0; j < tmpQuest.questTrigger[i].reactions.Length; j++)
                         {
-                            if (tmpQuest.questTrigger[i].reactions[j].type == Reaction.Type.AddQuest)
+                            if (tmpQuest.questTrigger[i].reactions[j].type == Reaction.Type.ActivateQuest)
                             {
                                 if (tmpQuest.questTrigger[i].reactions[j].args[0] == "Quest_Lydia_Hank_Fail")
                                 {

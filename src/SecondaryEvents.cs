@@ -180,7 +180,7 @@ public class SchoolbusProcess : EventProcess {
 			else if(rand < 20)
 				loot = new Snack(UnityEngine.Random.Range(1,4)*5, UnityEngine.Random.Range(2,5));
 			else if(rand < 30)
-				loot = LootManager.ForgeItem(GuiList.ItemType.clothing,UnityEngine.Random.Range(1,5),null as Blueprint,GuiList.WeaponType.none,GuiList.AmmunitionType.none, 1);
+				loot = LootManager.ForgeItem(GuiList.ItemType.clothing,UnityEngine.Random.Range(1,5),null as AttributeDefinition[],GuiList.WeaponType.none,GuiList.AmmunitionType.none, 1);
 			else if(rand < 40)
 				loot = new ZombieResource(Ressource.Tools, UnityEngine.Random.Range(1,3));
 			else if(rand < 50)
@@ -295,9 +295,9 @@ public class LkwProcess : EventProcess {
 			else if(rand < 75)
 				loot = new AmmoPiece(0, UnityEngine.Random.Range(1,3));	
 			else if(rand < 85)
-				loot = LootManager.ForgeItem(GuiList.ItemType.ammunition,-1,null as Blueprint,(GuiList.WeaponType)UnityEngine.Random.Range(2,5),(GuiList.AmmunitionType)UnityEngine.Random.Range(1,3),-1);	
+				loot = LootManager.ForgeItem(GuiList.ItemType.ammunition,-1,null as AttributeDefinition[],(GuiList.WeaponType)UnityEngine.Random.Range(2,5),(GuiList.AmmunitionType)UnityEngine.Random.Range(1,3),-1);	
 			else if(rand < 95)
-				loot = LootManager.ForgeItem(GuiList.ItemType.weapon,UnityEngine.Random.Range(2,5),null as Blueprint,(GuiList.WeaponType)UnityEngine.Random.Range(2,5),GuiList.AmmunitionType.none,UnityEngine.Random.Range(1,3));								
+				loot = LootManager.ForgeItem(GuiList.ItemType.weapon,UnityEngine.Random.Range(2,5),null as AttributeDefinition[],(GuiList.WeaponType)UnityEngine.Random.Range(2,5),GuiList.AmmunitionType.none,UnityEngine.Random.Range(1,3));								
 			else if(rand < 105)
 				loot = new TrapAmmoPiece(1, UnityEngine.Random.Range(1,3));
 			else if(rand < 115)
@@ -424,7 +424,7 @@ public class BusProcess : EventProcess {
 			else if(rand < 255)
 				loot = new TrapAmmoPiece(1, UnityEngine.Random.Range(1,3));
 			else if(rand < 265)
-				loot = LootManager.ForgeItem(GuiList.ItemType.clothing,-1,null as Blueprint,GuiList.WeaponType.none,GuiList.AmmunitionType.none, UnityEngine.Random.Range(1,3));
+				loot = LootManager.ForgeItem(GuiList.ItemType.clothing,-1,null as AttributeDefinition[],GuiList.WeaponType.none,GuiList.AmmunitionType.none, UnityEngine.Random.Range(1,3));
 			else if(rand < 275)
 				loot = new ZombieResource(Ressource.Tools, UnityEngine.Random.Range(1,3));
 			else if(rand < 285)
@@ -561,7 +561,7 @@ public class MilitaryLkwProcess : EventProcess {
 			}
 			else if(rand < 50)
 			{
-				Item loot = LootManager.ForgeItem(GuiList.ItemType.ammunition,-1,null as Blueprint,(GuiList.WeaponType)UnityEngine.Random.Range(2,5),(GuiList.AmmunitionType)UnityEngine.Random.Range(1,3),-1);
+				Item loot = LootManager.ForgeItem(GuiList.ItemType.ammunition,-1,null as AttributeDefinition[],(GuiList.WeaponType)UnityEngine.Random.Range(2,5),(GuiList.AmmunitionType)UnityEngine.Random.Range(1,3),-1);
 				GuiPopup.ShowPopup(PopupType.Text,"Berry_Popup", "Berry_Popup_Text",loot);	
 			}
 			else if(rand < 75)
@@ -571,7 +571,7 @@ public class MilitaryLkwProcess : EventProcess {
 			}
 			else
 			{
-				Item loot = LootManager.ForgeItem(GuiList.ItemType.weapon,UnityEngine.Random.Range(1,5),null as Blueprint,(GuiList.WeaponType)UnityEngine.Random.Range(1,5) ,(GuiList.AmmunitionType)UnityEngine.Random.Range(1,5),UnityEngine.Random.Range(2,3));
+				Item loot = LootManager.ForgeItem(GuiList.ItemType.weapon,UnityEngine.Random.Range(1,5),null as AttributeDefinition[],(GuiList.WeaponType)UnityEngine.Random.Range(1,5) ,(GuiList.AmmunitionType)UnityEngine.Random.Range(1,5),UnityEngine.Random.Range(2,3));
 				GuiPopup.ShowPopup(PopupType.Text,"Berry_Popup", "Berry_Popup_Text",loot);					
 			}
 		}
@@ -690,7 +690,7 @@ public class MilitaryProcess : EventProcess {
 			}
 			else if(rand < 50)
 			{
-				Item loot = LootManager.ForgeItem(GuiList.ItemType.ammunition,-1,null as Blueprint,(GuiList.WeaponType)UnityEngine.Random.Range(2,5),(GuiList.AmmunitionType)UnityEngine.Random.Range(1,3),-1);
+				Item loot = LootManager.ForgeItem(GuiList.ItemType.ammunition,-1,null as AttributeDefinition[],(GuiList.WeaponType)UnityEngine.Random.Range(2,5),(GuiList.AmmunitionType)UnityEngine.Random.Range(1,3),-1);
 				GuiPopup.ShowPopup(PopupType.Text,"Berry_Popup", "Berry_Popup_Text",loot);	
 			}
 			else if(rand < 75)
@@ -704,7 +704,7 @@ public class MilitaryProcess : EventProcess {
                 if (ZombieManager.GetInstance().adventureManager.currentDungeon.mDungeonID.Contains("Wueste"))
                     quality = 4;
 
-                Item loot = LootManager.ForgeItem(GuiList.ItemType.clothing, UnityEngine.Random.Range(1, 5 + 1), null as Blueprint, GuiList.WeaponType.none, GuiList.AmmunitionType.none, quality);
+                Item loot = LootManager.ForgeItem(GuiList.ItemType.clothing, UnityEngine.Random.Range(1, 5 + 1), null as AttributeDefinition[], GuiList.WeaponType.none, GuiList.AmmunitionType.none, quality);
 				GuiPopup.ShowPopup(PopupType.Text,"Berry_Popup", "Berry_Popup_Text",loot);					
 			}
 		}
@@ -828,7 +828,7 @@ public class MilitaryCampProcess : EventProcess {
 			}
 			else if(rand < 50)
 			{
-				Item loot = LootManager.ForgeItem(GuiList.ItemType.ammunition,-1,null as Blueprint,(GuiList.WeaponType)UnityEngine.Random.Range(2,5),(GuiList.AmmunitionType)UnityEngine.Random.Range(1,3),-1);
+				Item loot = LootManager.ForgeItem(GuiList.ItemType.ammunition,-1,null as AttributeDefinition[],(GuiList.WeaponType)UnityEngine.Random.Range(2,5),(GuiList.AmmunitionType)UnityEngine.Random.Range(1,3),-1);
 				GuiPopup.ShowPopup(PopupType.Text,"Berry_Popup", "Berry_Popup_Text",loot);	
 			}
 			else if(rand < 75)
@@ -842,7 +842,7 @@ public class MilitaryCampProcess : EventProcess {
                 if (ZombieManager.GetInstance().adventureManager.currentDungeon.mDungeonID.Contains("Wueste"))
                     quality = 4;
 
-                Item loot = LootManager.ForgeItem(GuiList.ItemType.weapon, UnityEngine.Random.Range(1, 5 + 1), null as Blueprint, (GuiList.WeaponType)UnityEngine.Random.Range(1, 5), (GuiList.AmmunitionType)UnityEngine.Random.Range(1, 5), quality);
+                Item loot = LootManager.ForgeItem(GuiList.ItemType.weapon, UnityEngine.Random.Range(1, 5 + 1), null as AttributeDefinition[], (GuiList.WeaponType)UnityEngine.Random.Range(1, 5), (GuiList.AmmunitionType)UnityEngine.Random.Range(1, 5), quality);
 				GuiPopup.ShowPopup(PopupType.Text,"Berry_Popup", "Berry_Popup_Text",loot);					
 			}
 		}

@@ -52,7 +52,7 @@ public class TrapMun : SpecialAmmo
 {
     public TrapMun() { }
 
-    public TrapMun(int level, int value)
+    public TrapMun(int level, int value = -1)
         : base(GuiList.ItemType.specialAmmunition, value)
     {
         mItemLevel = 1;
@@ -131,11 +131,11 @@ public class MedicalMun : SpecialAmmo
 {
     public MedicalMun() { }
 
-    public MedicalMun(int level, int value)
+    public MedicalMun(int level, int value = -1)
         : base(GuiList.ItemType.medicalAmmunition, value)
     {
         maxAmount = 10;
-        mItemLevel = 1;
+        mItemLevel = level;
         Init(value);
     }
 

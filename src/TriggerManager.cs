@@ -101,7 +101,7 @@ public class TriggerManager : MonoBehaviour {
 	
 	private bool ResolveCondition(TriggerCondition pCond)
 	{
-		if( pCond.condition == TriggerCondition.ConditionType.CombatantHealth)
+		if( pCond.condition == TriggerCondition.Condition.CombatantAHpFull)
 		{
 			if(DebugTriggerTester.Instance().GetHp( pCond.paraStrings[0] ) == 100)
 			{
@@ -120,7 +120,7 @@ public class TriggerManager : MonoBehaviour {
 		
 		foreach( TriggerEffect eff in effects )
 			{
-			if( eff.effect == TriggerEffect.EffectType.CombatantHealed )
+			if( eff.effect == TriggerEffect.Effect.HealCombatantByNHp )
 			{
 				string whom = eff.paraStrings[0];
 				int howMuch = eff.paraInts[0];

@@ -298,7 +298,7 @@ public class ZombieCamp : PartyManager {
             {
                 report += Localization.Get(zcReport.mCombatantID) + " - ";
             }
-			if( zcReport.state == CombatantState.Alive )
+			if( zcReport.state == CombatantState.None )
 				report += Localization.Get("Alive") + "\n";
 			else
                 report += Localization.Get(zcReport.state.ToString()) + "\n";

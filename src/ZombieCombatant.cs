@@ -86,7 +86,7 @@ public class ZombieCombatant : Combatant
 		if (base.GetComponent<Animator>() == null && this.myModel == null)
 		{
 			Vector3 vector = default(Vector3);
-			if (this.alignment == Combatant.Alignment.playerAligned)
+			if (this.alignment == Combatant.Alignment.goodGuy)
 			{
 				vector = Vector3.left;
 			}
@@ -306,7 +306,7 @@ public class ZombieCombatant : Combatant
 			}));
 			base.AddXP(this.job.exp[this.job.lvl - 1]);
 			ZombieCamp partyManager = ZombieManager.GetInstance().partyManager;
-			if (this.job.itemToCraft != null && this.job.itemToCraft.result.type != GuiList.ItemType.undefined)
+			if (this.job.itemToCraft != null && this.job.itemToCraft.result.type != GuiList.ItemType.none)
 			{
 				Debug.Log("Job craftet jetzt was: " + this.job.itemToCraft.result.GetLocaName());
 				int num = 0;
@@ -371,16 +371,16 @@ public class ZombieCombatant : Combatant
 				{
 					switch (this.job.itemToCraft.costs[i].ress)
 					{
-					case GuiList.Ressource.Food:
-						if (this.job.costs[i].value > 0)
+					case Ressource.Food:
+						if (this.job.itemToCraft.costs[i].value > 0)
 						{
 							Stats.IncreaseStat(new Statistic(Parameter.Used_Food, this.job.itemToCraft.costs[i].value, false), true);
 						}
 						break;
-					case GuiList.Ressource.Mats:
+					case Ressource.Mats:
 						Stats.IncreaseStat(new Statistic(Parameter.Used_Mats, this.job.itemToCraft.costs[i].value, false), true);
 						break;
-					case GuiList.Ressource.Tools:
+					case Ressource.Tools:
 						Stats.IncreaseStat(new Statistic(Parameter.Used_Utensil, this.job.itemToCraft.costs[i].value, false), true);
 						break;
 					}
@@ -394,28 +394,28 @@ public class ZombieCombatant : Combatant
 	public void NextDay()
 	{
 		ZombieCamp partyManager = ZombieManager.GetInstance().partyManager;
-		if (!partyManager.UpdateRessource(GuiList.Ressource.Food, -1, false) && this.state != Combatant.CombatantState.Sick)
+		if (!partyManager.UpdateRessource(Ressource.Food, -1, false) && this.state != CombatantState.Sick)
 		{
-			this.SetState(Combatant.CombatantState.Hungry, 1);
+			this.SetState(CombatantState.Hungry, 1);
 		}
 		else
 		{
 			Stats.IncreaseStat(new Statistic(Parameter.Used_Food, 1, false), true);
 		}
-		if (this.state != Combatant.CombatantState.None)
+		if (this.state != CombatantState.None)
 		{
 			if (this.days == 0)
 			{
-				this.ResetState(Combatant.CombatantState.None, -1);
+				this.ResetState(CombatantState.None, -1);
 			}
 			else
 			{
-				Combatant.CombatantState state = this.state;
-				if (state != Combatant.CombatantState.Sick)
+				CombatantState state = this.state;
+				if (state != CombatantState.Sick)
 				{
-					if (state != Combatant.CombatantState.Sad)
+					if (state != CombatantState.Sad)
 					{
-						if (state == Combatant.CombatantState.Hungry)
+						if (state == CombatantState.Hungry)
 						{
 							this.healthPoints -= this.CalculateMaxHP(true) / 4f;
 						}
@@ -438,14 +438,14 @@ public class ZombieCombatant : Combatant
 		}
 		if (this.healthPoints <= 0f)
 		{
-			DeathReport.DeathSituation death = DeathReport.DeathSituation.Adventure;
-			if (this.state == Combatant.CombatantState.Hungry)
+			DeathSituation death = DeathSituation.Adventure;
+			if (this.state == CombatantState.Hungry)
 			{
-				death = DeathReport.DeathSituation.Starvation;
+				death = DeathSituation.Starvation;
 			}
-			else if (this.state == Combatant.CombatantState.Sick)
+			else if (this.state == CombatantState.Sick)
 			{
-				death = DeathReport.DeathSituation.Injury;
+				death = DeathSituation.Injury;
 			}
 			this.death = new DeathReport(death, ZombieManager.GetInstance().Day, null);
 			partyManager.CombatantDied(this);
@@ -456,10 +456,10 @@ public class ZombieCombatant : Combatant
 	{
 		if (dmg != null && dmg.Attacker != null)
 		{
-			DeathReport.DeathSituation death = DeathReport.DeathSituation.Adventure;
+			DeathSituation death = DeathSituation.Adventure;
 			if (ZombieManager.GetInstance().adventureManager.defenseCombat != null)
 			{
-				death = DeathReport.DeathSituation.DefenseCombat;
+				death = DeathSituation.DefenseCombat;
 			}
 			if (dmg.Attacker != null)
 			{

@@ -470,7 +470,7 @@ public class ZombieManager : ManagerSama
         this.day++;
 
         Book.Instance.daycounter.ChangeDay(day);
-        Stats.IncreaseStat(new Statistic(Parameter.Survived_days, this.day));
+        Stats.IncreaseStat(new Statistic(Parameter.Survived_days, this.day, true));
         Book.state = Book.State.none;
         Book.CloseBook();
 
@@ -490,7 +490,7 @@ public class ZombieManager : ManagerSama
         this.day++;
 
         Book.Instance.daycounter.ChangeDay(day);
-        Stats.IncreaseStat(new Statistic(Parameter.Survived_days, this.day));
+        Stats.IncreaseStat(new Statistic(Parameter.Survived_days, this.day, true));
         Book.state = Book.State.none;
         Book.DisableMenu(Book.State.none);
         Book.CloseBook();
@@ -1001,7 +1001,7 @@ public class ZombieManager : ManagerSama
                 foreach (Combatant c in partyManager.GetCombatants()) {
                     c.RemoveJob(true);
                 }
-                qmanager.CheckAll();
+                questManager.CheckAll();
                 break;
             case SimpleStoryEvent.DefaultEvent.DayReport:
                 if (day >= 41) {
@@ -1076,7 +1076,7 @@ public class ZombieManager : ManagerSama
                     default:
                         break;
                 }
-                qmanager.CheckAll();
+                questManager.CheckAll();
                 this.FinishEvent();
                 break;
             case SimpleStoryEvent.DefaultEvent.DeadReport:
@@ -1312,7 +1312,7 @@ public class ZombieManager : ManagerSama
             DialogueExtraBlocker.GetInstance().SetBlocking(false);
             rawDeathList.Clear();
             this.RemoveDoubleCharacters();
-            this.qmanager.UpdateQuestDatabase();
+            this.questManager.UpdateQuestDatabase();
             if (this.day == 2 && PlatformSimulator.Instance.SimulateAndroid()) {
                 Votes.ShowVotePopup();
             }
@@ -1373,9 +1373,9 @@ public class ZombieManager : ManagerSama
             writeC = new SaveContainer(0, null,null,null, false,0,
                 playerName, DateTime.Now,
                 new List<SimpleStoryEvent>(), Progress.Instance,
-                null,true);
+                null,true, new List<string>());
         } else {
-            writeC = new SaveContainer(day, partyManager, qmanager, adventureManager.Save(), tutorial,
+            writeC = new SaveContainer(day, partyManager, questManager, adventureManager.Save(), tutorial,
                     shopUpdate,
                     playerName, DateTime.Now,
                     eventList, Progress.Instance,
@@ -1403,7 +1403,7 @@ public class ZombieManager : ManagerSama
                 partyManager = readC.camp;
                 partyManager.UpdateShopDatabase();
                 partyManager.ResizeParty();
-                qmanager = readC.quests;
+                questManager = readC.quests;
                 day = readC.day;
                 partyManager.AfterLoad();
                 this.tutorial = readC.tutorial;

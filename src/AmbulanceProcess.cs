@@ -1,0 +1,105 @@
+using UnityEngine;
+
+/// <summary>
+/// "Ambulance" special event (day or night): medicine, gear pieces, or scavengers.
+/// </summary>
+[System.Serializable]
+public class AmbulanceProcess : EventProcess
+{
+	bool night;
+	public AmbulanceProcess()
+	{
+	}
+
+	public AmbulanceProcess(bool pNight)
+	{
+		night = pNight;
+	}
+
+	public override string GetId()
+	{
+		return "Ambulance";
+	}
+
+	public override void Start()
+	{
+		base.Start();
+		states.Add("Result", "0");
+		GuiPopup.ShowPopup(PopupType.Icon, "explore_ambulance" + (night ? "_night" : string.Empty), string.Empty);
+		DialogueQueue.GetInstance().AddDialogue("Ambulance");
+	}
+
+	protected override void OnDataChanged(string key, string value)
+	{
+		if (key.Contains("Ambulance_Choice"))
+		{
+			if (value == "yes")
+				TrySearch();
+			else if (value == "no")
+				Destroy(true, true);
+		}
+		if (key.Contains("Ambulance_Done"))
+		{
+			this.ResolveEnd();
+		}
+	}
+
+	void TrySearch()
+	{
+		int rnd = UnityEngine.Random.Range(0, 100);
+		if (rnd < 45)
+			states["Result"] = "1";
+		else if (rnd < 75)
+			states["Result"] = "2";
+		else
+			states["Result"] = "3";
+	}
+
+	void ResolveEnd()
+	{
+		if (states["Result"] == "1")
+		{
+			Item item = new Consumable(Consumable.ConsumableType.HP, UnityEngine.Random.Range(1, 3), GuiList.ItemType.consumable);
+			GuiPopup.ShowPopup(PopupType.Text, "Berry_Popup", "Berry_Popup_Text", item);
+		}
+		else if (states["Result"] == "2")
+		{
+			Item item = new GearPiece(0, UnityEngine.Random.Range(2, 5));
+			GuiPopup.ShowPopup(PopupType.Text, "Berry_Popup", "Berry_Popup_Text", item);
+		}
+		else if (states["Result"] == "3")
+		{
+			SurpriseFight();
+		}
+		else
+		{
+			base.Finish(false);
+			Destroy(true, true);
+		}
+	}
+
+	void CombatEnd()
+	{
+		CombatManager.CombatEnd -= CombatEnd;
+		base.Finish(false);
+		Destroy(false, false);
+	}
+
+	void SurpriseFight()
+	{
+		ZombieManager.GetInstance().adventureManager.scenarioOverride = 0;
+		ZombieManager.GetInstance().adventureManager.SurpriseEncounter = true;
+		ZombieManager.GetInstance().adventureManager.currentDungeon.prepEncounter = ZombieManager.GetInstance().adventureManager.currentDungeon.PrepareScavangers();
+		ZombieManager.GetInstance().adventureManager.currentDungeon.prepEncounter.lootValue = 3;
+		ZombieManager.GetInstance().adventureManager.Fight();
+		ZombieManager.GetInstance().adventureManager.scenarioOverride = -1;
+		CombatManager.CombatEnd += CombatEnd;
+		GuiPopup.HidePopup(true);
+	}
+
+	protected override void OnPopupClosed()
+	{
+		base.Destroy(false, true);
+		base.Finish(true);
+	}
+}

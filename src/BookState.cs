@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class BookState
+{
+	public BookStates State;
+	public Page Object;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The loot strip at the bottom of the post-fight screen; GUIHandler only shows and hides it.
+/// </summary>
+public class GUILootBottom : MonoBehaviour
+{
+}

@@ -1,0 +1,67 @@
+using UnityEngine;
+
+/// <summary>
+/// The right side of the Book: the party and medical inventories, jobs, quests and the fight pages.
+/// </summary>
+public class RightSide : BookSide
+{
+	public delegate bool Leave(BookStates newState, bool manually);
+
+	/// <summary>
+	/// Leaves the page shown through the given change and reports that the Book may go on.
+	/// </summary>
+	public bool TryLeave(Leave leave, BookStates newState)
+	{
+		leave(newState, true);
+		return true;
+	}
+
+	public void HighlightItem(ItemContainer ic)
+	{
+		foreach (BookState bs in states)
+		{
+			if (bs.Object is GuiPartyInventory)
+			{
+				((GuiPartyInventory)bs.Object).HighlightItem(ic);
+			}
+			else if (bs.Object is GuiMedInventory)
+			{
+				((GuiMedInventory)bs.Object).HighlightItem(ic);
+			}
+		}
+	}
+
+	public void BanItem(ItemContainer ic)
+	{
+		foreach (BookState bs in states)
+		{
+			if (bs.Object is GuiPartyInventory)
+			{
+				((GuiPartyInventory)bs.Object).BanItem(ic);
+			}
+		}
+	}
+
+	/// <summary>
+	/// In pad mode, hovers the first selection area (or else the first key-navigable element) of
+	/// the page shown.
+	/// </summary>
+	public void SelectFirstElement()
+	{
+		if (JoystickManager.Instance == null || !JoystickManager.IsControllerUsed() || activeState == null || activeState.Object == null)
+		{
+			return;
+		}
+		SelektierungsBereich bereich = activeState.Object.GetComponentInChildren<SelektierungsBereich>();
+		if (bereich != null)
+		{
+			JoystickManager.Instance.HoverOn(bereich.gameObject);
+			return;
+		}
+		UIKeyNavigation nav = activeState.Object.GetComponentInChildren<UIKeyNavigation>();
+		if (nav != null)
+		{
+			JoystickManager.Instance.HoverOn(nav.gameObject);
+		}
+	}
+}

@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UIRoot: marks the root of the UI hierarchy.
+using UnityEngine;
+
+public class UIRoot : MonoBehaviour
+{
+}

@@ -1,0 +1,91 @@
+// The start: stands in for Unity's player. It loads level 0 (the main menu), runs the frame loop,
+// loads the levels that the game asks for, and reads the player's commands from standard input:
+//   show | click PATH | click "CAPTION" | hover PATH | press PATH | drag PATH TO | type TEXT | key NAME | wait N | quit
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+    const int FramesPerCommand = 3;
+
+    public static int Main(string[] args)
+    {
+        Host.LevelLoader = Levels.Load;
+        Application.LoadLevel(0);
+        Frames(FramesPerCommand);
+        string line;
+        while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            Console.WriteLine("> " + line);
+            if (!Do(line)) break;
+        }
+        return 0;
+    }
+
+    static void Frames(int n)
+    {
+        for (int i = 0; i < n && !Host.QuitRequested; i++) Host.Frame();
+    }
+
+    /// <summary>Runs one command; false ends the session.</summary>
+    public static bool Do(string line)
+    {
+        int space = line.IndexOf(' ');
+        string verb = space < 0 ? line : line.Substring(0, space);
+        string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+        switch (verb)
+        {
+            case "quit":
+                return false;
+            case "show":
+                Show.Print(Console.Out);
+                return true;
+            case "wait":
+                Frames(rest.Length == 0 ? 1 : int.Parse(rest));
+                return true;
+            case "click":
+                if (rest.StartsWith("\"")) GUI.HostClick(rest.Trim('"'));
+                else if (Find(rest, out var clicked)) UICamera.HostClick(clicked);
+                break;
+            case "hover":
+                if (Find(rest, out var hovered)) UICamera.HostHover(hovered);
+                break;
+            case "press":
+                if (Find(rest, out var pressed)) UICamera.HostPress(pressed);
+                break;
+            case "drag":
+                var parts = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length == 2 && Find(parts[0], out var from) && Find(parts[1], out var to)) UICamera.HostDrag(from, to);
+                break;
+            case "type":
+                Input.HostType(rest);
+                UICamera.HostType(rest);
+                break;
+            case "key":
+                if (Enum.TryParse(rest, true, out KeyCode key))
+                {
+                    Input.HostPressKey(key);
+                    UICamera.HostKey(key);
+                }
+                else Console.WriteLine("no key " + rest);
+                break;
+            default:
+                Console.WriteLine("unknown command: " + verb);
+                return true;
+        }
+        Frames(FramesPerCommand);
+        return true;
+    }
+
+    /// <summary>Finds an active object by its path from a root ("Root/Child/Leaf").</summary>
+    public static bool Find(string path, out GameObject found)
+    {
+        found = Show.Active().FirstOrDefault(go => Show.PathOf(go) == path);
+        if (found == null) Console.WriteLine("no active object " + path);
+        return found != null;
+    }
+}
