@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -99,8 +100,16 @@ public class ManagerSama : MonoBehaviour
         zm.ZTutorial = constructor.Tutorial;
 
         zm.ZombieManagerLoadAwake();
+        StartCoroutine(LoadStart());
+    }
 
-        // Start: every manager in the order of the objects, this object last.
+    /// <summary>
+    /// Start, a frame later as Unity's Start comes after the Awake of every object in the level:
+    /// every manager in the order of the objects, this object last.
+    /// </summary>
+    private IEnumerator LoadStart()
+    {
+        yield return null;
         foreach (QuestManager1 q in GetComponentsInChildren<QuestManager1>())
         {
             q.QuestManagerLoadStart();

@@ -16,6 +16,25 @@ public class RightSide : BookSide
 		return true;
 	}
 
+	// the tabs of the right side's pages
+	public void ShowCampInventory()
+	{
+		ChangeState(BookStates.CampInventory, true);
+		EnterFirstBereich();
+	}
+
+	public void ShowMedInventory()
+	{
+		ChangeState(BookStates.MedInventory, true);
+		EnterFirstBereich();
+	}
+
+	public void ShowJobs()
+	{
+		ChangeState(BookStates.Jobs, true);
+		EnterFirstBereich();
+	}
+
 	public void HighlightItem(ItemContainer ic)
 	{
 		foreach (BookState bs in states)

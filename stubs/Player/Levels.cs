@@ -1,6 +1,7 @@
 // The start's levels: for each level that the game loads, the root objects that its scene would hold.
 // No scene files are written: level 0 is the main menu page (a prefab in src/Resources), every other
-// level is the game level, built by the game's own ManagerSama from the "ManagerConstructor" asset.
+// level is the game level: its GUI root (the "GameGUI" prefab) and the game's own ManagerSama, which
+// builds the managers from the "ManagerConstructor" asset.
 using System.Collections.Generic;
 using PixelCrushers.DialogueSystem;
 using UnityEngine;
@@ -11,7 +12,7 @@ public static class Levels
     {
         if (index == 0 || name == "MainMenu")
             return new[] { PlatformSimulator(), Page("MainMenu") };
-        return new[] { DialogueManagerObject(), ManagerSama() };
+        return new[] { DialogueManagerObject(), Page("GameGUI"), ManagerSama() };
     }
 
     /// <summary>A page prefab placed in the level under its own name, as a scene holds it.</summary>

@@ -164,6 +164,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         readonly string file;
         readonly List<(string path, Type type, Action<object> set)> references = new List<(string, Type, Action<object>)>();
+        readonly List<Action> structResets = new List<Action>();   // a struct holding references is stored again once they are set
 
         internal XmlAssetReader(string file) { this.file = file; }
 
@@ -245,6 +246,7 @@ namespace UnityEngine
                 var value = type.IsValueType ? Activator.CreateInstance(type) : Cloner.New(type);
                 SetFields(value, e);
                 set(value);
+                if (type.IsValueType) structResets.Add(() => set(value));
                 return;
             }
             set(Parse(text, type));
@@ -291,6 +293,8 @@ namespace UnityEngine
                 set(found);
             }
             references.Clear();
+            foreach (var reset in structResets) reset();
+            structResets.Clear();
         }
     }
 }

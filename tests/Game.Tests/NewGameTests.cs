@@ -1,0 +1,71 @@
+// A new game from the start: the main menu, a save slot, the intro's class choice and name, the camp
+// of day 1, and the next day.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class NewGameTests : IDisposable
+{
+    readonly string oldDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+
+    public NewGameTests()
+    {
+        Host.Reset();
+        ZombieManager.exception = false;
+        string data = Path.Combine(Path.GetTempPath(), "newgame-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(data);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
+        Host.LevelLoader = Levels.Load;
+        Application.LoadLevel(0);
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", oldDataPath);
+    }
+
+    static void Run(params string[] commands)
+    {
+        foreach (string c in commands) Program.Do(c);
+    }
+
+    static void StartNewGame()
+    {
+        Run("wait 3", "click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
+            "click UI Root/Intro/CharSelection/Classes/Sani", "click UI Root/Intro/CharSelection/Name", "type Alex",
+            "click UI Root/Intro/CharSelection/Submit", "wait 100");
+    }
+
+    [Fact]
+    public void NewGameReachesTheCampOfDayOne()
+    {
+        StartNewGame();
+
+        ZombieManager zm = ZombieManager.GetInstance();
+        Assert.False(ZombieManager.exception);
+        Assert.Equal(1, zm.Day);
+        ZombieCombatant player = Assert.IsType<ZombieCombatant>(Assert.Single(zm.partyManager.party));
+        Assert.Equal("Sani", player.mCombatantID);
+        Assert.True(GuiIngameMenu.Instance.mainMenu.activeInHierarchy);
+        Assert.Equal("Day: 1", GuiIngameMenu.Instance.dayCounter.label.text);
+        Assert.False(IntroUI.Instance.charSelectionPanel.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void NextDayInTheCampCountsOn()
+    {
+        StartNewGame();
+
+        // The camp's Jobs page: the main character takes a job without recipes, agrees, and the day ends.
+        Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 5");
+        JobShowcase guard = Array.Find(UnityEngine.Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Waechter);
+        UICamera.HostClick(guard.gameObject);
+        Run("wait 5", "click UI Root/Question(Clone)/Buttons/True", "wait 100");
+
+        Assert.False(ZombieManager.exception);
+        Assert.Equal(2, ZombieManager.GetInstance().Day);
+        Assert.Equal("Day: 2", GuiIngameMenu.Instance.dayCounter.label.text);
+    }
+}
