@@ -19,11 +19,25 @@ public static class Show
         }
     }
 
+    /// <summary>The object's path from its root; where siblings share a name, "[n]" tells them apart.</summary>
     public static string PathOf(GameObject go)
     {
-        var path = go.name;
-        for (var t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+        var path = Step(go.transform);
+        for (var t = go.transform.parent; t != null; t = t.parent) path = Step(t) + "/" + path;
         return path;
+    }
+
+    static string Step(Transform t)
+    {
+        if (t.parent == null) return t.name;
+        int same = 0, index = 0;
+        for (int i = 0; i < t.parent.childCount; i++)
+        {
+            var sibling = t.parent.GetChild(i);
+            if (sibling == t) index = same;
+            if (sibling.name == t.name) same++;
+        }
+        return same > 1 ? t.name + "[" + index + "]" : t.name;
     }
 
     public static void Print(TextWriter o)
