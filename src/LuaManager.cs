@@ -20,6 +20,42 @@ public class LuaManager
         return instance;
     }
 
+    /// <summary>
+    /// Registers the functions that the dialogues' Lua scripts and conditions call: Reaction runs a
+    /// quest reaction (e.g. SpecialData, which hands the player's choice to the running special event),
+    /// the CampEvent functions answer the camp's trade offer.
+    /// </summary>
+    private LuaManager()
+    {
+        Lua.RegisterFunction("Reaction", this, GetType().GetMethod("RunReaction"));
+        Lua.RegisterFunction("CampEventPossible", this, GetType().GetMethod("CampEventPossible"));
+        Lua.RegisterFunction("CampEventExecute", this, GetType().GetMethod("CampEventExecute"));
+        Lua.RegisterFunction("CampEventDecline", this, GetType().GetMethod("CampEventDecline"));
+    }
+
+    public void RunReaction(string type, string arg1, string arg2)
+    {
+        List<string> args = new List<string>();
+        if (arg1 != null) args.Add(arg1);
+        if (arg2 != null) args.Add(arg2);
+        new Reaction((Reaction.Type)System.Enum.Parse(typeof(Reaction.Type), type), args.ToArray()).Execute(null);
+    }
+
+    public bool CampEventPossible()
+    {
+        return ZombieManager.GetInstance().currentCampEvent.IsPossible();
+    }
+
+    public void CampEventExecute()
+    {
+        ZombieManager.GetInstance().currentCampEvent.Execute();
+    }
+
+    public void CampEventDecline()
+    {
+        ZombieManager.GetInstance().currentCampEvent.Decline();
+    }
+
     public void SetPlayerKnows(string key, bool value)
     {
         playerKnows[key] = value;

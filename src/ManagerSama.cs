@@ -99,6 +99,7 @@ public class ManagerSama : MonoBehaviour
         zm.tradeList = new List<CampEvent>(constructor.TradeList);
         zm.ZTutorial = constructor.Tutorial;
 
+        LuaManager.GetInstance();
         zm.ZombieManagerLoadAwake();
         StartCoroutine(LoadStart());
     }

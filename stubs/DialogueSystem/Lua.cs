@@ -66,6 +66,22 @@ namespace PixelCrushers.DialogueSystem {
 		}
 
 		/// <summary>
+		/// Makes a C# method callable from Lua under functionName; Lua's arguments are converted to the
+		/// method's parameter types (a missing one is null), its result back to Lua.
+		/// </summary>
+		public static void RegisterFunction(string functionName, object target, System.Reflection.MethodInfo method) {
+			System.Reflection.ParameterInfo[] parameters = method.GetParameters();
+			Environment.Globals[functionName] = DynValue.NewCallback((context, args) => {
+				object[] values = new object[parameters.Length];
+				for (int i = 0; i < parameters.Length; i++) {
+					values[i] = i < args.Count && !args[i].IsNil() ? args[i].ToObject(parameters[i].ParameterType) : null;
+				}
+				object result = method.Invoke(target, values);
+				return result == null ? DynValue.Nil : DynValue.FromObject(context.GetScript(), result);
+			}, functionName);
+		}
+
+		/// <summary>
 		/// True if the condition is empty or evaluates to a true value.
 		/// </summary>
 		internal static bool IsTrue(string luaCondition) {

@@ -49,6 +49,8 @@ public static class Show
                 if (label.enabled && !string.IsNullOrEmpty(label.text)) o.WriteLine($"label  {path}: {label.text}");
             foreach (var input in go.GetComponents<UIInput>())
                 o.WriteLine($"input  {path}: {input.value}");
+            foreach (var bar in go.GetComponents<UIProgressBar>())
+                o.WriteLine($"slider {path} = {bar.value:0.##}");
             foreach (var toggle in go.GetComponents<UIToggle>())
                 o.WriteLine($"toggle {path} = {toggle.value}");
             foreach (var button in go.GetComponents<UIButton>())

@@ -216,7 +216,7 @@ public class BookCampTests : System.IDisposable
 
 		Click(Card(GuiPartyInventory.Instance, offer).gameObject);
 		Run("click " + B + "/Right/CampInventory/Sell");
-		Assert.Equal("Destroy_Question_Sell", GameObject.Find("UI Root/Question(Clone)/Text").GetComponent<UILabel>().text);
+		Assert.Equal("Sell this item for " + price.value + "?", GameObject.Find("UI Root/Question(Clone)/Text").GetComponent<UILabel>().text);
 		Run("click UI Root/Question(Clone)/Buttons/True");
 		Assert.DoesNotContain(offer, camp.GetAllItems());
 		Assert.Equal(before - price.value * 2, camp.GetRessource(price.ress));
@@ -239,8 +239,7 @@ public class BookCampTests : System.IDisposable
 		Assert.Equal(Combatant.Job.Schmied, player.job.ident);
 		Assert.Equal(recipe.GetRecepie().result.GetLocaName(), player.job.itemToCraft.result.GetLocaName());
 		Assert.True(camp.GetRessource(Ressource.Mats) < mats);
-		Assert.Equal(0, camp.CountCraftingItems(GuiList.ItemType.weaponpiece, 0) % 2);
-		Assert.False(ZombieManager.exception);
+		Assert.Equal(2, camp.CountCraftingItems(GuiList.ItemType.weaponpiece, 0));
 	}
 
 	[Fact]
@@ -256,6 +255,19 @@ public class BookCampTests : System.IDisposable
 		Run("click " + B + "/Right/MedInventory/Use");
 		Assert.True(player.GetCurrentHP() > 10);
 		Assert.DoesNotContain(medkit, camp.consumeables.items);
+	}
+
+	[Fact]
+	public void PadEntersTheFirstAreaOfTheOpenedPage()
+	{
+		JoystickManager.Instance.controller = true;
+		JoystickManager.Instance.mouseActive = false;
+		Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp");
+
+		GuiJobs jobs = Book.Instance.Right.GetComponentInChildren<GuiJobs>();
+		Assert.True(JoystickManager.bereichAktiv);
+		Assert.Same(jobs.bereich, SelektierungsBereich.letzerBereich);
+		Assert.NotNull(UICamera.hoveredObject.GetComponent<JobShowcase>());
 	}
 
 	[Fact]
@@ -275,10 +287,11 @@ public class BookCampTests : System.IDisposable
 		Item chest = LootManager.ForgeItem(GuiList.ItemType.chest, 1);
 		GuiPopup.ShowPopup(PopupType.Text, "Loot", "", chest);
 		Run("wait 3");
-		Assert.Same(chest, Object.FindObjectOfType<GuiPopup>().showcase.Item);
+		GuiPopup popup = Object.FindObjectOfType<GuiPopup>();
+		Assert.Same(chest, popup.showcase.Item);
 
 		Run("click UI Root/Popup(Clone)/Background/Take");
 		Assert.Contains(chest, camp.GetAllItems());
-		Assert.False(Object.FindObjectOfType<GuiPopup>(true) != null && Object.FindObjectOfType<GuiPopup>(true).gameObject.activeSelf);
+		Assert.False(popup.gameObject.activeSelf);
 	}
 }

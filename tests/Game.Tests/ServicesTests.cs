@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class ServicesTests
@@ -47,5 +50,98 @@ public class ServicesTests
 		rp.SetState(Quest.State.Completed);
 		Assert.Equal(Quest.State.Failed, rp.state);
 		Assert.False(rp.IsUpdate());
+	}
+}
+
+// Settings, medal upgrades and saving and loading, played from the start.
+[Collection("Game")]
+public class ServicesFromTheStartTests : IDisposable
+{
+	readonly string oldDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+	readonly string data = Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N"));
+
+	public ServicesFromTheStartTests()
+	{
+		Host.Reset();
+		ZombieManager.exception = false;
+		Directory.CreateDirectory(data);
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
+		Host.LevelLoader = Levels.Load;
+		Application.LoadLevel(0);
+		Run("wait 3");
+	}
+
+	public void Dispose()
+	{
+		Settings.language = Settings.Language.English;
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", oldDataPath);
+	}
+
+	static void Run(params string[] commands)
+	{
+		foreach (string c in commands) Program.Do(c);
+	}
+
+	static string Label(string path)
+	{
+		GameObject go;
+		return Program.Find(path, out go) ? go.GetComponent<UILabel>().text : null;
+	}
+
+	[Fact]
+	public void SettingsChangeVolumeAndLanguageAndKeepThem()
+	{
+		const string S = "UI Root/Settings(Clone)";
+		Run("click UI Root/MainMenu/Main/Settings", "click " + S + "/PC/Music", "key LeftArrow",
+			"click " + S + "/PC/Language", "click " + S + "/LanguagePopup/German", "click " + S + "/LanguagePopup/Close");
+
+		Assert.Equal(0.9f, Settings.musicVolume, 3);
+		Assert.Equal("German", Localization.language);
+		Assert.Equal("Deutsch", Label(S + "/PC/Language/Current"));
+		Assert.Equal(0f, Time.timeScale);
+
+		Run("click " + S + "/PC/Close");
+		Assert.NotEqual(0f, Time.timeScale);
+		Settings.Save();
+		Settings.language = Settings.Language.English;
+		Settings.Load();
+		Assert.Equal(Settings.Language.German, Settings.language);
+	}
+
+	[Fact]
+	public void BoughtUpgradeIsSavedAndRaisesTheNewCharacter()
+	{
+		Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30");
+		UnityEngine.Object.FindObjectOfType<CharSelectionController>().OpenUpgrades();
+		const string E = "UI Root/EndUpgrade(Clone)";
+		Run("wait 5", "click " + E + "/Chains/Grid/Upgrade(Clone)[0]/Increase");
+		Assert.Equal("Medals: 25252524", Label(E + "/Medals"));
+		Run("click " + E + "/Back", "click UI Root/Question(Clone)/Buttons/True", "click " + E + "/Back");
+
+		Assert.True(Progress.HasUpgrade("Strength_1"));
+		Assert.True(SaveLoadXML.Load("Save1", out SaveContainer saved));
+		Assert.Equal("Strength_1", Assert.Single(saved.progress.upgrades).name);
+
+		Run("click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 100");
+		ZombieCombatant main = ZombieManager.GetInstance().partyManager.party[0] as ZombieCombatant;
+		Assert.Equal(main.baseIntelligence + 1, main.baseStrength);
+	}
+
+	[Fact]
+	public void SavedGameShowsInItsSlotAndLoads()
+	{
+		Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
+			"click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 100",
+			"key Escape", "click UI Root/Settings(Clone)/PC/MainMenu", "click UI Root/Question(Clone)/Buttons/True", "wait 30",
+			"click UI Root/MainMenu/Main/Start");
+
+		Assert.Equal("Alex", Label("UI Root/MainMenu/SaveGame/Slot1/Name"));
+		Assert.EndsWith(" - Day: 1", Label("UI Root/MainMenu/SaveGame/Slot1/Date"));
+
+		Run("click UI Root/MainMenu/SaveGame/Slot1", "wait 30");
+		Assert.False(ZombieManager.exception);
+		Assert.Equal("Student", ZombieManager.GetInstance().partyManager.party[0].mCombatantID);
+		Assert.Single(ZombieManager.GetInstance().partyManager.party);
+		Assert.Equal("Day: 1", Label("UI Root/GuiIngameMenu(Clone)/Main/Day"));
 	}
 }
