@@ -55,6 +55,7 @@ public class ManagerSama : MonoBehaviour
         adventureManager.manager = this;
 
         if (combatManager == null) combatManager = GetComponentInChildren<CombatManager>();
+        if (combatManager != null && combatManager.manager == null) combatManager.manager = this; // the scene's reference to its parent
         if (buffManager == null) buffManager = GetComponentInChildren<BuffManager>();
         if (characterManager == null) characterManager = GetComponentInChildren<CharacterManager>();
         if (gameManager == null) gameManager = GetComponentInChildren<GameManager>();

@@ -925,7 +925,7 @@ public class PartyManager
                 else
                 {
                     this.RemoveItem(allItems[i]);
-                 
+                    count++;
                 }
             }
             if (count >= amount)

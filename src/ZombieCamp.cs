@@ -97,7 +97,7 @@ public class ZombieCamp : PartyManager {
             }
 			return true;
 		}else{// wertung nicht möglich
-			return true;
+			return false;
 		}
 	}
 

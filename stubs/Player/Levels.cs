@@ -12,7 +12,7 @@ public static class Levels
     {
         if (index == 0 || name == "MainMenu")
             return new[] { PlatformSimulator(), Page("MainMenu") };
-        return new[] { DialogueManagerObject(), Page("GameGUI"), ManagerSama() };
+        return new[] { DialogueManagerObject(), Page("GameGUI"), Page("CombatHUD"), ManagerSama() };
     }
 
     /// <summary>A page prefab placed in the level under its own name, as a scene holds it.</summary>

@@ -49,8 +49,9 @@ namespace UnityEngine
         Equals    // the number equals threshold
     }
 
-    // The controller asset: its states, the first being where the Animator starts.
-    public class RuntimeAnimatorController : Object
+    // The controller asset: its states, the first being where the Animator starts (loaded from an asset
+    // file as the ScriptableObjects are).
+    public class RuntimeAnimatorController : ScriptableObject
     {
         public AnimatorControllerState[] states = new AnimatorControllerState[0];
     }

@@ -127,6 +127,7 @@ public class BookCampTests : System.IDisposable
 	{
 		Host.Reset();
 		ZombieManager.exception = false;
+		GuiTooltip.showTooltip = false; // a static that a hover in an earlier test's level may leave set
 		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "book-" + System.Guid.NewGuid().ToString("N"));
 		System.IO.Directory.CreateDirectory(data);
 		System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);

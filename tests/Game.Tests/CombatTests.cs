@@ -264,3 +264,38 @@ public class CombatTests
         Assert.False(bar.target[1].button.isEnabled);
     }
 }
+
+// An adventure as a player plays it from the start: travel from the camp to the highway, the fight
+// through the combat HUD, the enemy's turn, the end of the fight.
+[Collection("Game")]
+public class AdventureTests
+{
+    static string Run(params string[] commands)
+    {
+        foreach (string c in commands) Program.Do(c);
+        var o = new System.IO.StringWriter();
+        Show.Print(o);
+        return o.ToString();
+    }
+
+    [Fact]
+    public void TravelToTheHighwayAndFight()
+    {
+        Host.Reset();
+        Host.LevelLoader = Levels.Load;
+        Application.LoadLevel(0);
+        Run("wait 3", "click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
+            "click UI Root/Intro/CharSelection/Submit", "wait 30");
+        ZombieManager zm = ZombieManager.GetInstance();
+        zm.adventureManager.AllowDungeon("Highway_day"); // as the story opens it
+        string screen = Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 3",
+            "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 40");
+        Assert.Equal("Highway_day", zm.adventureManager.currentDungeon.mDungeonID);
+        zm.BeginCombatOrAdvance(); // the prefight page's fight button
+        Assert.Contains("button CombatHUD/Bar/Melee\n", Run("wait 60"));
+        Combatant zombie = zm.combatManager.badGuys[0];
+        string hud = Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0");
+        Assert.Contains("label  CombatHUD/Bar/Targets/Target0/Name: Zombie", hud);
+        Assert.Same(zombie, zm.combatManager.guiBadGuys[0]);
+    }
+}
