@@ -268,8 +268,26 @@ public class CombatTests
 // An adventure as a player plays it from the start: travel from the camp to the highway, the fight
 // through the combat HUD, the enemy's turn, the end of the fight.
 [Collection("Game")]
-public class AdventureTests
+public class AdventureTests : System.IDisposable
 {
+    readonly string oldDataPath = System.Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+
+    public AdventureTests()
+    {
+        Host.Reset();
+        ZombieManager.exception = false;
+        string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "adventure-" + System.Guid.NewGuid().ToString("N"));
+        System.IO.Directory.CreateDirectory(data);
+        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
+        Host.LevelLoader = Levels.Load;
+        Application.LoadLevel(0);
+    }
+
+    public void Dispose()
+    {
+        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", oldDataPath);
+    }
+
     static string Run(params string[] commands)
     {
         foreach (string c in commands) Program.Do(c);
@@ -281,11 +299,9 @@ public class AdventureTests
     [Fact]
     public void TravelToTheHighwayAndFight()
     {
-        Host.Reset();
-        Host.LevelLoader = Levels.Load;
-        Application.LoadLevel(0);
         Run("wait 3", "click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
             "click UI Root/Intro/CharSelection/Submit", "wait 30");
+        Random.InitState(7);
         ZombieManager zm = ZombieManager.GetInstance();
         zm.adventureManager.AllowDungeon("Highway_day"); // as the story opens it
         string screen = Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 3",
@@ -297,5 +313,8 @@ public class AdventureTests
         string hud = Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0");
         Assert.Contains("label  CombatHUD/Bar/Targets/Target0/Name: Zombie", hud);
         Assert.Same(zombie, zm.combatManager.guiBadGuys[0]);
+        float hp = zombie.GetCurrentHP();
+        Run("click CombatHUD/Bar/Targets/Target0", "wait 150");
+        Assert.True(zombie.GetCurrentHP() < hp); // the rolled hit (seeded) lands
     }
 }
