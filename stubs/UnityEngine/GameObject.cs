@@ -36,7 +36,7 @@ namespace UnityEngine
         {
             get
             {
-                if (destroyed) return false;
+                if (destroyed || isAsset) return false;   // a prefab asset is in no scene
                 for (var t = cachedTransform; t != null; t = t.parentTransform)
                     if (!t.gameObject.activeFlag) return false;
                 return true;

@@ -316,5 +316,22 @@ public class AdventureTests : System.IDisposable
         float hp = zombie.GetCurrentHP();
         Run("click CombatHUD/Bar/Targets/Target0", "wait 150");
         Assert.True(zombie.GetCurrentHP() < hp); // the rolled hit (seeded) lands
+        CombatManager cm = zm.combatManager;
+        for (int i = 0; i < 12 && cm.FightActive; i++) // the first zombie left, till the fight ends
+            Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 300");
+        Assert.Empty(cm.badGuys);
+        Assert.True(zm.partyManager.GetParty()[0].Exp > 0);
+        Assert.Equal(Book.State.postfight, Book.state);
+        Item loot = zm.lootManager.GetLoot(); // the postfight page (not in src): the dungeon's drop table
+        Assert.Contains(loot.getItemType(), new[] { GuiList.ItemType.weapon, GuiList.ItemType.ammunition });
+        Assert.True(zm.partyManager.AddItem(loot));
+        zm.ClosePostFight(false); // its go-on button
+        Assert.Equal(Book.State.prefight, Book.state);
+        Assert.Equal(2, zm.adventureManager.currentDungeon.Progress);
+        int day = zm.Day;
+        string q = Run("wait 30", "click UI Root/Book(Clone)/Navigation/Jobs", "click UI Root/Book(Clone)/Right/Jobs/Retreat");
+        Assert.Contains("button UI Root/Question(Clone)/Buttons/True\n", q);
+        Assert.Contains("label  UI Root/GuiIngameMenu(Clone)/Main/Day: Day: " + (day + 1), Run("click UI Root/Question(Clone)/Buttons/True", "wait 60"));
+        Assert.Null(zm.adventureManager.currentDungeon); // back at the camp, the next day
     }
 }
