@@ -116,43 +116,22 @@ public class BookTests
 // The Book from the camp of a new game, as a player uses it: its pages, their buttons, the shared
 // question, tooltip and popup.
 [Collection("Game")]
-public class BookCampTests : System.IDisposable
+public class BookCampTests
 {
 	const string B = "UI Root/Book(Clone)";
-	readonly string oldDataPath = System.Environment.GetEnvironmentVariable("GAME_DATA_PATH");
 	readonly ZombieCamp camp;
 	readonly ZombieCombatant player;
 
 	public BookCampTests()
 	{
-		Host.Reset();
-		ZombieManager.exception = false;
-		GuiTooltip.showTooltip = false; // a static that a hover in an earlier test's level may leave set
-		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "book-" + System.Guid.NewGuid().ToString("N"));
-		System.IO.Directory.CreateDirectory(data);
-		System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
-		Host.LevelLoader = Levels.Load;
-		Application.LoadLevel(0);
-		Run("wait 3", "click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
-			"click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 100");
-		camp = ZombieManager.GetInstance().partyManager;
+		camp = Session.NewGame().partyManager;
 		player = (ZombieCombatant)camp.party[0];
-	}
-
-	public void Dispose()
-	{
-		System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", oldDataPath);
-	}
-
-	static void Run(params string[] commands)
-	{
-		foreach (string c in commands) Program.Do(c);
 	}
 
 	static void Click(GameObject go)
 	{
 		UICamera.HostClick(go);
-		Run("wait 3");
+		Session.Run("wait 3");
 	}
 
 	static ItemShowcase Card(Page page, Item item)
@@ -163,17 +142,17 @@ public class BookCampTests : System.IDisposable
 	[Fact]
 	public void CampOpensTheBookAndTabsMoveBetweenPages()
 	{
-		Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp");
+		Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp");
 		Assert.Equal(BookStates.Inventory, Book.Instance.Left.ActiveState.State);
 		Assert.Equal(BookStates.Jobs, Book.Instance.Right.ActiveState.State);
 		Assert.False(GameObject.Find(B + "/Navigation/Jobs").GetComponent<UIButton>().isEnabled);   // the shown page's tab
 
-		Run("click " + B + "/Navigation/CampInventory");
+		Session.Run("click " + B + "/Navigation/CampInventory");
 		Assert.True(GuiPartyInventory.Instance.gameObject.activeInHierarchy);
 		Assert.False(Book.Instance.Right.GetComponentInChildren<GuiJobs>(true).gameObject.activeSelf);
 		Assert.True(GameObject.Find(B + "/Navigation/Jobs").GetComponent<UIButton>().isEnabled);
 
-		Run("click " + B + "/Navigation/Back");
+		Session.Run("click " + B + "/Navigation/Back");
 		Assert.False(Book.bookOpen);
 		Assert.True(GuiIngameMenu.Instance.mainMenu.activeInHierarchy);
 		Assert.False(ZombieManager.exception);
@@ -184,17 +163,17 @@ public class BookCampTests : System.IDisposable
 	{
 		Item knife = LootManager.ForgeItem(GuiList.ItemType.weapon, 1, null, GuiList.WeaponType.melee);
 		camp.AddItem(knife, true, false);
-		Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "click " + B + "/Navigation/CampInventory");
+		Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "click " + B + "/Navigation/CampInventory");
 		UIButton equip = GuiPartyInventory.Instance.GetButton(SD_ButtonState.Equip);
 		Assert.False(equip.isEnabled);
 
 		Click(Card(GuiPartyInventory.Instance, knife).gameObject);
 		Assert.True(equip.isEnabled);
-		Run("click " + B + "/Right/CampInventory/Equip");
+		Session.Run("click " + B + "/Right/CampInventory/Equip");
 		Assert.Same(knife, player.mEquipment.Melee);
 		Assert.DoesNotContain(knife, camp.GetAllItems());
 
-		Run("click " + B + "/Left/Inventory/Gear/Melee", "click " + B + "/Left/Inventory/Unequip");
+		Session.Run("click " + B + "/Left/Inventory/Gear/Melee", "click " + B + "/Left/Inventory/Unequip");
 		Assert.Null(player.mEquipment.Melee);
 		Assert.Contains(knife, camp.GetAllItems());
 	}
@@ -203,22 +182,22 @@ public class BookCampTests : System.IDisposable
 	public void TraderSellsForTheCostAndBuysForThreeTimesIt()
 	{
 		camp.UpdateRessource(Ressource.Mats, 100);
-		Run("click UI Root/GuiIngameMenu(Clone)/Main/Trader");
+		Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Trader");
 		GuiShop shop = Book.Instance.Left.GetComponentInChildren<GuiShop>();
 		Item offer = camp.shopItems[0];
 		Costs price = offer.GetCost();
 		int before = camp.GetRessource(price.ress);
 
 		Click(Card(shop, offer).gameObject);
-		Run("click " + B + "/Left/Shop/Buy");
+		Session.Run("click " + B + "/Left/Shop/Buy");
 		Assert.Contains(offer, camp.GetAllItems());
 		Assert.DoesNotContain(offer, camp.shopItems);
 		Assert.Equal(before - price.value * 3, camp.GetRessource(price.ress));
 
 		Click(Card(GuiPartyInventory.Instance, offer).gameObject);
-		Run("click " + B + "/Right/CampInventory/Sell");
+		Session.Run("click " + B + "/Right/CampInventory/Sell");
 		Assert.Equal("Sell this item for " + price.value + "?", GameObject.Find("UI Root/Question(Clone)/Text").GetComponent<UILabel>().text);
-		Run("click UI Root/Question(Clone)/Buttons/True");
+		Session.Run("click UI Root/Question(Clone)/Buttons/True");
 		Assert.DoesNotContain(offer, camp.GetAllItems());
 		Assert.Equal(before - price.value * 2, camp.GetRessource(price.ress));
 	}
@@ -228,15 +207,15 @@ public class BookCampTests : System.IDisposable
 	{
 		camp.AddItem(new WeaponPiece(0, 4));
 		int mats = camp.GetRessource(Ressource.Mats);
-		Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp");
+		Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp");
 		JobShowcase smith = System.Array.Find(Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Schmied);
 		Click(smith.gameObject);
 		GUIRecepie recipe = Book.Instance.Right.GetComponentInChildren<GUIRecepie>();
 		Assert.True(recipe.IsPossible);
 
 		Click(recipe.gameObject);
-		Run("click UI Root/Question(Clone)/Buttons/True");        // craft it
-		Run("click UI Root/Question(Clone)/Buttons/True");        // the main character leaves the party for the day
+		Session.Run("click UI Root/Question(Clone)/Buttons/True");        // craft it
+		Session.Run("click UI Root/Question(Clone)/Buttons/True");        // the main character leaves the party for the day
 		Assert.Equal(Combatant.Job.Schmied, player.job.ident);
 		Assert.Equal(recipe.GetRecepie().result.GetLocaName(), player.job.itemToCraft.result.GetLocaName());
 		Assert.True(camp.GetRessource(Ressource.Mats) < mats);
@@ -249,11 +228,11 @@ public class BookCampTests : System.IDisposable
 		Consumable medkit = new Consumable(Consumable.ConsumableType.HP, 1, GuiList.ItemType.consumable);
 		camp.AddConsumable(medkit);
 		player.healthPoints = 10;
-		Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "click " + B + "/Navigation/MedInventory");
+		Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "click " + B + "/Navigation/MedInventory");
 		GuiMedInventory med = Book.Instance.Right.GetComponentInChildren<GuiMedInventory>();
 
 		Click(Card(med, medkit).gameObject);
-		Run("click " + B + "/Right/MedInventory/Use");
+		Session.Run("click " + B + "/Right/MedInventory/Use");
 		Assert.True(player.GetCurrentHP() > 10);
 		Assert.DoesNotContain(medkit, camp.consumeables.items);
 	}
@@ -263,7 +242,7 @@ public class BookCampTests : System.IDisposable
 	{
 		JoystickManager.Instance.controller = true;
 		JoystickManager.Instance.mouseActive = false;
-		Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp");
+		Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp");
 
 		GuiJobs jobs = Book.Instance.Right.GetComponentInChildren<GuiJobs>();
 		Assert.True(JoystickManager.bereichAktiv);
@@ -274,11 +253,11 @@ public class BookCampTests : System.IDisposable
 	[Fact]
 	public void TooltipShowsOnHoverAndHidesAfter()
 	{
-		Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "hover " + B + "/Left/Inventory/Gear/Head", "wait 10");
+		Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "hover " + B + "/Left/Inventory/Gear/Head", "wait 10");
 		Assert.True(GuiTooltip.Instance.gameObject.activeSelf);
 		Assert.Equal("Slot_head", GuiTooltip.Instance.headline.text);
 
-		Run("hover " + B + "/Navigation/Overview", "wait 20");
+		Session.Run("hover " + B + "/Navigation/Overview", "wait 20");
 		Assert.False(GuiTooltip.Instance.gameObject.activeSelf);
 	}
 
@@ -287,11 +266,11 @@ public class BookCampTests : System.IDisposable
 	{
 		Item chest = LootManager.ForgeItem(GuiList.ItemType.chest, 1);
 		GuiPopup.ShowPopup(PopupType.Text, "Loot", "", chest);
-		Run("wait 3");
+		Session.Run("wait 3");
 		GuiPopup popup = Object.FindObjectOfType<GuiPopup>();
 		Assert.Same(chest, popup.showcase.Item);
 
-		Run("click UI Root/Popup(Clone)/Background/Take");
+		Session.Run("click UI Root/Popup(Clone)/Background/Take");
 		Assert.Contains(chest, camp.GetAllItems());
 		Assert.False(popup.gameObject.activeSelf);
 	}

@@ -6,34 +6,16 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Game")]
-public class NewGameTests : IDisposable
+public class NewGameTests
 {
-    readonly string oldDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-
     public NewGameTests()
     {
-        Host.Reset();
-        ZombieManager.exception = false;
-        string data = Path.Combine(Path.GetTempPath(), "newgame-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
-        Host.LevelLoader = Levels.Load;
-        Application.LoadLevel(0);
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", oldDataPath);
-    }
-
-    static void Run(params string[] commands)
-    {
-        foreach (string c in commands) Program.Do(c);
+        Session.Start();
     }
 
     static void StartNewGame()
     {
-        Run("wait 3", "click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
+        Session.Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
             "click UI Root/Intro/CharSelection/Classes/Sani", "click UI Root/Intro/CharSelection/Name", "type Alex",
             "click UI Root/Intro/CharSelection/Submit", "wait 100");
     }
@@ -59,10 +41,10 @@ public class NewGameTests : IDisposable
         StartNewGame();
 
         // The camp's Jobs page: the main character takes a job without recipes, agrees, and the day ends.
-        Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 5");
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 5");
         JobShowcase guard = Array.Find(UnityEngine.Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Waechter);
         UICamera.HostClick(guard.gameObject);
-        Run("wait 5", "click UI Root/Question(Clone)/Buttons/True", "wait 100");
+        Session.Run("wait 5", "click UI Root/Question(Clone)/Buttons/True", "wait 100");
 
         Assert.False(ZombieManager.exception);
         Assert.Equal(2, ZombieManager.GetInstance().Day);

@@ -6,19 +6,12 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Game")]
-public class RulesATests : IDisposable
+public class RulesATests
 {
-    readonly string oldDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-
     public RulesATests()
     {
         Host.Reset();
         ZombieManager.exception = false;
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", oldDataPath);
     }
 
     // ---- buffs: the managers as CombatTests builds them ----
@@ -125,25 +118,12 @@ public class RulesATests : IDisposable
         Assert.Equal(100, hero.GetCurrentHP());
     }
 
-    // ---- events and trades in a new game's camp, started as StoryTests starts it ----
-
-    static ZombieManager NewGame()
-    {
-        string data = Path.Combine(Path.GetTempPath(), "rulesa-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
-        Host.LevelLoader = Levels.Load;
-        Application.LoadLevel(0);
-        foreach (string c in new[] { "wait 3", "click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1",
-            "wait 30", "click UI Root/Intro/CharSelection/Submit", "wait 100" })
-            Program.Do(c);
-        return ZombieManager.GetInstance();
-    }
+    // ---- events and trades in a new game's camp ----
 
     [Fact]
     public void TheMerchantSellsOnlyForTheToolsThePartyHas()
     {
-        ZombieManager zm = NewGame();
+        ZombieManager zm = Session.NewGame();
         zm.partyManager.SetRessource(Ressource.Tools, 0);
         CityMerchantProcess merchant = new CityMerchantProcess();
         merchant.Start();
@@ -160,7 +140,7 @@ public class RulesATests : IDisposable
     [Fact]
     public void TheBunkerRollHealsThePartyAndEndsTheEvent()
     {
-        ZombieManager zm = NewGame();
+        ZombieManager zm = Session.NewGame();
         Combatant hero = zm.partyManager.GetParty()[0];
         float max = hero.CalculateMaxHP(true);
         hero.healthPoints = max / 2;
@@ -181,7 +161,7 @@ public class RulesATests : IDisposable
     [Fact]
     public void ATradeAsksItsPriceAndSwapsTalentPointsForFood()
     {
-        ZombieManager zm = NewGame();
+        ZombieManager zm = Session.NewGame();
         CampEvent trade = new CampEvent
         {
             takeType = ExchangeType.TalentPoints, takeMin = 2, takeMax = 2, statOnAccept = Parameter.CampEvent_Trade,

@@ -28,42 +28,22 @@ public class RulesBLootTests
 }
 
 [Collection("Game")]
-public class RulesBTests : IDisposable
+public class RulesBTests
 {
 	const string B = "UI Root/Book(Clone)";
-	readonly string oldDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
 	readonly ZombieCamp camp;
 	readonly ZombieCombatant player;
 
 	public RulesBTests()
 	{
-		Host.Reset();
-		ZombieManager.exception = false;
-		string data = Path.Combine(Path.GetTempPath(), "rulesb-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
-		Host.LevelLoader = Levels.Load;
-		Application.LoadLevel(0);
-		Run("wait 3", "click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
-			"click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 100");
-		camp = ZombieManager.GetInstance().partyManager;
+		camp = Session.NewGame().partyManager;
 		player = (ZombieCombatant)camp.party[0];
-	}
-
-	public void Dispose()
-	{
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", oldDataPath);
-	}
-
-	static void Run(params string[] commands)
-	{
-		foreach (string c in commands) Program.Do(c);
 	}
 
 	static void Click(GameObject go)
 	{
 		UICamera.HostClick(go);
-		Run("wait 3");
+		Session.Run("wait 3");
 	}
 
 	static ItemShowcase Card(Page page, Item item)
@@ -110,25 +90,25 @@ public class RulesBTests : IDisposable
 		camp.AddItem(knife, true, false);
 		camp.AddItem(weaponKit, true, false);
 		camp.AddItem(armorKit, true, false);
-		Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "click " + B + "/Navigation/CampInventory");
+		Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "click " + B + "/Navigation/CampInventory");
 		Click(Card(GuiPartyInventory.Instance, knife).gameObject);
-		Run("click " + B + "/Right/CampInventory/Equip");
+		Session.Run("click " + B + "/Right/CampInventory/Equip");
 		string melee = "click " + B + "/Left/Inventory/Gear/Melee";
-		Run(melee, melee);                                               // show the knife, then lift the slot's filter
+		Session.Run(melee, melee);                                               // show the knife, then lift the slot's filter
 		UIButton equip = GuiPartyInventory.Instance.GetButton(SD_ButtonState.Equip);
 
 		Click(Card(GuiPartyInventory.Instance, armorKit).gameObject);
 		Assert.False(equip.isEnabled);                                   // an armour kit does not fit a weapon
 		Click(Card(GuiPartyInventory.Instance, weaponKit).gameObject);
 		Assert.True(equip.isEnabled);
-		Run("click " + B + "/Right/CampInventory/Equip");
+		Session.Run("click " + B + "/Right/CampInventory/Equip");
 		Assert.Equal(2, knife.mItemLevel);
 		Assert.DoesNotContain(weaponKit, camp.GetAllItems());
 
 		((Gear)knife).UpgradeLevel(8);
 		UpgradeKit another = new UpgradeKit(0);
 		camp.AddItem(another, true, false);
-		Run(melee, melee);
+		Session.Run(melee, melee);
 		Click(Card(GuiPartyInventory.Instance, another).gameObject);
 		Assert.False(equip.isEnabled);                                   // level 10 is the top
 	}
@@ -144,7 +124,7 @@ public class RulesBTests : IDisposable
 		camp.AddConsumable(syringe);
 		player.healthPoints = player.CalculateMaxHP(true);
 		player.state = CombatantState.Sick;
-		Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "click " + B + "/Navigation/MedInventory");
+		Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "click " + B + "/Navigation/MedInventory");
 		GuiMedInventory med = Book.Instance.Right.GetComponentInChildren<GuiMedInventory>();
 		UIButton use = med.GetButton(SD_ButtonState.Use);
 
@@ -163,14 +143,14 @@ public class RulesBTests : IDisposable
 	[Fact]
 	public void MerchantRefusesWhatTheCampCannotPayAndNewTradesWaitTheirDay()
 	{
-		Run("click UI Root/GuiIngameMenu(Clone)/Main/Trader");
+		Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Trader");
 		GuiShop shop = Book.Instance.Left.GetComponentInChildren<GuiShop>();
 		Item offer = camp.shopItems[0];
 		Costs price = offer.GetCost();
 		camp.UpdateRessource(price.ress, price.value * 3 - 1 - camp.GetRessource(price.ress));
 
 		Click(Card(shop, offer).gameObject);
-		Run("click " + B + "/Left/Shop/Buy");
+		Session.Run("click " + B + "/Left/Shop/Buy");
 		Assert.Contains(offer, camp.shopItems);
 		Assert.DoesNotContain(offer, camp.GetAllItems());
 		Assert.Equal(price.value * 3 - 1, camp.GetRessource(price.ress));
@@ -179,11 +159,11 @@ public class RulesBTests : IDisposable
 		ZombieManager zm = ZombieManager.GetInstance();
 		List<Item> stock = new List<Item>(camp.shopItems);
 		zm.shopUpdate = zm.Day + 2;
-		Run("click " + B + "/Left/Shop/NewTrades");                     // too early: the stock stays
+		Session.Run("click " + B + "/Left/Shop/NewTrades");                     // too early: the stock stays
 		Assert.Equal(stock, camp.shopItems);
 		Assert.Equal(new[] { 2 }, DialogueQueue.GetInstance().Numbers);
 		zm.shopUpdate = zm.Day;
-		Run("click " + B + "/Left/Shop/NewTrades");
+		Session.Run("click " + B + "/Left/Shop/NewTrades");
 		Assert.NotEqual(stock, camp.shopItems);
 		Assert.Equal(zm.Day + 3, zm.shopUpdate);
 	}
@@ -196,7 +176,7 @@ public class RulesBTests : IDisposable
 		strong.Start();
 		strong.SetData("Deer_Choice", "1");
 		strong.SetData("Deer_Done", "1");
-		Run("wait 3");
+		Session.Run("wait 3");
 		ZombieResource food = Assert.IsType<ZombieResource>(UnityEngine.Object.FindObjectOfType<GuiPopup>().showcase.Item);
 		Assert.Equal(Ressource.Food, food.type);
 		Assert.Equal(3, food.currentAmount);

@@ -7,31 +7,15 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Game")]
-public class RulesCTests : IDisposable
+public class RulesCTests
 {
-    readonly string oldDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
     readonly ZombieManager zm;
     readonly ZombieCamp camp;
 
     public RulesCTests()
     {
-        Host.Reset();
-        ZombieManager.exception = false;
-        string data = Path.Combine(Path.GetTempPath(), "rulesc-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
-        Host.LevelLoader = Levels.Load;
-        Application.LoadLevel(0);
-        foreach (string c in new[] { "wait 3", "click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
-            "click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 100" })
-            Program.Do(c);
-        zm = ZombieManager.GetInstance();
+        zm = Session.NewGame();
         camp = zm.partyManager;
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", oldDataPath);
     }
 
     [Fact]

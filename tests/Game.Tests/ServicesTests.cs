@@ -57,29 +57,14 @@ public class ServicesTests
 [Collection("Game")]
 public class ServicesFromTheStartTests : IDisposable
 {
-	readonly string oldDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-	readonly string data = Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N"));
-
 	public ServicesFromTheStartTests()
 	{
-		Host.Reset();
-		ZombieManager.exception = false;
-		Directory.CreateDirectory(data);
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
-		Host.LevelLoader = Levels.Load;
-		Application.LoadLevel(0);
-		Run("wait 3");
+		Session.Start();
 	}
 
 	public void Dispose()
 	{
 		Settings.language = Settings.Language.English;
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", oldDataPath);
-	}
-
-	static void Run(params string[] commands)
-	{
-		foreach (string c in commands) Program.Do(c);
 	}
 
 	static string Label(string path)
@@ -92,7 +77,7 @@ public class ServicesFromTheStartTests : IDisposable
 	public void SettingsChangeVolumeAndLanguageAndKeepThem()
 	{
 		const string S = "UI Root/Settings(Clone)";
-		Run("click UI Root/MainMenu/Main/Settings", "click " + S + "/PC/Music", "key LeftArrow",
+		Session.Run("click UI Root/MainMenu/Main/Settings", "click " + S + "/PC/Music", "key LeftArrow",
 			"click " + S + "/PC/Language", "click " + S + "/LanguagePopup/German", "click " + S + "/LanguagePopup/Close");
 
 		Assert.Equal(0.9f, Settings.musicVolume, 3);
@@ -100,7 +85,7 @@ public class ServicesFromTheStartTests : IDisposable
 		Assert.Equal("Deutsch", Label(S + "/PC/Language/Current"));
 		Assert.Equal(0f, Time.timeScale);
 
-		Run("click " + S + "/PC/Close");
+		Session.Run("click " + S + "/PC/Close");
 		Assert.NotEqual(0f, Time.timeScale);
 		Settings.Save();
 		Settings.language = Settings.Language.English;
@@ -111,18 +96,18 @@ public class ServicesFromTheStartTests : IDisposable
 	[Fact]
 	public void BoughtUpgradeIsSavedAndRaisesTheNewCharacter()
 	{
-		Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30");
+		Session.Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30");
 		UnityEngine.Object.FindObjectOfType<CharSelectionController>().OpenUpgrades();
 		const string E = "UI Root/EndUpgrade(Clone)";
-		Run("wait 5", "click " + E + "/Chains/Grid/Upgrade(Clone)[0]/Increase");
+		Session.Run("wait 5", "click " + E + "/Chains/Grid/Upgrade(Clone)[0]/Increase");
 		Assert.Equal("Medals: 25252524", Label(E + "/Medals"));
-		Run("click " + E + "/Back", "click UI Root/Question(Clone)/Buttons/True", "click " + E + "/Back");
+		Session.Run("click " + E + "/Back", "click UI Root/Question(Clone)/Buttons/True", "click " + E + "/Back");
 
 		Assert.True(Progress.HasUpgrade("Strength_1"));
 		Assert.True(SaveLoadXML.Load("Save1", out SaveContainer saved));
 		Assert.Equal("Strength_1", Assert.Single(saved.progress.upgrades).name);
 
-		Run("click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 100");
+		Session.Run("click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 100");
 		ZombieCombatant main = ZombieManager.GetInstance().partyManager.party[0] as ZombieCombatant;
 		Assert.Equal(main.baseIntelligence + 1, main.baseStrength);
 	}
@@ -130,7 +115,7 @@ public class ServicesFromTheStartTests : IDisposable
 	[Fact]
 	public void SavedGameShowsInItsSlotAndLoads()
 	{
-		Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
+		Session.Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
 			"click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 100",
 			"key Escape", "click UI Root/Settings(Clone)/PC/MainMenu", "click UI Root/Question(Clone)/Buttons/True", "wait 30",
 			"click UI Root/MainMenu/Main/Start");
@@ -138,7 +123,7 @@ public class ServicesFromTheStartTests : IDisposable
 		Assert.Equal("Alex", Label("UI Root/MainMenu/SaveGame/Slot1/Name"));
 		Assert.EndsWith(" - Day: 1", Label("UI Root/MainMenu/SaveGame/Slot1/Date"));
 
-		Run("click UI Root/MainMenu/SaveGame/Slot1", "wait 30");
+		Session.Run("click UI Root/MainMenu/SaveGame/Slot1", "wait 30");
 		Assert.False(ZombieManager.exception);
 		Assert.Equal("Student", ZombieManager.GetInstance().partyManager.party[0].mCombatantID);
 		Assert.Single(ZombieManager.GetInstance().partyManager.party);

@@ -8,47 +8,27 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Game")]
-public class StoryTests : IDisposable
+public class StoryTests
 {
-    readonly string oldDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-
     public StoryTests()
     {
-        Host.Reset();
-        ZombieManager.exception = false;
-        string data = Path.Combine(Path.GetTempPath(), "story-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
-        Host.LevelLoader = Levels.Load;
-        Application.LoadLevel(0);
-        Run("wait 3", "click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
-            "click UI Root/Intro/CharSelection/Submit", "wait 100");
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", oldDataPath);
-    }
-
-    static void Run(params string[] commands)
-    {
-        foreach (string c in commands) Program.Do(c);
+        Session.NewGame();
     }
 
     /// <summary>The main character takes the guard job and the day ends, as the camp's Jobs page does it.</summary>
     static void NextDay()
     {
-        Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 5");
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 5");
         JobShowcase guard = Array.Find(UnityEngine.Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Waechter);
         UICamera.HostClick(guard.gameObject);
-        Run("wait 5");
+        Session.Run("wait 5");
         GameObject question = GameObject.Find("Question(Clone)");
         if (question == null || !question.activeSelf)
         {
             UICamera.HostClick(guard.gameObject);   // he kept yesterday's job: the first click took him off it
-            Run("wait 5");
+            Session.Run("wait 5");
         }
-        Run("click UI Root/Question(Clone)/Buttons/True", "wait 100");
+        Session.Run("click UI Root/Question(Clone)/Buttons/True", "wait 100");
     }
 
     static NGUIDialogueUI DialogueUI { get { return DialogueManager.Instance.dialogueUI; } }
@@ -71,7 +51,7 @@ public class StoryTests : IDisposable
                 seen += DialogueUI.lineLabel.text + "\n";
                 UICamera.HostClick(DialogueUI.continueButton);
             }
-            Run("wait 25");
+            Session.Run("wait 25");
         }
         return seen;
     }
@@ -125,7 +105,7 @@ public class StoryTests : IDisposable
     {
         DeerProcess deer = new DeerProcess();
         deer.Start();
-        Run("wait 5");
+        Session.Run("wait 5");
         GameObject popup = GameObject.Find("Popup(Clone)");
         Assert.True(popup.activeSelf);
         string seen = PlayDialogues("leave");
@@ -141,7 +121,7 @@ public class StoryTests : IDisposable
         NotificationManager.DisplayNotification("NoMedals", "NoMedals_desc", 1f);
         Notification n = UnityEngine.Object.FindObjectOfType<Notification>();
         Assert.Equal("NoMedals", n.Headline.text);
-        Run("wait 60");
+        Session.Run("wait 60");
         Assert.Null(UnityEngine.Object.FindObjectOfType<Notification>());
     }
 }

@@ -1,0 +1,36 @@
+// The start as the tests drive it: a fresh main menu with a data folder of its own, the start's
+// commands, and a new game played to the camp of day 1.
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Session
+{
+    /// <summary>Everything destroyed, then level 0 loaded as the start loads it.</summary>
+    public static void Start()
+    {
+        Host.Reset();
+        ZombieManager.exception = false;
+        GuiTooltip.showTooltip = false; // a static that a hover in an earlier test's level may leave set
+        string data = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(data);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
+        Host.LevelLoader = Levels.Load;
+        Application.LoadLevel(0);
+        Run("wait 3");
+    }
+
+    public static void Run(params string[] commands)
+    {
+        foreach (string c in commands) Program.Do(c);
+    }
+
+    /// <summary>A new game in slot 1 by a player named Alex, up to the camp of day 1.</summary>
+    public static ZombieManager NewGame()
+    {
+        Start();
+        Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
+            "click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 100");
+        return ZombieManager.GetInstance();
+    }
+}
