@@ -86,22 +86,23 @@ public class DeadAgeCombatHUD : MonoBehaviour
 		ZombieManager zm = ZombieManager.GetInstance();
 		if (zm == null || zm.combatManager == null)
 			return;
-		Fill(zm.combatManager.goodGuys, partyHealth, partyBuffs);
-		Fill(zm.combatManager.guiBadGuys, enemyHealth, enemyBuffs);
+		Fill(zm.combatManager.goodGuys, partyHealth, partyBuffs, zm.combatManager.FightActive);
+		Fill(zm.combatManager.guiBadGuys, enemyHealth, enemyBuffs, zm.combatManager.FightActive);
 	}
 
-	void Fill(System.Collections.Generic.List<Combatant> fighters, InfoBar[] health, CombatHUDBuffList[] buffs)
+	// the fighters' health and buffs show while a fight is on; its end (CloseCombatHUD) hides them
+	void Fill(System.Collections.Generic.List<Combatant> fighters, InfoBar[] health, CombatHUDBuffList[] buffs, bool fight)
 	{
 		for (int i = 0; i < health.Length; i++)
 		{
-			bool show = i < fighters.Count && fighters[i] != null;
+			bool show = fight && i < fighters.Count && fighters[i] != null;
 			health[i].gameObject.SetActive(show);
 			if (show)
 				health[i].SetProgress(fighters[i].GetCurrentHPasInt(), (int)fighters[i].CalculateMaxHP(false));
 		}
 		for (int i = 0; i < buffs.Length; i++)
 		{
-			bool show = i < fighters.Count && fighters[i] != null;
+			bool show = fight && i < fighters.Count && fighters[i] != null;
 			buffs[i].gameObject.SetActive(show);
 			if (show)
 			{

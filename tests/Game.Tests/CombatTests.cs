@@ -335,3 +335,64 @@ public class AdventureTests : System.IDisposable
         Assert.Null(zm.adventureManager.currentDungeon); // back at the camp, the next day
     }
 }
+
+// The camp defense as the day flow brings it: zombies threaten the camp, the main character guards it,
+// the next day the zombies attack and the party fights the waves through the combat HUD.
+[Collection("Game")]
+public class CampDefenseTests
+{
+    static string Screen()
+    {
+        var o = new System.IO.StringWriter();
+        Show.Print(o);
+        return o.ToString();
+    }
+
+    [Fact]
+    public void ZombiesAttackTheGuardedCampAndTheDefenseIsWon()
+    {
+        ZombieManager zm = Session.NewGame();
+        zm.partyManager.IncreaseThreat(Race.Zombie, 60, true); // as a dialogue's reaction raises it
+        Random.InitState(1);
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 5");
+        JobShowcase guard = System.Array.Find(Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Waechter);
+        UICamera.HostClick(guard.gameObject);
+        Session.Run("wait 5", "click UI Root/Question(Clone)/Buttons/True", "wait 100");
+        // the camp dungeon starts over some frames while the wave's fade runs: at 60 frames a second, as
+        // the game is played, it is there when the screen is black
+        Host.FrameSeconds = 1f / 60;
+        try
+        {
+            for (int i = 0; i < 10 && !zm.combatManager.FightActive; i++) // the day report, the attack's dialogue
+                Session.Run("click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", "wait 60");
+        }
+        finally { Host.FrameSeconds = 0.05f; }
+        AdventureManager am = zm.adventureManager;
+        CombatManager cm = zm.combatManager;
+        Assert.True(cm.FightActive);
+        Assert.True(am.IsCampDefending());
+        Assert.Equal("CampDungeon", am.currentDungeon.mDungeonID);
+        Assert.Equal(2, am.defenseCombat.length); // threat 60: two waves
+        var waves = new List<int>();
+        AdventureManager.OnAdvance onAdvance = (progress, type) => waves.Add(progress);
+        AdventureManager.AdvanceEvent += onAdvance;
+        try
+        {
+            for (int i = 0; i < 12 && Book.state != Book.State.postfight; i++) // both waves
+                Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 300");
+        }
+        finally { AdventureManager.AdvanceEvent -= onAdvance; }
+        Assert.Equal(new[] { 2 }, waves); // the first wave won, the second came; then the defense was won
+        Assert.Equal(Book.State.postfight, Book.state);
+        Assert.True(zm.partyManager.GetParty()[0].GetCurrentHP() > 0);
+
+        zm.ClosePostFight(false); // the postfight page's go-on button (the page is not in src)
+        string camp = Screen();
+        Assert.DoesNotContain("CombatHUD/Party/Health0", camp); // the fight's end hid the combat HUD
+        Assert.Contains("label  UI Root/GuiIngameMenu(Clone)/Main/Day: Day: 2", camp);
+        Assert.Null(am.currentDungeon);
+        Assert.Equal(Book.State.none, Book.state);
+        Assert.True(GuiIngameMenu.Instance.mainMenu.activeInHierarchy);
+        Assert.False(ZombieManager.exception);
+    }
+}
