@@ -11,7 +11,7 @@ namespace UnityEngine
     public static class Host
     {
         /// <summary>Length of one frame in real seconds.</summary>
-        public static float FrameSeconds = 0.05f;
+        public static float FrameSeconds = 1f / 60;
         /// <summary>Makes the root objects of a level, given its index and name (either may be unknown: -1 / null).</summary>
         public static Func<int, string, IEnumerable<GameObject>> LevelLoader;
         /// <summary>The levels' names by index, as the build lists its scenes.</summary>

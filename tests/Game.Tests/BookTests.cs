@@ -131,7 +131,7 @@ public class BookCampTests
 	static void Click(GameObject go)
 	{
 		UICamera.HostClick(go);
-		Session.Run("wait 3");
+		Session.Run("wait 9");
 	}
 
 	static ItemShowcase Card(Page page, Item item)
@@ -253,11 +253,11 @@ public class BookCampTests
 	[Fact]
 	public void TooltipShowsOnHoverAndHidesAfter()
 	{
-		Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "hover " + B + "/Left/Inventory/Gear/Head", "wait 10");
+		Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "hover " + B + "/Left/Inventory/Gear/Head", "wait 30");
 		Assert.True(GuiTooltip.Instance.gameObject.activeSelf);
 		Assert.Equal("Slot_head", GuiTooltip.Instance.headline.text);
 
-		Session.Run("hover " + B + "/Navigation/Overview", "wait 20");
+		Session.Run("hover " + B + "/Navigation/Overview", "wait 60");
 		Assert.False(GuiTooltip.Instance.gameObject.activeSelf);
 	}
 
@@ -266,7 +266,7 @@ public class BookCampTests
 	{
 		Item chest = LootManager.ForgeItem(GuiList.ItemType.chest, 1);
 		GuiPopup.ShowPopup(PopupType.Text, "Loot", "", chest);
-		Session.Run("wait 3");
+		Session.Run("wait 9");
 		GuiPopup popup = Object.FindObjectOfType<GuiPopup>();
 		Assert.Same(chest, popup.showcase.Item);
 

@@ -299,26 +299,26 @@ public class AdventureTests : System.IDisposable
     [Fact]
     public void TravelToTheHighwayAndFight()
     {
-        Run("wait 3", "click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
-            "click UI Root/Intro/CharSelection/Submit", "wait 30");
+        Run("wait 9", "click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
+            "click UI Root/Intro/CharSelection/Submit", "wait 90");
         Random.InitState(7);
         ZombieManager zm = ZombieManager.GetInstance();
         zm.adventureManager.AllowDungeon("Highway_day"); // as the story opens it
-        string screen = Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 3",
-            "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 40");
+        string screen = Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
+            "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 120");
         Assert.Equal("Highway_day", zm.adventureManager.currentDungeon.mDungeonID);
         zm.BeginCombatOrAdvance(); // the prefight page's fight button
-        Assert.Contains("button CombatHUD/Bar/Melee\n", Run("wait 60"));
+        Assert.Contains("button CombatHUD/Bar/Melee\n", Run("wait 180"));
         Combatant zombie = zm.combatManager.badGuys[0];
         string hud = Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0");
         Assert.Contains("label  CombatHUD/Bar/Targets/Target0/Name: Zombie", hud);
         Assert.Same(zombie, zm.combatManager.guiBadGuys[0]);
         float hp = zombie.GetCurrentHP();
-        Run("click CombatHUD/Bar/Targets/Target0", "wait 150");
+        Run("click CombatHUD/Bar/Targets/Target0", "wait 450");
         Assert.True(zombie.GetCurrentHP() < hp); // the rolled hit (seeded) lands
         CombatManager cm = zm.combatManager;
         for (int i = 0; i < 12 && cm.FightActive; i++) // the first zombie left, till the fight ends
-            Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 300");
+            Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 900");
         Assert.Empty(cm.badGuys);
         Assert.True(zm.partyManager.GetParty()[0].Exp > 0);
         Assert.Equal(Book.State.postfight, Book.state);
@@ -329,9 +329,9 @@ public class AdventureTests : System.IDisposable
         Assert.Equal(Book.State.prefight, Book.state);
         Assert.Equal(2, zm.adventureManager.currentDungeon.Progress);
         int day = zm.Day;
-        string q = Run("wait 30", "click UI Root/Book(Clone)/Navigation/Jobs", "click UI Root/Book(Clone)/Right/Jobs/Retreat");
+        string q = Run("wait 90", "click UI Root/Book(Clone)/Navigation/Jobs", "click UI Root/Book(Clone)/Right/Jobs/Retreat");
         Assert.Contains("button UI Root/Question(Clone)/Buttons/True\n", q);
-        Assert.Contains("label  UI Root/GuiIngameMenu(Clone)/Main/Day: Day: " + (day + 1), Run("click UI Root/Question(Clone)/Buttons/True", "wait 60"));
+        Assert.Contains("label  UI Root/GuiIngameMenu(Clone)/Main/Day: Day: " + (day + 1), Run("click UI Root/Question(Clone)/Buttons/True", "wait 180"));
         Assert.Null(zm.adventureManager.currentDungeon); // back at the camp, the next day
     }
 }
@@ -354,19 +354,12 @@ public class CampDefenseTests
         ZombieManager zm = Session.NewGame();
         zm.partyManager.IncreaseThreat(Race.Zombie, 60, true); // as a dialogue's reaction raises it
         Random.InitState(1);
-        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 5");
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15");
         JobShowcase guard = System.Array.Find(Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Waechter);
         UICamera.HostClick(guard.gameObject);
-        Session.Run("wait 5", "click UI Root/Question(Clone)/Buttons/True", "wait 100");
-        // the camp dungeon starts over some frames while the wave's fade runs: at 60 frames a second, as
-        // the game is played, it is there when the screen is black
-        Host.FrameSeconds = 1f / 60;
-        try
-        {
-            for (int i = 0; i < 10 && !zm.combatManager.FightActive; i++) // the day report, the attack's dialogue
-                Session.Run("click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", "wait 60");
-        }
-        finally { Host.FrameSeconds = 0.05f; }
+        Session.Run("wait 15", "click UI Root/Question(Clone)/Buttons/True", "wait 300");
+        for (int i = 0; i < 10 && !zm.combatManager.FightActive; i++) // the day report, the attack's dialogue
+            Session.Run("click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", "wait 60");
         AdventureManager am = zm.adventureManager;
         CombatManager cm = zm.combatManager;
         Assert.True(cm.FightActive);
@@ -379,7 +372,7 @@ public class CampDefenseTests
         try
         {
             for (int i = 0; i < 12 && Book.state != Book.State.postfight; i++) // both waves
-                Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 300");
+                Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 900");
         }
         finally { AdventureManager.AdvanceEvent -= onAdvance; }
         Assert.Equal(new[] { 2 }, waves); // the first wave won, the second came; then the defense was won

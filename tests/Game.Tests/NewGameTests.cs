@@ -15,9 +15,9 @@ public class NewGameTests
 
     static void StartNewGame()
     {
-        Session.Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
+        Session.Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
             "click UI Root/Intro/CharSelection/Classes/Sani", "click UI Root/Intro/CharSelection/Name", "type Alex",
-            "click UI Root/Intro/CharSelection/Submit", "wait 100");
+            "click UI Root/Intro/CharSelection/Submit", "wait 300");
     }
 
     [Fact]
@@ -41,10 +41,10 @@ public class NewGameTests
         StartNewGame();
 
         // The camp's Jobs page: the main character takes a job without recipes, agrees, and the day ends.
-        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 5");
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15");
         JobShowcase guard = Array.Find(UnityEngine.Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Waechter);
         UICamera.HostClick(guard.gameObject);
-        Session.Run("wait 5", "click UI Root/Question(Clone)/Buttons/True", "wait 100");
+        Session.Run("wait 15", "click UI Root/Question(Clone)/Buttons/True", "wait 300");
 
         Assert.False(ZombieManager.exception);
         Assert.Equal(2, ZombieManager.GetInstance().Day);

@@ -43,7 +43,7 @@ public class RulesBTests
 	static void Click(GameObject go)
 	{
 		UICamera.HostClick(go);
-		Session.Run("wait 3");
+		Session.Run("wait 9");
 	}
 
 	static ItemShowcase Card(Page page, Item item)
@@ -176,7 +176,7 @@ public class RulesBTests
 		strong.Start();
 		strong.SetData("Deer_Choice", "1");
 		strong.SetData("Deer_Done", "1");
-		Session.Run("wait 3");
+		Session.Run("wait 9");
 		ZombieResource food = Assert.IsType<ZombieResource>(UnityEngine.Object.FindObjectOfType<GuiPopup>().showcase.Item);
 		Assert.Equal(Ressource.Food, food.type);
 		Assert.Equal(3, food.currentAmount);

@@ -96,10 +96,10 @@ public class ServicesFromTheStartTests : IDisposable
 	[Fact]
 	public void BoughtUpgradeIsSavedAndRaisesTheNewCharacter()
 	{
-		Session.Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30");
+		Session.Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90");
 		UnityEngine.Object.FindObjectOfType<CharSelectionController>().OpenUpgrades();
 		const string E = "UI Root/EndUpgrade(Clone)";
-		Session.Run("wait 5", "click " + E + "/Chains/Grid/Upgrade(Clone)[0]/Increase");
+		Session.Run("wait 15", "click " + E + "/Chains/Grid/Upgrade(Clone)[0]/Increase");
 		Assert.Equal("Medals: 25252524", Label(E + "/Medals"));
 		Session.Run("click " + E + "/Back", "click UI Root/Question(Clone)/Buttons/True", "click " + E + "/Back");
 
@@ -107,7 +107,7 @@ public class ServicesFromTheStartTests : IDisposable
 		Assert.True(SaveLoadXML.Load("Save1", out SaveContainer saved));
 		Assert.Equal("Strength_1", Assert.Single(saved.progress.upgrades).name);
 
-		Session.Run("click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 100");
+		Session.Run("click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 300");
 		ZombieCombatant main = ZombieManager.GetInstance().partyManager.party[0] as ZombieCombatant;
 		Assert.Equal(main.baseIntelligence + 1, main.baseStrength);
 	}
@@ -115,15 +115,15 @@ public class ServicesFromTheStartTests : IDisposable
 	[Fact]
 	public void SavedGameShowsInItsSlotAndLoads()
 	{
-		Session.Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
-			"click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 100",
-			"key Escape", "click UI Root/Settings(Clone)/PC/MainMenu", "click UI Root/Question(Clone)/Buttons/True", "wait 30",
+		Session.Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
+			"click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 300",
+			"key Escape", "click UI Root/Settings(Clone)/PC/MainMenu", "click UI Root/Question(Clone)/Buttons/True", "wait 90",
 			"click UI Root/MainMenu/Main/Start");
 
 		Assert.Equal("Alex", Label("UI Root/MainMenu/SaveGame/Slot1/Name"));
 		Assert.EndsWith(" - Day: 1", Label("UI Root/MainMenu/SaveGame/Slot1/Date"));
 
-		Session.Run("click UI Root/MainMenu/SaveGame/Slot1", "wait 30");
+		Session.Run("click UI Root/MainMenu/SaveGame/Slot1", "wait 90");
 		Assert.False(ZombieManager.exception);
 		Assert.Equal("Student", ZombieManager.GetInstance().partyManager.party[0].mCombatantID);
 		Assert.Single(ZombieManager.GetInstance().partyManager.party);

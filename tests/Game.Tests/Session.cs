@@ -17,7 +17,7 @@ public static class Session
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
         Host.LevelLoader = Levels.Load;
         Application.LoadLevel(0);
-        Run("wait 3");
+        Run("wait 9");
     }
 
     public static void Run(params string[] commands)
@@ -29,8 +29,8 @@ public static class Session
     public static ZombieManager NewGame()
     {
         Start();
-        Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 30",
-            "click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 100");
+        Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
+            "click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 300");
         return ZombieManager.GetInstance();
     }
 }

@@ -18,17 +18,17 @@ public class StoryTests
     /// <summary>The main character takes the guard job and the day ends, as the camp's Jobs page does it.</summary>
     static void NextDay()
     {
-        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 5");
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15");
         JobShowcase guard = Array.Find(UnityEngine.Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Waechter);
         UICamera.HostClick(guard.gameObject);
-        Session.Run("wait 5");
+        Session.Run("wait 15");
         GameObject question = GameObject.Find("Question(Clone)");
         if (question == null || !question.activeSelf)
         {
             UICamera.HostClick(guard.gameObject);   // he kept yesterday's job: the first click took him off it
-            Session.Run("wait 5");
+            Session.Run("wait 15");
         }
-        Session.Run("click UI Root/Question(Clone)/Buttons/True", "wait 100");
+        Session.Run("click UI Root/Question(Clone)/Buttons/True", "wait 300");
     }
 
     static NGUIDialogueUI DialogueUI { get { return DialogueManager.Instance.dialogueUI; } }
@@ -51,7 +51,7 @@ public class StoryTests
                 seen += DialogueUI.lineLabel.text + "\n";
                 UICamera.HostClick(DialogueUI.continueButton);
             }
-            Session.Run("wait 25");
+            Session.Run("wait 75");
         }
         return seen;
     }
@@ -105,7 +105,7 @@ public class StoryTests
     {
         DeerProcess deer = new DeerProcess();
         deer.Start();
-        Session.Run("wait 5");
+        Session.Run("wait 15");
         GameObject popup = GameObject.Find("Popup(Clone)");
         Assert.True(popup.activeSelf);
         string seen = PlayDialogues("leave");
@@ -121,7 +121,7 @@ public class StoryTests
         NotificationManager.DisplayNotification("NoMedals", "NoMedals_desc", 1f);
         Notification n = UnityEngine.Object.FindObjectOfType<Notification>();
         Assert.Equal("NoMedals", n.Headline.text);
-        Session.Run("wait 60");
+        Session.Run("wait 180");
         Assert.Null(UnityEngine.Object.FindObjectOfType<Notification>());
     }
 }
