@@ -2,6 +2,7 @@
 // commands, and a new game played to the camp of day 1.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 public static class Session
@@ -11,7 +12,12 @@ public static class Session
     {
         Host.Reset();
         ZombieManager.exception = false;
-        GuiTooltip.showTooltip = false; // a static that a hover in an earlier test's level may leave set
+        // statics that an earlier test's level may leave set: a pending tooltip, open events still
+        // listening for buttons and dialogues
+        GuiTooltip.showTooltip = false;
+        EventProcess.ClearAllEvents();
+        DialogueQueue.CleanEvents();
+        typeof(ButtonClickNotificator).GetField("ButtonClick", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         string data = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
