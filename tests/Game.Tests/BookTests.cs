@@ -116,28 +116,9 @@ public class BookTests
 // The Book from the camp of a new game, as a player uses it: its pages, their buttons, the shared
 // question, tooltip and popup.
 [Collection("Game")]
-public class BookCampTests
+public class BookCampTests : CampSession
 {
-	const string B = "UI Root/Book(Clone)";
-	readonly ZombieCamp camp;
-	readonly ZombieCombatant player;
 
-	public BookCampTests()
-	{
-		camp = Session.NewGame().partyManager;
-		player = (ZombieCombatant)camp.party[0];
-	}
-
-	static void Click(GameObject go)
-	{
-		UICamera.HostClick(go);
-		Session.Run("wait 9");
-	}
-
-	static ItemShowcase Card(Page page, Item item)
-	{
-		return System.Array.Find(page.GetComponentsInChildren<ItemShowcase>(), c => c.Item == item);
-	}
 
 	[Fact]
 	public void CampOpensTheBookAndTabsMoveBetweenPages()

@@ -28,28 +28,9 @@ public class RulesBLootTests
 }
 
 [Collection("Game")]
-public class RulesBTests
+public class RulesBTests : CampSession
 {
-	const string B = "UI Root/Book(Clone)";
-	readonly ZombieCamp camp;
-	readonly ZombieCombatant player;
 
-	public RulesBTests()
-	{
-		camp = Session.NewGame().partyManager;
-		player = (ZombieCombatant)camp.party[0];
-	}
-
-	static void Click(GameObject go)
-	{
-		UICamera.HostClick(go);
-		Session.Run("wait 9");
-	}
-
-	static ItemShowcase Card(Page page, Item item)
-	{
-		return Array.Find(page.GetComponentsInChildren<ItemShowcase>(), c => c.Item == item);
-	}
 
 	[Fact]
 	public void JobLevelCountsTheLevelsMetInARowAndSlotsCostsAndTalentsGateTheJob()

@@ -40,3 +40,28 @@ public static class Session
         return ZombieManager.GetInstance();
     }
 }
+
+/// <summary>A new game's camp, for the tests that play in it and its Book.</summary>
+public abstract class CampSession
+{
+    protected const string B = "UI Root/Book(Clone)";
+    protected readonly ZombieCamp camp;
+    protected readonly ZombieCombatant player;
+
+    protected CampSession()
+    {
+        camp = Session.NewGame().partyManager;
+        player = (ZombieCombatant)camp.party[0];
+    }
+
+    protected static void Click(GameObject go)
+    {
+        UICamera.HostClick(go);
+        Session.Run("wait 9");
+    }
+
+    protected static ItemShowcase Card(Page page, Item item)
+    {
+        return Array.Find(page.GetComponentsInChildren<ItemShowcase>(), c => c.Item == item);
+    }
+}
