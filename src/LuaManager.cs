@@ -23,7 +23,8 @@ public class LuaManager
     /// <summary>
     /// Registers the functions that the dialogues' Lua scripts and conditions call: Reaction runs a
     /// quest reaction (e.g. SpecialData, which hands the player's choice to the running special event),
-    /// the CampEvent functions answer the camp's trade offer.
+    /// the CampEvent functions answer the camp's trade offer, and the camp-selection functions of
+    /// DialogueQueue let the player pick the camp member whom a trade gives to.
     /// </summary>
     private LuaManager()
     {
@@ -31,6 +32,10 @@ public class LuaManager
         Lua.RegisterFunction("CampEventPossible", this, GetType().GetMethod("CampEventPossible"));
         Lua.RegisterFunction("CampEventExecute", this, GetType().GetMethod("CampEventExecute"));
         Lua.RegisterFunction("CampEventDecline", this, GetType().GetMethod("CampEventDecline"));
+        foreach (string name in new[] { "PrepareCampSelection", "NextCampSelection", "SendCampSelection", "ExecuteCampSelection", "GetCampSelIndex" })
+        {
+            Lua.RegisterFunction(name, this, GetType().GetMethod(name));
+        }
     }
 
     public void RunReaction(string type, string arg1, string arg2)
@@ -54,6 +59,31 @@ public class LuaManager
     public void CampEventDecline()
     {
         ZombieManager.GetInstance().currentCampEvent.Decline();
+    }
+
+    public void PrepareCampSelection(bool excludePlayer)
+    {
+        DialogueQueue.GetInstance().PrepareCampSelection(excludePlayer);
+    }
+
+    public void NextCampSelection()
+    {
+        DialogueQueue.GetInstance().NextCampSelection();
+    }
+
+    public void SendCampSelection(int i)
+    {
+        DialogueQueue.GetInstance().SendCampSelection(i);
+    }
+
+    public void ExecuteCampSelection()
+    {
+        DialogueQueue.GetInstance().ExecuteCampSelection();
+    }
+
+    public int GetCampSelIndex()
+    {
+        return DialogueQueue.GetInstance().GetCampSelIndex();
     }
 
     public void SetPlayerKnows(string key, bool value)

@@ -16,11 +16,11 @@ public class PartyManager
     public ShopTier[] shopTiers;
 	[System.Xml.Serialization.XmlArrayItemAttribute("Item")]
     [System.Xml.Serialization.XmlArrayAttribute("Shop")]
-    public List<Item> shop;
+    public List<Item> shop = new List<Item>();
 	public int currentTier;
     [System.Xml.Serialization.XmlArrayAttribute("NextShop")]
     [System.Xml.Serialization.XmlArrayItemAttribute("Item")]
-    public List<Item> nextShop;
+    public List<Item> nextShop = new List<Item>();
     [System.Xml.Serialization.XmlIgnoreAttribute]
 	public List<Combatant> party = new List<Combatant>();
 	[System.Xml.Serialization.XmlIgnoreAttribute]

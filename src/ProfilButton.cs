@@ -42,7 +42,8 @@ public class ProfilButton : MonoBehaviour {
         {
             SaveContainer save;
 
-            SaveLoadXML.Load("Save" + profilNummer, out save);
+            if (!SaveLoadXML.Load("Save" + profilNummer, out save))
+                SaveLoadXML.Load(ZombieManager.LatestBackup(), out save);
 
             if (save.progress.dead || save.camp.saver.Count == 0)
             {
@@ -84,7 +85,7 @@ public class ProfilButton : MonoBehaviour {
     {
         SaveContainer save;
 
-        if (File.Exists(Application.persistentDataPath + "/Save" + profilNummer + ".xml") && SaveLoadXML.CheckFile("Save" + profilNummer) && SaveLoadXML.Load("Save" + profilNummer, out save))
+        if (File.Exists(Application.persistentDataPath + "/Save" + profilNummer + ".xml") && SaveLoadXML.CheckFile("Save" + profilNummer) && (SaveLoadXML.Load("Save" + profilNummer, out save) || SaveLoadXML.Load(ZombieManager.LatestBackup(), out save)))
         {
             buttonReset.enabled = true;
 

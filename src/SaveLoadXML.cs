@@ -68,7 +68,7 @@ public class SaveLoadXML : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns true and fills conti when deserialization succeeds. On the three exception types
+    /// Returns true and fills conti when deserialization succeeds. On the four exception types
     /// caught below it returns false with conti null. Any other exception reaches the caller.
     /// </summary>
     public static bool Load(string filename, out SaveContainer conti)
@@ -107,6 +107,11 @@ public class SaveLoadXML : MonoBehaviour
         }
         catch (XmlException)
         {
+            output = false;
+        }
+        catch (InvalidOperationException)
+        {
+            // XmlSerializer wraps an error in the document (a cut file) in this exception.
             output = false;
         }
         finally

@@ -180,9 +180,17 @@ public class ZombieManager : ManagerSama
 		try {
 			Load("Save" + saveGame);
 		} catch (Exception) {
-			Load("Backup");
+			Load(LatestBackup());
 		}
 	}
+
+    /// <summary>
+    /// The backup that Save wrote last: "Backup0" or "Backup1" (the day's parity).
+    /// </summary>
+    public static string LatestBackup() {
+        string path = Application.persistentDataPath + "/Backup";
+        return File.GetLastWriteTimeUtc(path + "1.xml") > File.GetLastWriteTimeUtc(path + "0.xml") ? "Backup1" : "Backup0";
+    }
 
     /// <summary>
     /// Stets neuen Spielstart
