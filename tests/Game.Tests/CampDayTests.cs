@@ -1,0 +1,185 @@
+// The camp's day from the start: its reports (starvation and death, warnings, failed quests, the defense
+// report), items that the trader and the camp trade offer, a trade given to a chosen member, an amount
+// question, and a cut save that loads from its backup.
+using System;
+using System.IO;
+using System.Linq;
+using PixelCrushers.DialogueSystem;
+using PixelCrushers.DialogueSystem.NGUI;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class CampDayTests : CampSession
+{
+    /// <summary>The main character takes the guard job and agrees, as the camp's Jobs page does it.</summary>
+    static void NextDay()
+    {
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15",
+            "click " + B + "/Right/Jobs/Selection/Grid/Job(Clone)[5]", "wait 15", "click UI Root/Question(Clone)/Buttons/True", "wait 300");
+    }
+
+    /// <summary>Plays the day's dialogues, choosing the response whose text holds the first choice offered; returns the lines seen.</summary>
+    static string PlayDialogues(params string[] choices)
+    {
+        NGUIDialogueUI ui = DialogueManager.Instance.dialogueUI;
+        string seen = "";
+        for (int idle = 0; idle < 3 || (ZombieManager.GetInstance().eventing && idle < 60); idle++)   // till the day's events are over
+        {
+            while (DialogueManager.IsConversationActive)
+            {
+                idle = 0;
+                if (ui.responseMenu.activeSelf)
+                {
+                    if (ui.subtitlePanel.activeSelf) seen += ui.lineLabel.text + "\n";
+                    string choice = Array.Find(choices, c => ui.responseButtons.Exists(r => r.gameObject.activeSelf && r.label.text.Contains(c))) ?? "";
+                    NGUIResponseButton b = ui.responseButtons.Find(r => r.gameObject.activeSelf && r.label.text.Contains(choice));
+                    seen += "> " + b.label.text + "\n";
+                    UICamera.HostClick(b.gameObject);
+                }
+                else if (ui.subtitlePanel.activeSelf)
+                {
+                    seen += ui.lineLabel.text + "\n";
+                    UICamera.HostClick(ui.continueButton);
+                }
+                Session.Run("wait 30");
+            }
+            Session.Run("wait 30");
+        }
+        return seen;
+    }
+
+    /// <summary>A second member in the camp (not in the party), as a survivor who joins it.</summary>
+    ZombieCombatant Companion(string id)
+    {
+        ZombieCombatant c = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Engineer"))).GetComponent<ZombieCombatant>();
+        c.mainCharacter = false;
+        c.mCombatantID = id;
+        c.CombatantStart();
+        camp.AddCombatant(c);
+        return c;
+    }
+
+    [Fact]
+    public void AStarvedMemberGetsTheDeathScreenAndReportsAndTheFoodWarningFollows()
+    {
+        ZombieCombatant engineer = Companion("Engineer");
+        engineer.healthPoints = 1;
+        camp.UpdateRessource(Ressource.Food, 1 - camp.GetRessource(Ressource.Food));   // the guard job's cost, and no more
+        NextDay();
+        string seen = PlayDialogues();
+
+        Assert.False(ZombieManager.exception);
+        Assert.Equal(CombatantState.Hungry, player.state);
+        Assert.DoesNotContain(engineer, camp.combatants);
+        Assert.Equal("Engineer", GameObject.Find("UI Root/DeathScreen(Clone)/Name").GetComponent<UILabel>().text);
+        Assert.Contains("Placeholder: Engineer has died.\nPlaceholder: the camp buries Engineer.\n", seen);
+        Assert.Contains("Placeholder: the food runs low: " + camp.GetRessource(Ressource.Food) + " left.", seen);   // CampWarning's line for PlayerKnows["FoodWarning"]
+        Assert.DoesNotContain("a warning about the camp", seen);
+
+        Session.Run("click UI Root/DeathScreen(Clone)/Continue");
+        Assert.Null(GameObject.Find("UI Root/DeathScreen(Clone)"));   // hidden
+    }
+
+    [Fact]
+    public void TheDefenseReportEndsTheDaysJobs()
+    {
+        NextDay();
+        Assert.Equal(Combatant.Job.Waechter, player.job.ident);   // while the day's events play
+        PlayDialogues("decline");
+
+        Assert.Null(player.job);
+        Assert.False(camp.Organigram.ContainsKey(Combatant.Job.Waechter));
+    }
+
+    [Fact]
+    public void ATimedQuestMakesTrishSickAndFailsWhenItsDayHasPassed()
+    {
+        ZombieCombatant trish = Companion("Trish");
+        camp.UpdateRessource(Ressource.Food, 20);
+        for (int day = 1; day < 4; day++)
+        {
+            NextDay();
+            PlayDialogues("decline");
+        }
+        Assert.Equal(4, ZombieManager.GetInstance().Day);
+        Assert.Equal(CombatantState.Sick, trish.state);
+        Assert.Equal(Quest.State.Initialized, ZombieManager.GetInstance().questManager.GetActiveQuestById("Quest_Sick").state);
+
+        NextDay();
+        string seen = PlayDialogues("decline");
+        Assert.Contains("Placeholder: the medicine came too late.", seen);
+        Assert.Null(ZombieManager.GetInstance().questManager.GetActiveQuestById("Quest_Sick"));
+        Assert.False(ZombieManager.GetInstance().questManager.GetQuestResultValue("Quest_Sick"));
+        Assert.Equal("Quest_Failed", GuiQuestNotification.GetInstance().caption.text);
+    }
+
+    [Fact]
+    public void TheTradersNextTierAndTheCampTradeOfferPiecesAndMedicine()
+    {
+        UnityEngine.Random.InitState(7);   // the day's trade offers a syringe
+        NextDay();
+        string seen = PlayDialogues("accept");
+        Assert.Contains("Placeholder: the trade is done.", seen);
+        Assert.Contains(camp.consumeables.items, i => i is Syringe);
+
+        Assert.Equal(1, camp.currentTier);
+        camp.UpdateRessource(Ressource.Mats, 100);
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Trader");
+        GuiShop shop = Book.Instance.Left.GetComponentInChildren<GuiShop>();
+        Assert.All(camp.shopItems, i => Assert.True(i is CraftingPiece || i is Consumable || i is TrapMun, i.GetType().Name));
+        Item offer = camp.shopItems[0];
+        Click(Card(shop, offer).gameObject);
+        Session.Run("click " + B + "/Left/Shop/Buy");
+        Assert.DoesNotContain(offer, camp.shopItems);
+        Assert.Contains(camp.GetAllItems().Concat(camp.consumeables.items), i => i.GetType() == offer.GetType());
+    }
+
+    [Fact]
+    public void ATrainingTradeGivesTheLevelToTheChosenMember()
+    {
+        ZombieCombatant engineer = Companion("Engineer");
+        int level = engineer.Level, playerLevel = player.Level;
+        UnityEngine.Random.InitState(4);   // the day's trade is the training
+        NextDay();
+        int food = camp.GetRessource(Ressource.Food);
+        string seen = PlayDialogues("Engineer accepts", "accept");
+
+        Assert.Contains("Placeholder: who is trained?\n> Engineer accepts.\nPlaceholder: Engineer is trained.\n", seen);
+        Assert.Equal(level + 1, engineer.Level);
+        Assert.Equal(playerLevel, player.Level);
+        Assert.Equal(food - 2, camp.GetRessource(Ressource.Food));
+    }
+
+    [Fact]
+    public void DroppingAStackAsksHowMany()
+    {
+        WeaponPiece pieces = new WeaponPiece(0, 3);
+        camp.AddItem(pieces);
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "click " + B + "/Navigation/CampInventory");
+        Click(Card(GuiPartyInventory.Instance, pieces).gameObject);
+        Session.Run("click " + B + "/Right/CampInventory/Sell");
+        Assert.Equal("Drop how many?", GameObject.Find("UI Root/AmountQuestion(Clone)/Text").GetComponent<UILabel>().text);
+
+        Session.Run("click UI Root/AmountQuestion(Clone)/Increase", "click UI Root/AmountQuestion(Clone)/Buttons/True");
+        Assert.Equal(1, camp.CountCraftingItems(GuiList.ItemType.weaponpiece, 0));
+        Assert.Null(GameObject.Find("UI Root/AmountQuestion(Clone)"));   // hidden
+    }
+
+    [Fact]
+    public void ACutSaveLoadsFromItsBackup()
+    {
+        Session.Run("key Escape", "click UI Root/Settings(Clone)/PC/MainMenu", "click UI Root/Question(Clone)/Buttons/True", "wait 90");
+        string save = Path.Combine(Application.persistentDataPath, "Save1.xml");
+        byte[] bytes = File.ReadAllBytes(save);
+        File.WriteAllBytes(save, bytes[..(bytes.Length / 2)]);
+
+        Session.Run("click UI Root/MainMenu/Main/Start");
+        Assert.Equal("Alex", GameObject.Find("UI Root/MainMenu/SaveGame/Slot1/Name").GetComponent<UILabel>().text);
+        Session.Run("click UI Root/MainMenu/SaveGame/Slot1", "wait 90");
+
+        Assert.False(ZombieManager.exception);
+        Assert.Equal("Student", ZombieManager.GetInstance().partyManager.party[0].mCombatantID);
+        Assert.Equal("Day: 1", GameObject.Find("UI Root/GuiIngameMenu(Clone)/Main/Day").GetComponent<UILabel>().text);
+    }
+}
