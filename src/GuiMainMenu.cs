@@ -29,6 +29,7 @@ public class GuiMainMenu : Page
 
     public void Start()
     {
+        Settings.Load();
         ShowSaveMenu(false);
         if (mainmenuMusic != null)
         {

@@ -11,6 +11,8 @@ public class GuiSubSettings : MonoBehaviour
 	public UISlider sound;
 	public UIButton mainMenu;
 	public UILabel currentLang;
+	public UIGrid resolutions;
+	public ResolutionButton resolutionButton;
     public GameObject[] onlyOnDebug;
 
 	[Tooltip("These Elements will be hidden in a non-drm version")]
@@ -26,6 +28,12 @@ public class GuiSubSettings : MonoBehaviour
 		music.onDragFinished += SetMusicVolume;
 		sound.onDragFinished += SetSoundVolume;
 		sound.onDragFinished += parent.PlayTestSound;
+
+		foreach (Resolution res in Screen.resolutions)
+		{
+			NGUITools.AddChild(resolutions.gameObject, resolutionButton.gameObject).GetComponent<ResolutionButton>().SetButton(res);
+		}
+		resolutions.Reposition();
 	}
 	
 	private void OnEnable()

@@ -48,6 +48,10 @@ public class IntroUI : MonoBehaviour
 		// Without a ZombieManager the submitted name is ignored.
 		if(ZombieManager.GetInstance() != null)
 		{       
+			CharSelectionController choice = charSelectionPanel.GetComponent<CharSelectionController>();
+			ZombieManager.GetInstance().tutorial = !choice.tut.value;
+			Progress.Instance.hardcore = choice.hardcore.value;
+			Progress.Instance.casual = choice.casual.value;
 			// Porät auswählen
 			ZombieManager.GetInstance().InitPlayer(value, playerCharacter, GetPortrait(playerCharacter));
 		}

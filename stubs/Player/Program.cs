@@ -23,6 +23,7 @@ public static class Program
             Console.WriteLine("> " + line);
             if (!Do(line)) break;
         }
+        Host.Quit();
         return 0;
     }
 
@@ -40,6 +41,7 @@ public static class Program
         switch (verb)
         {
             case "quit":
+                Host.Quit();
                 return false;
             case "show":
                 Show.Print(Console.Out);
@@ -78,7 +80,8 @@ public static class Program
                 return true;
         }
         Frames(FramesPerCommand);
-        return true;
+        if (Host.QuitRequested) Host.Quit();
+        return !Host.QuitRequested;
     }
 
     /// <summary>Finds an active object by its path from a root ("Root/Child/Leaf").</summary>

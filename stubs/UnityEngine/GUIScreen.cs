@@ -1,4 +1,4 @@
-// Stand-in for Unity's Screen: a 1920x1080 display; SetResolution changes the window's size.
+// Stand-in for Unity's Screen: a 1920x1080 display with three modes; SetResolution changes the window's size.
 namespace UnityEngine
 {
     public static class Screen
@@ -9,7 +9,15 @@ namespace UnityEngine
 
         // The display's own mode.
         public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080, refreshRate = 60 }; } }
-        public static Resolution[] resolutions { get { return new Resolution[] { currentResolution }; } }
+        // The modes it offers, smallest first, as Unity lists them.
+        public static Resolution[] resolutions
+        {
+            get
+            {
+                return new Resolution[] { new Resolution { width = 1280, height = 720, refreshRate = 60 },
+                    new Resolution { width = 1600, height = 900, refreshRate = 60 }, currentResolution };
+            }
+        }
 
         [System.Obsolete("Use Cursor.lockState")]
         public static bool lockCursor { get; set; }

@@ -198,6 +198,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Ends the player as Unity does at quit: OnApplicationQuit, then every object destroyed.</summary>
+        public static void Quit()
+        {
+            foreach (var b in Behaviours()) if (!b.destroyed) Messages.Call(b, "OnApplicationQuit");
+            foreach (var root in Roots) DestroyNow(root);
+        }
+
         /// <summary>Destroys every object and clears the stand-in's state, for a fresh test.</summary>
         public static void Reset()
         {
@@ -209,6 +216,7 @@ namespace UnityEngine
             pendingLevel = null;
             fixedTime = 0f;
             QuitRequested = false;
+            Screen.SetResolution(1920, 1080, true);
             Time.Reset();
             Application.loadedLevel = 0;
             Application.logCallback = null;

@@ -1,0 +1,107 @@
+// The main menu, its settings across a restart, a new game's options and the tutorial, played from
+// the start.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class MenuAndTutorialTests : IDisposable
+{
+    const string S = "UI Root/Settings(Clone)";
+
+    public MenuAndTutorialTests()
+    {
+        Session.Start();
+    }
+
+    public void Dispose()
+    {
+        Settings.language = Settings.Language.English;
+    }
+
+    static string Screen()
+    {
+        var o = new StringWriter();
+        Show.Print(o);
+        return o.ToString();
+    }
+
+    /// <summary>The player started again on the same data folder: a new process knows no settings.</summary>
+    static void Restart()
+    {
+        Settings.musicVolume = 1f;
+        Settings.language = Settings.Language.English;
+        Host.Reset();
+        Host.LevelLoader = Levels.Load;
+        Application.LoadLevel(0);
+        Session.Run("wait 9");
+    }
+
+    [Fact]
+    public void QuickStartAndHardcoreAreTakenIntoTheNewGame()
+    {
+        Session.Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
+            "click UI Root/Intro/CharSelection/Tutorial", "click UI Root/Intro/CharSelection/Hardcore",
+            "click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 300");
+
+        ZombieManager zm = ZombieManager.GetInstance();
+        Assert.False(zm.tutorial);
+        Assert.True(Progress.Instance.hardcore);
+        Assert.False(Progress.Instance.casual);
+        Assert.Equal(3, zm.partyManager.party[0].Level);
+        Assert.Contains(zm.partyManager.GetAllItems(), i => i is Pistol);
+        Assert.True(GuiIngameMenu.Instance.mainMenu.activeInHierarchy);
+    }
+
+    [Fact]
+    public void MainMenuHasNoUpgradesButton()
+    {
+        string menu = Screen();
+        Assert.Contains("button UI Root/MainMenu/Main/Start", menu);
+        Assert.DoesNotContain("Upgrades", menu);
+    }
+
+    [Fact]
+    public void CreditsOpenAndGoBackToTheMenu()
+    {
+        Session.Run("click UI Root/MainMenu/Main/Credits");
+        string credits = Screen();
+        Assert.Contains("label  UI Root/MainMenu/Credits/Scroll/Text: ", credits);
+        Assert.DoesNotContain("UI Root/MainMenu/Main/", credits);
+
+        Session.Run("click UI Root/MainMenu/Credits/Back");
+        string menu = Screen();
+        Assert.Contains("button UI Root/MainMenu/Main/Credits", menu);
+        Assert.DoesNotContain("UI Root/MainMenu/Credits/", menu);
+    }
+
+    [Fact]
+    public void SettingsChangedInTheMenuSurviveQuitAndRestart()
+    {
+        Session.Run("click UI Root/MainMenu/Main/Settings", "click " + S + "/PC/Music", "key LeftArrow",
+            "click " + S + "/PC/Language", "click " + S + "/LanguagePopup/German", "click " + S + "/LanguagePopup/Close",
+            "click " + S + "/PC/Close", "click UI Root/MainMenu/Main/Quit");
+        Assert.Empty(Host.Roots);
+
+        Restart();
+        Session.Run("click UI Root/MainMenu/Main/Settings");
+        string settings = Screen();
+        Assert.Contains("slider " + S + "/PC/Music = 0.9", settings);
+        Assert.Contains("label  " + S + "/PC/Language/Current: Deutsch", settings);
+    }
+
+    [Fact]
+    public void ChosenResolutionIsAppliedAndKept()
+    {
+        Session.Run("click UI Root/MainMenu/Main/Settings");
+        Assert.Contains("label  " + S + "/PC/Resolutions/ResolutionButton(Clone)[0]: 1280x720", Screen());
+        Session.Run("click " + S + "/PC/Resolutions/ResolutionButton(Clone)[1]");
+        Assert.Equal(1600, UnityEngine.Screen.width);
+        Session.Run("click " + S + "/PC/Close", "quit");
+
+        Restart();
+        Assert.Equal(1600, UnityEngine.Screen.width);
+        Assert.Equal(900, UnityEngine.Screen.height);
+    }
+}
