@@ -99,6 +99,8 @@ public class ManagerSama : MonoBehaviour
         zm.campDefensePrefab = constructor.CampDefense;
         zm.tradeList = new List<CampEvent>(constructor.TradeList);
         zm.ZTutorial = constructor.Tutorial;
+        // the scene's references of the tutorial's steps to this manager
+        foreach (DungeonStarter starter in constructor.Tutorial.GetComponentsInChildren<DungeonStarter>(true)) starter.manager = this;
 
         LuaManager.GetInstance();
         zm.ZombieManagerLoadAwake();

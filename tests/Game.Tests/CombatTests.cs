@@ -300,7 +300,7 @@ public class AdventureTests : System.IDisposable
     public void TravelToTheHighwayAndFight()
     {
         Run("wait 9", "click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
-            "click UI Root/Intro/CharSelection/Submit", "wait 90");
+            "click UI Root/Intro/CharSelection/Tutorial", "click UI Root/Intro/CharSelection/Submit", "wait 90");
         Random.InitState(7);
         ZombieManager zm = ZombieManager.GetInstance();
         zm.adventureManager.AllowDungeon("Highway_day"); // as the story opens it

@@ -104,4 +104,32 @@ public class MenuAndTutorialTests : IDisposable
         Assert.Equal(1600, UnityEngine.Screen.width);
         Assert.Equal(900, UnityEngine.Screen.height);
     }
+
+    [Fact]
+    public void TheTutorialRunsFromANewGameToTheCamp()
+    {
+        const string T = "ZombieTutorialManager(Clone)/Hint/", C = "click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue";
+        Session.Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
+            "click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 60");
+        ZombieManager zm = ZombieManager.GetInstance();
+        Assert.True(zm.tutorial);
+        string welcome = Screen();
+        Assert.Contains("Line: Placeholder: the tutorial's welcome.", welcome); // its condition: the Submit_Name trigger
+        Assert.Contains("label  " + T + "Text: Placeholder tutorial: welcome to the camp.", welcome);
+
+        Session.Run(C, "wait 30", "click " + T + "Next", "wait 30", "click " + T + "Equip", "wait 30");
+        Assert.Equal(2, zm.partyManager.GetAllItems().FindAll(i => i is MeleeWeapon).Count);
+        Assert.Contains("Line: Placeholder: the tutorial's weapon is equipped.", Screen()); // the Equip_1 trigger
+
+        Session.Run(C, "wait 30", "click " + T + "Next", "wait 120");
+        Assert.Equal("TutorialDungeon", zm.adventureManager.currentDungeon.mDungeonID);
+        Assert.Contains("button " + T + "Camp", Screen());
+
+        Session.Run("click " + T + "Camp", "wait 300");
+        Assert.False(zm.tutorial);
+        Assert.Null(ZombieTutorialManager.Instance);
+        Assert.True(GuiIngameMenu.Instance.mainMenu.activeInHierarchy);
+        Assert.Equal("Day: 1", GuiIngameMenu.Instance.dayCounter.label.text);
+        Assert.False(ZombieManager.exception);
+    }
 }

@@ -116,7 +116,7 @@ public class ServicesFromTheStartTests : IDisposable
 	public void SavedGameShowsInItsSlotAndLoads()
 	{
 		Session.Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
-			"click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 300",
+			"click UI Root/Intro/CharSelection/Tutorial", "click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 300",
 			"key Escape", "click UI Root/Settings(Clone)/PC/MainMenu", "click UI Root/Question(Clone)/Buttons/True", "wait 90",
 			"click UI Root/MainMenu/Main/Start");
 
