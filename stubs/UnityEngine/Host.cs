@@ -198,10 +198,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Ends the player as Unity does at quit: OnApplicationQuit, then every object destroyed.</summary>
+        /// <summary>Ends the player as Unity does at quit: every object destroyed (OnDisable, OnDestroy).</summary>
         public static void Quit()
         {
-            foreach (var b in Behaviours()) if (!b.destroyed) Messages.Call(b, "OnApplicationQuit");
             foreach (var root in Roots) DestroyNow(root);
         }
 
