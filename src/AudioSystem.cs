@@ -3,8 +3,8 @@ using System.Collections;
 
 /// <summary>
 /// Plays the game's sound effects and its music. The scene-wide instance is created on first use
-/// and survives level loads. Effects are the clips "Audio/&lt;SoundFX&gt;" at the sound volume; music
-/// plays looped at the music volume and follows its changes.
+/// and survives level loads. Effects are the clips "Audio/&lt;SoundFX&gt;", each on an object of its own
+/// whose AudioEffectsAdjustVolume sets the sound volume; music plays looped, scaled by SoundVolume.
 /// </summary>
 public class AudioSystem : MonoBehaviour
 {
@@ -54,26 +54,19 @@ public class AudioSystem : MonoBehaviour
         music = gameObject.AddComponent<AudioSource>();
         music.playOnAwake = false;
         music.loop = true;
-        music.volume = Settings.musicVolume;
-        Settings.musicVolumeChanged += OnMusicVolume;
+        gameObject.AddComponent<SoundVolume>().isMusic = true;
     }
 
     void OnDestroy()
     {
-        Settings.musicVolumeChanged -= OnMusicVolume;
         if (instance == this)
         {
             instance = null;
         }
     }
 
-    void OnMusicVolume(float volume)
-    {
-        music.volume = volume;
-    }
-
     /// <summary>
-    /// Plays one effect on a source of its own and removes the source when the clip is over.
+    /// Plays one effect on an object of its own and removes the object when the clip is over.
     /// </summary>
     public IEnumerator PlayEffect(SoundFX fx)
     {
@@ -82,16 +75,18 @@ public class AudioSystem : MonoBehaviour
         {
             yield break;
         }
-        AudioSource source = gameObject.AddComponent<AudioSource>();
+        GameObject effect = new GameObject(fx.ToString());
+        effect.transform.parent = transform;
+        AudioSource source = effect.AddComponent<AudioSource>();
         source.playOnAwake = false;
         source.clip = clip;
-        source.volume = Settings.soundVolume;
+        effect.AddComponent<AudioEffectsAdjustVolume>();
         source.Play();
         while (source.isPlaying)
         {
             yield return null;
         }
-        Destroy(source);
+        Destroy(effect);
     }
 
     /// <summary>
@@ -109,7 +104,6 @@ public class AudioSystem : MonoBehaviour
         }
         music.Stop();
         music.clip = clip;
-        music.volume = Settings.musicVolume;
         music.Play();
     }
 }

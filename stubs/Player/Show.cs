@@ -1,4 +1,4 @@
-// The start's `show`: prints what a player would see of the active UI.
+// The start's `show`: prints what a player would see of the active UI, and the sounds that play.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -55,6 +55,8 @@ public static class Show
                 o.WriteLine($"toggle {path} = {toggle.value}");
             foreach (var button in go.GetComponents<UIButton>())
                 o.WriteLine($"button {path}" + (button.isEnabled ? "" : " (disabled)"));
+            foreach (var source in go.GetComponents<AudioSource>())
+                if (source.enabled && source.isPlaying) o.WriteLine($"sound  {path}: {source.clip.name} (volume {source.volume:0.##})");
         }
         foreach (var caption in GUI.HostCaptions)
             o.WriteLine($"gui    \"{caption}\"");
