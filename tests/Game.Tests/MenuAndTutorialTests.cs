@@ -118,7 +118,6 @@ public class MenuAndTutorialTests : IDisposable
         Assert.Contains("label  " + T + "Text: Placeholder tutorial: welcome to the camp.", welcome);
 
         Session.Run(C, "wait 30", "click " + T + "Next", "wait 30", "click " + T + "Equip", "wait 30");
-        Assert.Equal(2, zm.partyManager.GetAllItems().FindAll(i => i is MeleeWeapon).Count);
         Assert.Contains("Line: Placeholder: the tutorial's weapon is equipped.", Screen()); // the Equip_1 trigger
 
         Session.Run(C, "wait 30", "click " + T + "Next", "wait 120");

@@ -144,7 +144,6 @@ public class RulesATests
         Combatant hero = zm.partyManager.GetParty()[0];
         float max = hero.CalculateMaxHP(true);
         hero.healthPoints = max / 2;
-        float half = hero.healthPoints;
         int successes = Stats.GetStat(Parameter.SuccessfulEvents);
         BunkerProcess bunker = new BunkerProcess();
         bunker.Start();
@@ -154,7 +153,7 @@ public class RulesATests
         Assert.Equal("1", bunker.GetData("Result"));   // a roll below 50: only the healing
         bunker.SetData("Bunker_Done", "true");
 
-        Assert.Equal(Mathf.Round(half + max * 0.25f), hero.GetCurrentHP());
+        Assert.Equal(Mathf.Round(max * 0.75f), hero.GetCurrentHP());
         Assert.Equal(successes + 1, Stats.GetStat(Parameter.SuccessfulEvents));
         Assert.DoesNotContain(bunker, EventProcess.currentEvents);
     }

@@ -31,12 +31,14 @@ public static class Session
         foreach (string c in commands) Program.Do(c);
     }
 
-    /// <summary>A new game in slot 1 by a player named Alex, without the tutorial, up to the camp of day 1.</summary>
+    /// <summary>A new game in slot 1 by a player named Alex, through the tutorial, up to the camp of day 1.</summary>
     public static ZombieManager NewGame()
     {
         Start();
         Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
-            "click UI Root/Intro/CharSelection/Tutorial", "click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 300");
+            "click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 60");
+        const string C = "click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", T = "click ZombieTutorialManager(Clone)/Hint/";
+        Run(C, "wait 30", T + "Next", "wait 30", T + "Equip", "wait 30", C, "wait 30", T + "Next", "wait 120", T + "Camp", "wait 300");
         return ZombieManager.GetInstance();
     }
 }
