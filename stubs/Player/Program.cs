@@ -58,8 +58,11 @@ public static class Program
                 if (Find(rest, out var pressed)) UICamera.HostPress(pressed);
                 break;
             case "drag":
-                var parts = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length == 2 && Find(parts[0], out var from) && Find(parts[1], out var to)) UICamera.HostDrag(from, to);
+                // paths may hold spaces: the two are split at the space where both name active objects
+                var paths = new HashSet<string>(Show.Active().Select(Show.PathOf));
+                int cut = Enumerable.Range(0, rest.Length).FirstOrDefault(i => rest[i] == ' ' && paths.Contains(rest.Substring(0, i)) && paths.Contains(rest.Substring(i + 1)));
+                if (cut == 0) Console.WriteLine("no two active objects in " + rest);
+                else if (Find(rest.Substring(0, cut), out var from) && Find(rest.Substring(cut + 1), out var to)) UICamera.HostDrag(from, to);
                 break;
             case "type":
                 Input.HostType(rest);
