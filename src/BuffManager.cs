@@ -481,6 +481,7 @@ public class BuffManager : MonoBehaviour
             Damage d = new Damage();
 			d.Type = SkillActive.AttackType.Psi;
 			d.PsiDamage = dotFinalValue;
+			d.Attacker = pBuff.Caster;
             pBuff.Target.GetCombatController().GetHit(d);
         }
 

@@ -35,6 +35,31 @@ public class RightSide : BookSide
 		EnterFirstBereich();
 	}
 
+	// the tabs of the fight pages
+	public void ShowPrefight()
+	{
+		ChangeState(BookStates.Prefight, true);
+		EnterFirstBereich();
+	}
+
+	public void ShowPostfight()
+	{
+		ChangeState(BookStates.Postfight, true);
+		EnterFirstBereich();
+	}
+
+	public void ShowMiddleFight()
+	{
+		ChangeState(BookStates.MiddleFight, true);
+		EnterFirstBereich();
+	}
+
+	public void ShowFight()
+	{
+		ChangeState(BookStates.Fight, true);
+		EnterFirstBereich();
+	}
+
 	public void HighlightItem(ItemContainer ic)
 	{
 		foreach (BookState bs in states)

@@ -198,6 +198,9 @@ public class ZombieManager : ManagerSama
 		deathReportActive = true;
 		this.counter = 0;
 		this.shopUpdate = 3;
+		foreach (string dungeon in CombatStarter.Instance.FirstAvailableDungeons) {
+			adventureManager.AllowDungeon(dungeon);
+		}
         IntroUI.Instance.Activate();
     }
 

@@ -303,12 +303,11 @@ public class AdventureTests : System.IDisposable
             "click UI Root/Intro/CharSelection/Submit", "wait 90");
         Random.InitState(7);
         ZombieManager zm = ZombieManager.GetInstance();
-        zm.adventureManager.AllowDungeon("Highway_day"); // as the story opens it
         string screen = Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
             "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 120");
         Assert.Equal("Highway_day", zm.adventureManager.currentDungeon.mDungeonID);
-        zm.BeginCombatOrAdvance(); // the prefight page's fight button
-        Assert.Contains("button CombatHUD/Bar/Melee\n", Run("wait 180"));
+        Assert.Contains("label  UI Root/Book(Clone)/Right/Prefight/Progress: 1 / 4", screen);
+        Assert.Contains("button CombatHUD/Bar/Melee\n", Run("click UI Root/Book(Clone)/Right/Prefight/Fight", "wait 180"));
         Combatant zombie = zm.combatManager.badGuys[0];
         string hud = Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0");
         Assert.Contains("label  CombatHUD/Bar/Targets/Target0/Name: Zombie", hud);
@@ -322,22 +321,24 @@ public class AdventureTests : System.IDisposable
         Assert.Empty(cm.badGuys);
         Assert.True(zm.partyManager.GetParty()[0].Exp > 0);
         Assert.Equal(Book.State.postfight, Book.state);
-        Item loot = zm.lootManager.GetLoot(); // the postfight page (not in src): the dungeon's drop table
+        Assert.Contains("button UI Root/Book(Clone)/Right/Postfight/Take\n", Run("wait 9"));
+        Item loot = LootManager.lastLoot; // the dungeon's drop table
         Assert.Contains(loot.getItemType(), new[] { GuiList.ItemType.weapon, GuiList.ItemType.ammunition });
-        Assert.True(zm.partyManager.AddItem(loot));
-        zm.ClosePostFight(false); // its go-on button
+        Run("click UI Root/Book(Clone)/Right/Postfight/Take");
+        Assert.Contains(loot, zm.partyManager.GetAllItems());
+        Run("click UI Root/Book(Clone)/Right/Postfight/GoOn");
         Assert.Equal(Book.State.prefight, Book.state);
         Assert.Equal(2, zm.adventureManager.currentDungeon.Progress);
         int day = zm.Day;
-        string q = Run("wait 90", "click UI Root/Book(Clone)/Navigation/Jobs", "click UI Root/Book(Clone)/Right/Jobs/Retreat");
+        string q = Run("wait 90", "click UI Root/Book(Clone)/Right/Prefight/Retreat");
         Assert.Contains("button UI Root/Question(Clone)/Buttons/True\n", q);
         Assert.Contains("label  UI Root/GuiIngameMenu(Clone)/Main/Day: Day: " + (day + 1), Run("click UI Root/Question(Clone)/Buttons/True", "wait 180"));
         Assert.Null(zm.adventureManager.currentDungeon); // back at the camp, the next day
     }
 }
 
-// The camp defense as the day flow brings it: zombies threaten the camp, the main character guards it,
-// the next day the zombies attack and the party fights the waves through the combat HUD.
+// The camp defense as the day flow brings it: a deer hunt's shots draw the zombies to the camp, the main
+// character guards it, the next day the zombies attack and the party fights the waves through the combat HUD.
 [Collection("Game")]
 public class CampDefenseTests
 {
@@ -352,20 +353,34 @@ public class CampDefenseTests
     public void ZombiesAttackTheGuardedCampAndTheDefenseIsWon()
     {
         ZombieManager zm = Session.NewGame();
-        zm.partyManager.IncreaseThreat(Race.Zombie, 60, true); // as a dialogue's reaction raises it
-        Random.InitState(1);
-        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15");
-        JobShowcase guard = System.Array.Find(Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Waechter);
-        UICamera.HostClick(guard.gameObject);
-        Session.Run("wait 15", "click UI Root/Question(Clone)/Buttons/True", "wait 300");
-        for (int i = 0; i < 10 && !zm.combatManager.FightActive; i++) // the day report, the attack's dialogue
-            Session.Run("click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", "wait 60");
+        Random.InitState(6); // the deer at the highway's second fight, and the hunt succeeds
+        const string fight = "click UI Root/Book(Clone)/Right/Prefight/Fight", goOn = "click UI Root/Book(Clone)/Right/Postfight/GoOn";
+        const string cont = "click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", decline = "click Dialogue Manager/Dialogue UI/Response Menu/Response 2";
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
+            "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 120");
+        for (int f = 0; f < 2; f++)
+        {
+            Session.Run(fight, "wait 180");
+            for (int i = 0; i < 12 && zm.combatManager.FightActive; i++)
+                Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 900");
+            Session.Run(goOn, "wait 15");
+        }
+        Session.Run("click Dialogue Manager/Dialogue UI/Response Menu/Response 1", "wait 60", cont, "wait 60", // the hunt's shots
+            "click UI Root/Popup(Clone)/Background/Take", "wait 90");
+        Assert.Equal(50, zm.partyManager.GetThreatLevel(Race.Zombie)); // draw the zombies to the camp
+        Session.Run("click UI Root/Book(Clone)/Right/Prefight/Retreat", "click UI Root/Question(Clone)/Buttons/True", "wait 300");
+        for (int i = 0; i < 10 && zm.eventing; i++) // day 2: the day's events
+            Session.Run(cont, decline, "wait 60");
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15", "click UI Root/Book(Clone)/Right/Jobs/Selection/Grid/Job(Clone)[5]", "wait 15",
+            "click UI Root/Question(Clone)/Buttons/True", "wait 300"); // the main character guards
+        for (int i = 0; i < 10 && !zm.combatManager.FightActive; i++) // the day's events, the attack's dialogue
+            Session.Run(cont, decline, "wait 60");
         AdventureManager am = zm.adventureManager;
         CombatManager cm = zm.combatManager;
         Assert.True(cm.FightActive);
         Assert.True(am.IsCampDefending());
         Assert.Equal("CampDungeon", am.currentDungeon.mDungeonID);
-        Assert.Equal(2, am.defenseCombat.length); // threat 60: two waves
+        Assert.Equal(2, am.defenseCombat.length); // threat 50: two waves
         var waves = new List<int>();
         AdventureManager.OnAdvance onAdvance = (progress, type) => waves.Add(progress);
         AdventureManager.AdvanceEvent += onAdvance;
@@ -379,10 +394,10 @@ public class CampDefenseTests
         Assert.Equal(Book.State.postfight, Book.state);
         Assert.True(zm.partyManager.GetParty()[0].GetCurrentHP() > 0);
 
-        zm.ClosePostFight(false); // the postfight page's go-on button (the page is not in src)
+        Session.Run("click UI Root/Book(Clone)/Right/Postfight/GoOn");
         string camp = Screen();
         Assert.DoesNotContain("CombatHUD/Party/Health0", camp); // the fight's end hid the combat HUD
-        Assert.Contains("label  UI Root/GuiIngameMenu(Clone)/Main/Day: Day: 2", camp);
+        Assert.Contains("label  UI Root/GuiIngameMenu(Clone)/Main/Day: Day: 3", camp);
         Assert.Null(am.currentDungeon);
         Assert.Equal(Book.State.none, Book.state);
         Assert.True(GuiIngameMenu.Instance.mainMenu.activeInHierarchy);

@@ -22,12 +22,11 @@ public class SpecialEncounterTests
 
     static void WinTheFight(ZombieManager zm)
     {
-        zm.BeginCombatOrAdvance(); // the prefight page's fight button
-        Session.Run("wait 180");
+        Session.Run("click UI Root/Book(Clone)/Right/Prefight/Fight", "wait 180");
         for (int i = 0; i < 12 && zm.combatManager.FightActive; i++)
             Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 900");
         Assert.Equal(Book.State.postfight, Book.state);
-        zm.ClosePostFight(false); // the postfight page's go-on button (the page is not in src)
+        Session.Run("click UI Root/Book(Clone)/Right/Postfight/GoOn");
     }
 
     [Fact]
@@ -35,8 +34,7 @@ public class SpecialEncounterTests
     {
         ZombieManager zm = Session.NewGame();
         AdventureManager am = zm.adventureManager;
-        Random.InitState(3);
-        am.AllowDungeon("Highway_day"); // as the story opens it
+        Random.InitState(6);
         Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
             "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 120");
         Dungeon highway = am.currentDungeon;
@@ -62,7 +60,7 @@ public class SpecialEncounterTests
         Assert.Empty(EventProcess.currentEvents);
         Assert.Equal(Book.State.prefight, Book.state); // on in the dungeon: the next fight prepared
         Assert.Equal(3, highway.Progress);
-        Assert.Equal(Encounter.EncounterType.Combat, highway.GetPreparedEncounter().mEncounterType);
+        Assert.Equal(Encounter.SpecialEncounter.Berry, highway.GetPreparedEncounter().mSpecial); // the other event, not the deer again
         Assert.False(ZombieManager.exception);
     }
 }
