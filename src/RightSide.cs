@@ -35,6 +35,28 @@ public class RightSide : BookSide
 		EnterFirstBereich();
 	}
 
+	public void ShowQuests()
+	{
+		ChangeState(BookStates.Quests, true);
+	}
+
+	public void ShowAchievements()
+	{
+		ChangeState(BookStates.Achievements, true);
+	}
+
+	public void ShowActiveSkills()
+	{
+		ChangeState(BookStates.ActiveSkills, true);
+		EnterFirstBereich();
+	}
+
+	public void ShowPassiveSkills()
+	{
+		ChangeState(BookStates.PassiveSkills, true);
+		EnterFirstBereich();
+	}
+
 	public void HighlightItem(ItemContainer ic)
 	{
 		foreach (BookState bs in states)

@@ -1,0 +1,168 @@
+// The Book's notebook pages played from the start: the quests, the statistics and achievements, the
+// member's stats sheet with the member switch, and the skill pages that spend the talent points of a
+// level up. The story brings Trish into the party on day 3 (Quest_Recruit) and her quest's XP on day 4.
+using System;
+using PixelCrushers.DialogueSystem;
+using PixelCrushers.DialogueSystem.NGUI;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class BookPagesTests
+{
+    const string B = "UI Root/Book(Clone)";
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    /// <summary>The main character takes the guard job and the day ends; the day's dialogues are declined.</summary>
+    static void NextDay()
+    {
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15");
+        JobShowcase guard = Array.Find(UnityEngine.Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Waechter);
+        UICamera.HostClick(guard.gameObject);
+        Session.Run("wait 15");
+        GameObject question = GameObject.Find("Question(Clone)");
+        if (question == null || !question.activeSelf)
+        {
+            UICamera.HostClick(guard.gameObject);   // he kept yesterday's job: the first click took him off it
+            Session.Run("wait 15");
+        }
+        Session.Run("click UI Root/Question(Clone)/Buttons/True", "wait 300");
+        NGUIDialogueUI ui = DialogueManager.Instance.dialogueUI;
+        for (int i = 0; i < 50 && (DialogueManager.IsConversationActive || DialogueQueue.GetInstance().GetDialogueCount() > 0); i++)
+        {
+            if (ui.responseMenu.activeSelf)
+                UICamera.HostClick(ui.responseButtons.Find(r => r.gameObject.activeSelf && r.label.text.Contains("decline")).gameObject);
+            else if (ui.subtitlePanel.activeSelf)
+                UICamera.HostClick(ui.continueButton);
+            Session.Run("wait 75");
+        }
+    }
+
+    public static GuiTalentEntry[] Entries(string page)
+    {
+        return GameObject.Find(B + "/Right/" + page).GetComponentsInChildren<GuiTalentEntry>();
+    }
+
+    static NGUIQuestTemplate Quest(string title)
+    {
+        return Array.Find(Book.Instance.Right.GetComponentsInChildren<NGUIQuestTemplate>(), q => q.heading.text == title);
+    }
+
+    [Fact]
+    public void NotebookShowsTheOpenQuestsAndThenTheFinishedOnes()
+    {
+        Session.NewGame();
+        UnityEngine.Random.InitState(3);
+        NextDay();
+        NextDay();
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Notebook");
+
+        NGUIQuestTemplate recruit = Quest("A new survivor");
+        Assert.Equal("Quest_Recruit", recruit.GetComponent<NGUIQuestTitle>().questTitle);
+        Assert.Contains("Trish joined the camp: get her through her first night [FF0000]0[000000]/1", recruit.description.text);
+        Assert.Contains("Reward: 100 XP", recruit.description.text);
+        Assert.Equal("Quest_Completed", Quest("Quest_Placeholder").description.text);
+
+        Session.Run("click " + B + "/Navigation/Back");
+        NextDay();
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Notebook");
+        Assert.Equal("Quest_Completed", Quest("A new survivor").description.text);
+        Assert.False(ZombieManager.exception);
+    }
+
+    [Fact]
+    public void TheQuestsXpLevelsTheMembersUpAndTheirPointsBuyTalentLevels()
+    {
+        ZombieManager zm = Session.NewGame();
+        ZombieCombatant alex = (ZombieCombatant)zm.partyManager.party[0];
+        UnityEngine.Random.InitState(3);
+        NextDay();
+        NextDay();
+        NextDay();
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Notebook");   // the overview shows the XP gained and the level up
+        Assert.EndsWith("/150", Book.Instance.Left.GetComponentInChildren<MemberOverview>().experience.currentMaxLabel.text);
+        Assert.Equal(1, alex.Level);
+
+        Session.Run("click " + B + "/Navigation/Inventory", "click " + B + "/Navigation/ActiveSkills");
+        Assert.Equal("Talent points: 7", Text(B + "/Right/ActiveSkills/Points"));
+        string melee = B + "/Right/ActiveSkills/Talents/Grid/TalentEntry(Clone)[0]";
+        Session.Run("hover " + melee, "click " + melee + "/Plus");
+        Assert.Equal("Talent_Nahkampf 2/10\n  Skill_Angriff", Entries("ActiveSkills")[0].label.text);
+        Assert.Equal("Learned 2/10", Text(B + "/Right/ActiveSkills/Tooltip/Level"));
+        Assert.Equal(2, alex.mTalents[0].mTalentLevel);
+        Assert.Equal("Talent points: 6", Text(B + "/Right/ActiveSkills/Points"));
+
+        Assert.Equal("[000000]11%[-]", Text(B + "/Left/Member/Stats/Block"));   // the stats sheet beside it, at level 1
+        Session.Run("click " + B + "/Navigation/PassiveSkills", "click " + B + "/Right/PassiveSkills/Talents/Grid/TalentEntry(Clone)[3]/Plus");
+        Assert.Equal("Guard 1/10", Entries("PassiveSkills")[3].label.text);
+        Assert.Equal("[000000]12%[-]", Text(B + "/Left/Member/Stats/Block"));
+        Assert.Equal(5, alex.mFreeTalentPoints);
+
+        Session.Run("click " + B + "/Right/PassiveSkills/Revert");
+        Assert.Equal(0, alex.GetPassiveTalent(PassiveTalentID.Guard).level);
+        Assert.Equal(6, alex.mFreeTalentPoints);
+        Assert.False(ZombieManager.exception);
+    }
+
+    [Fact]
+    public void TheSecondMemberJoinsAndTheMemberAreaSwitchesBetweenMembers()
+    {
+        ZombieManager zm = Session.NewGame();
+        UnityEngine.Random.InitState(3);
+        NextDay();
+        NextDay();
+        Assert.Equal("Trish", zm.partyManager.party[1].mCombatantID);
+
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp");
+        Assert.Equal("Alex", Text(B + "/Left/Member/Name"));
+        Assert.Equal("Level: 0", Text(B + "/Left/Member/Stats/Level"));
+        Session.Run("click " + B + "/Left/Member/Next");
+        Assert.Equal("Trish", Text(B + "/Left/Member/Name"));
+        Assert.Same(zm.partyManager.party[1], LeftSide.GetActiveCombatant);
+        Session.Run("click " + B + "/Left/Member/Next");
+        Assert.Equal("Alex", Text(B + "/Left/Member/Name"));
+        Session.Run("click " + B + "/Left/Member/Prev");
+        Assert.Equal("Trish", Text(B + "/Left/Member/Name"));
+    }
+
+    [Fact]
+    public void TheMenusAchievementsOpenTheStatisticsAndAchievements()
+    {
+        Session.NewGame();
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Achievements");
+        Assert.StartsWith("Survived_days\nSurvived_waves\n", Text(B + "/Left/Statistics/Labels"));
+        Assert.StartsWith("1\n0\n", Text(B + "/Left/Statistics/Values"));
+        Assert.StartsWith("Survivor_Student\nSurvivor_Soldier\n", Text(B + "/Right/Achievements/Names"));
+        Assert.StartsWith("reached\nopen\n", Text(B + "/Right/Achievements/States"));
+    }
+}
+
+// The skill pages' rules: a point buys a level while points are left and the talent is below 10.
+[Collection("Game")]
+public class SkillPageTests : CampSession
+{
+    [Fact]
+    public void ALevelCostsAPointAndStopsAtTen()
+    {
+        player.mFreeTalentPoints = 2;
+        player.mTalents[1].mTalentLevel = 9;
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "click " + B + "/Navigation/ActiveSkills");
+        string entry = B + "/Right/ActiveSkills/Talents/Grid/TalentEntry(Clone)[1]";
+        Session.Run("click " + entry + "/Plus");
+        Assert.Equal(10, player.mTalents[1].mTalentLevel);
+        Assert.Equal(1, player.mFreeTalentPoints);
+        Assert.False(BookPagesTests.Entries("ActiveSkills")[1].plus.isEnabled);
+
+        Session.Run("click " + B + "/Right/ActiveSkills/Talents/Grid/TalentEntry(Clone)[0]/Plus");
+        Assert.Equal(0, player.mFreeTalentPoints);
+        Assert.False(BookPagesTests.Entries("ActiveSkills")[2].plus.isEnabled);
+
+        Session.Run("click " + B + "/Right/ActiveSkills/Revert");
+        Assert.Equal(9, player.mTalents[1].mTalentLevel);
+        Assert.Equal(2, player.mFreeTalentPoints);
+    }
+}
