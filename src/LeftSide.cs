@@ -30,6 +30,8 @@ public class LeftSide : BookSide
                     memberArea.Object.UpdateData();
                 }
                 break;
+            case BookStates.None:
+                break;
             default:
                 if (memberArea != null && memberArea.Object != null)
                 {

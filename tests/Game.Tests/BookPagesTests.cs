@@ -2,6 +2,7 @@
 // member's stats sheet with the member switch, and the skill pages that spend the talent points of a
 // level up. The story brings Trish into the party on day 3 (Quest_Recruit) and her quest's XP on day 4.
 using System;
+using System.Linq;
 using PixelCrushers.DialogueSystem;
 using PixelCrushers.DialogueSystem.NGUI;
 using UnityEngine;
@@ -164,5 +165,74 @@ public class SkillPageTests : CampSession
         Session.Run("click " + B + "/Right/ActiveSkills/Revert");
         Assert.Equal(9, player.mTalents[1].mTalentLevel);
         Assert.Equal(2, player.mFreeTalentPoints);
+    }
+}
+
+// The member switch in a fight: the combat HUD's inventory opens the Book on the member whose turn
+// it is, and the member area moves through the party.
+[Collection("Game")]
+public class FightMemberAreaTests : CampSession
+{
+    [Fact]
+    public void TheCombatInventorysMemberAreaSwitchesThroughTheParty()
+    {
+        ZombieManager zm = ZombieManager.GetInstance();
+        new Reaction(Reaction.Type.SpawnPartyMember, new[] { "Trish" }).Execute(null);   // as Quest_Recruit brings her
+        UnityEngine.Random.InitState(7);
+        zm.adventureManager.AllowDungeon("Highway_day");
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
+            "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 120");
+        zm.BeginCombatOrAdvance();   // the prefight page's fight button
+        Session.Run("wait 180", "click CombatHUD/Bar/Inventory", "wait 9");
+
+        Assert.Equal(Book.State.fight, Book.state);
+        string first = GameObject.Find(B + "/Left/Member/Name").GetComponent<UILabel>().text;
+        Session.Run("click " + B + "/Left/Member/Next");
+        string second = GameObject.Find(B + "/Left/Member/Name").GetComponent<UILabel>().text;
+        Assert.Equal(new[] { "Alex", "Trish" }, new[] { first, second }.OrderBy(n => n));
+        Session.Run("click " + B + "/Left/Member/Next");
+        Assert.Equal(first, GameObject.Find(B + "/Left/Member/Name").GetComponent<UILabel>().text);
+        Assert.False(ZombieManager.exception);
+    }
+}
+
+// The member switch in a camp defense: the guards fight, and the member area moves through them.
+[Collection("Game")]
+public class DefenseMemberAreaTests
+{
+    const string B = "UI Root/Book(Clone)";
+
+    static string Name()
+    {
+        return GameObject.Find(B + "/Left/Member/Name").GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void BothGuardsAreReachedInTheDefensesInventory()
+    {
+        ZombieManager zm = Session.NewGame();
+        new Reaction(Reaction.Type.SpawnPartyMember, new[] { "Trish" }).Execute(null);   // as Quest_Recruit brings her
+        zm.partyManager.IncreaseThreat(Race.Zombie, 60, true);
+        UnityEngine.Random.InitState(1);
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15", "click " + B + "/Left/Member/Next");
+        Assert.Equal("Trish", Name());
+        JobShowcase guard = Array.Find(UnityEngine.Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Waechter);
+        UICamera.HostClick(guard.gameObject);
+        Session.Run("wait 15", "click UI Root/Question(Clone)/Buttons/True", "wait 15", "click " + B + "/Left/Member/Prev");
+        Assert.Equal("Alex", Name());
+        UICamera.HostClick(guard.gameObject);
+        Session.Run("wait 15", "click UI Root/Question(Clone)/Buttons/True", "wait 300");
+        for (int i = 0; i < 10 && !zm.combatManager.FightActive; i++)   // the day report, the attack's dialogue
+            Session.Run("click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", "wait 60");
+        Assert.True(zm.adventureManager.IsCampDefending());
+        Assert.Equal(2, zm.partyManager.GetCampGuards().Count);
+
+        Session.Run("wait 180", "click CombatHUD/Bar/Inventory", "wait 9");
+        string first = Name();
+        Session.Run("click " + B + "/Left/Member/Next");
+        Assert.Equal(new[] { "Alex", "Trish" }, new[] { first, Name() }.OrderBy(n => n));
+        Session.Run("click " + B + "/Left/Member/Prev");
+        Assert.Equal(first, Name());
+        Assert.False(ZombieManager.exception);
     }
 }
