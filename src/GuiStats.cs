@@ -37,6 +37,7 @@ public class GuiStats : MonoBehaviour
 		var statusId = GetStatusId(combatant.state);
 
 		status.GetComponent<UILabel>().text = Localization.Get("Attrib_Status_" + statusId);
+		SetStatusTooltip(combatant.state);
 
 		SetLabel(health, combatant.GetCurrentHPasInt().ToString());
 

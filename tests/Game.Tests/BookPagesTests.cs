@@ -128,6 +128,9 @@ public class BookPagesTests
         Assert.Equal("Alex", Text(B + "/Left/Member/Name"));
         Session.Run("click " + B + "/Left/Member/Prev");
         Assert.Equal("Trish", Text(B + "/Left/Member/Name"));
+
+        Session.Run("hover " + B + "/Left/Member/Stats/Status", "wait 30");   // the status's tooltip follows the member
+        Assert.Equal("Attrib_Status_ok", GuiTooltip.Instance.headline.text);
     }
 
     [Fact]
