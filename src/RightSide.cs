@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The right side of the Book: the party and medical inventories, jobs, quests and the fight pages.
+/// The right side of the Book: the party and medical inventories, jobs, quests, achievements, the
+/// active and passive skills and the fight pages.
 /// </summary>
 public class RightSide : BookSide
 {
