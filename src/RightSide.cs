@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The right side of the Book: the party and medical inventories, jobs, quests and the fight pages.
+/// The right side of the Book: the party and medical inventories, jobs, quests, achievements, the
+/// active and passive skills and the fight pages.
 /// </summary>
 public class RightSide : BookSide
 {
@@ -57,6 +58,28 @@ public class RightSide : BookSide
 	public void ShowFight()
 	{
 		ChangeState(BookStates.Fight, true);
+		EnterFirstBereich();
+	}
+
+	public void ShowQuests()
+	{
+		ChangeState(BookStates.Quests, true);
+	}
+
+	public void ShowAchievements()
+	{
+		ChangeState(BookStates.Achievements, true);
+	}
+
+	public void ShowActiveSkills()
+	{
+		ChangeState(BookStates.ActiveSkills, true);
+		EnterFirstBereich();
+	}
+
+	public void ShowPassiveSkills()
+	{
+		ChangeState(BookStates.PassiveSkills, true);
 		EnterFirstBereich();
 	}
 
