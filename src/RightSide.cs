@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The right side of the Book: the party and medical inventories, jobs, quests and the fight pages.
+/// The right side of the Book: the party and medical inventories, jobs, quests, achievements, the
+/// active and passive skills and the fight pages.
 /// </summary>
 public class RightSide : BookSide
 {
@@ -32,6 +33,53 @@ public class RightSide : BookSide
 	public void ShowJobs()
 	{
 		ChangeState(BookStates.Jobs, true);
+		EnterFirstBereich();
+	}
+
+	// the tabs of the fight pages
+	public void ShowPrefight()
+	{
+		ChangeState(BookStates.Prefight, true);
+		EnterFirstBereich();
+	}
+
+	public void ShowPostfight()
+	{
+		ChangeState(BookStates.Postfight, true);
+		EnterFirstBereich();
+	}
+
+	public void ShowMiddleFight()
+	{
+		ChangeState(BookStates.MiddleFight, true);
+		EnterFirstBereich();
+	}
+
+	public void ShowFight()
+	{
+		ChangeState(BookStates.Fight, true);
+		EnterFirstBereich();
+	}
+
+	public void ShowQuests()
+	{
+		ChangeState(BookStates.Quests, true);
+	}
+
+	public void ShowAchievements()
+	{
+		ChangeState(BookStates.Achievements, true);
+	}
+
+	public void ShowActiveSkills()
+	{
+		ChangeState(BookStates.ActiveSkills, true);
+		EnterFirstBereich();
+	}
+
+	public void ShowPassiveSkills()
+	{
+		ChangeState(BookStates.PassiveSkills, true);
 		EnterFirstBereich();
 	}
 

@@ -198,6 +198,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Ends the player as Unity does at quit: every object destroyed (OnDisable, OnDestroy).</summary>
+        public static void Quit()
+        {
+            foreach (var root in Roots) DestroyNow(root);
+        }
+
         /// <summary>Destroys every object and clears the stand-in's state, for a fresh test.</summary>
         public static void Reset()
         {
@@ -209,6 +215,7 @@ namespace UnityEngine
             pendingLevel = null;
             fixedTime = 0f;
             QuitRequested = false;
+            Screen.SetResolution(1920, 1080, true);
             Time.Reset();
             Application.loadedLevel = 0;
             Application.logCallback = null;
