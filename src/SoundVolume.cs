@@ -26,7 +26,7 @@ public class SoundVolume : MonoBehaviour {
 			foreach (AudioSource a in srcs)
 			{
 				sources.Add(a, a.volume);
-				a.volume = a.volume * Settings.soundVolume;
+				a.volume = a.volume * Settings.musicVolume;
 			}
 			Settings.musicVolumeChanged += new Settings.ChangeMusicVolume(ChangeVolume);
 		}
