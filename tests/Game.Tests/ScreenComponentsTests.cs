@@ -1,0 +1,48 @@
+// The first commit's screen components as the screens hold them, played from the start.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class ScreenComponentsTests : IDisposable
+{
+	const string S = "UI Root/Settings(Clone)";
+
+	public ScreenComponentsTests()
+	{
+		Session.Start();
+	}
+
+	public void Dispose()
+	{
+		Settings.musicVolume = 1f;
+		Settings.soundVolume = 1f;
+	}
+
+	static string Screen()
+	{
+		var o = new StringWriter();
+		Show.Print(o);
+		return o.ToString();
+	}
+
+	[Fact]
+	public void MusicFollowsTheMusicSliderAndRestartsAtIt()
+	{
+		Session.Run("click UI Root/MainMenu/Main/Settings", "click " + S + "/PC/Music", "key LeftArrow", "key LeftArrow", "key LeftArrow",
+			"click " + S + "/PC/Sound", "key LeftArrow", "key LeftArrow");
+		string screen = Screen();
+		Assert.Contains("sound  AudioSystem: MainMenu (volume 0.7)\n", screen);   // SoundVolume on the music
+		Assert.Contains(": ammoReload (volume 0.8)\n", screen);                   // the test sound, AudioEffectsAdjustVolume
+
+		Session.Run("click " + S + "/PC/Close", "click UI Root/MainMenu/Main/Quit");
+		Settings.musicVolume = 1f;   // a new process on the same data folder
+		Settings.soundVolume = 1f;
+		Host.Reset();
+		Host.LevelLoader = Levels.Load;
+		Application.LoadLevel(0);
+		Session.Run("wait 9");
+		Assert.Contains("sound  AudioSystem: MainMenu (volume 0.7)\n", Screen());
+	}
+}
