@@ -180,9 +180,17 @@ public class ZombieManager : ManagerSama
 		try {
 			Load("Save" + saveGame);
 		} catch (Exception) {
-			Load("Backup");
+			Load(LatestBackup());
 		}
 	}
+
+    /// <summary>
+    /// The backup that Save wrote last: "Backup0" or "Backup1" (the day's parity).
+    /// </summary>
+    public static string LatestBackup() {
+        string path = Application.persistentDataPath + "/Backup";
+        return File.GetLastWriteTimeUtc(path + "1.xml") > File.GetLastWriteTimeUtc(path + "0.xml") ? "Backup1" : "Backup0";
+    }
 
     /// <summary>
     /// Stets neuen Spielstart
@@ -198,6 +206,9 @@ public class ZombieManager : ManagerSama
 		deathReportActive = true;
 		this.counter = 0;
 		this.shopUpdate = 3;
+		foreach (string dungeon in CombatStarter.Instance.FirstAvailableDungeons) {
+			adventureManager.AllowDungeon(dungeon);
+		}
         IntroUI.Instance.Activate();
     }
 
