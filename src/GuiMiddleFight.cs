@@ -22,7 +22,7 @@ public class GuiMiddleFight : Page
 			return;
 		}
 		location.text = Localization.Get(d.mDungeonID);
-		GetButton(SD_ButtonState.Next).isEnabled = !d.EndReached();
+		GetButton(SD_ButtonState.Next).isEnabled = !d.IsLastEncounter();
 	}
 
 	public void GoOn()

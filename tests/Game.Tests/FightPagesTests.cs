@@ -1,0 +1,142 @@
+using UnityEngine;
+using Xunit;
+
+// The Book's fight pages played from the start: the prefight page starts a fight, the postfight page hands
+// out its loot and goes on, the page between fights follows a special event and the location's end, the
+// fight's own page leads back to the fight; the camp's refusal to be travelled to; a skill's buff on the HUD.
+[Collection("Game")]
+public class FightPagesTests
+{
+    const string B = "UI Root/Book(Clone)/";
+
+    static string Screen()
+    {
+        var o = new System.IO.StringWriter();
+        Show.Print(o);
+        return o.ToString();
+    }
+
+    static string Play(params string[] commands)
+    {
+        Session.Run(commands);
+        return Screen();
+    }
+
+    static ZombieManager TravelToTheHighway(int seed)
+    {
+        ZombieManager zm = Session.NewGame();
+        Random.InitState(seed);
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
+            "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 120");
+        return zm;
+    }
+
+    static void Fight(ZombieManager zm, string skill = "Skill0")
+    {
+        Session.Run("click " + B + "Right/Prefight/Fight", "wait 180");
+        for (int i = 0; i < 12 && zm.combatManager.FightActive; i++)
+            Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/" + skill, "click CombatHUD/Bar/Targets/Target0", "wait 900");
+        Assert.Equal(Book.State.postfight, Book.state);
+    }
+
+    [Fact]
+    public void ThePartyGoesOnPastAnEventToTheLocationsEndAndBackToTheCamp()
+    {
+        ZombieManager zm = TravelToTheHighway(1);
+        Dungeon highway = zm.adventureManager.currentDungeon;
+        Fight(zm);
+        Item loot = LootManager.lastLoot;
+        // the loot stays on the page while the player looks at the jobs
+        string back = Play("click " + B + "Navigation/Jobs", "click " + B + "FightNavigation/Postfight");
+        Assert.Contains("label  " + B + "Right/Postfight/Loot/ItemShowcase(Clone)/Name: ", back);
+        Assert.Same(loot, Object.FindObjectOfType<GuiPostfight>().assignLoot.loot);
+        string taken = Play("click " + B + "Right/Postfight/Take");
+        Assert.Contains("button " + B + "Right/Postfight/Take (disabled)", taken);
+        Assert.DoesNotContain("Right/Postfight/Loot/ItemShowcase(Clone)/Name", taken);
+        Assert.Contains(loot, zm.partyManager.GetAllItems());
+
+        Session.Run("click " + B + "Right/Postfight/GoOn");
+        Fight(zm);
+        // the berries after the second fight: left, the page between fights leads on
+        string berries = Play("click " + B + "Right/Postfight/GoOn", "wait 15");
+        Assert.Contains("Line: Placeholder: berry bushes.", berries);
+        Assert.Contains("button " + B + "FightNavigation/MiddleFight (disabled)", berries);
+        Assert.DoesNotContain("FightNavigation/Postfight", berries);
+        Session.Run("click Dialogue Manager/Dialogue UI/Response Menu/Response 2", "wait 60");
+        Assert.Empty(EventProcess.currentEvents);
+        Assert.Equal(2, highway.Progress);
+        Assert.Contains("label  " + B + "Right/Prefight/Progress: 3 / 4", Play("click " + B + "Right/MiddleFight/GoOn", "wait 60"));
+
+        while (highway.Progress < 4)
+        {
+            Fight(zm);
+            Session.Run("click " + B + "Right/Postfight/GoOn", "wait 15");
+            if (EventProcess.currentEvents.Count > 0) // an event: left
+                Session.Run("click Dialogue Manager/Dialogue UI/Response Menu/Response 2", "wait 60", "click " + B + "Right/MiddleFight/GoOn", "wait 60");
+        }
+        Assert.True(highway.IsBossNow());
+        Fight(zm);
+        string end = Play("click " + B + "Right/Postfight/GoOn", "wait 15");
+        Assert.Contains("Line: Highway_day_Complete", end); // End_Of_Dungeon, its text set to the location's
+        Assert.Contains("button " + B + "Right/MiddleFight/GoOn (disabled)", end);
+        Session.Run("click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", "wait 30", "click " + B + "Right/MiddleFight/Retreat", "click UI Root/Question(Clone)/Buttons/True", "wait 180");
+        Assert.Null(zm.adventureManager.currentDungeon);
+        Assert.Equal(2, zm.Day);
+        Assert.Equal(Book.State.none, Book.state);
+        Assert.False(ZombieManager.exception);
+    }
+
+    [Fact]
+    public void ACutMakesTheEnemyBleedAndTheHudShowsIt()
+    {
+        ZombieManager zm = TravelToTheHighway(1);
+        Session.Run("click " + B + "Right/Prefight/Fight", "wait 180");
+        Combatant zombie = zm.combatManager.guiBadGuys[0];
+        Assert.Contains("label  CombatHUD/Bar/Skills/Skill1/Name: Skill_Schnitt", Play("click CombatHUD/Bar/Melee"));
+        Session.Run("click CombatHUD/Bar/Skills/Skill1", "click CombatHUD/Bar/Targets/Target0", "wait 60");
+        for (int i = 0; i < 4 && zm.buffManager.GetBuffsByTargetOnly<BuffBase>(zombie).Length == 0; i++) // a miss or a block: again
+            Session.Run("wait 840", "click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill1", "click CombatHUD/Bar/Targets/Target0", "wait 60");
+        BuffBase bleeding = Assert.Single(zm.buffManager.GetBuffsByTargetOnly<BuffBase>(zombie));
+        Assert.Equal("Buff_Blutung", bleeding.mBuffID);
+        float hp = zombie.GetCurrentHP();
+        string turn = Play("wait 840"); // the enemies' turns: the zombie bleeds as its turn begins
+        Assert.Equal(hp - 3, zombie.GetCurrentHP());
+        Assert.Contains("label  CombatHUD/Enemies/Buffs0/Icon0/Turns: 1", turn); // one turn left
+        // the pointer crosses the skill bar (the skill clicked last left the tooltip pending) to the icon
+        string tip = Play("click CombatHUD/Bar/Melee", "hover CombatHUD/Bar/Skills/Skill0", "hover CombatHUD/Enemies/Buffs0/Icon0", "wait 60");
+        Assert.Contains("Headline: Buff_Blutung", tip);
+        for (int i = 0; i < 3 && zm.combatManager.FightActive && zm.buffManager.GetBuffsByTargetOnly<BuffBase>(zombie).Length > 0; i++)
+            Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 900");
+        Assert.Empty(zm.buffManager.GetBuffsByTargetOnly<BuffBase>(zombie)); // it wore off
+        Assert.DoesNotContain("CombatHUD/Enemies/Buffs0/Icon0", Screen());
+        Assert.False(ZombieManager.exception);
+    }
+
+    [Fact]
+    public void TheBackpackInAFightOpensTheFightPageThatLeadsBack()
+    {
+        ZombieManager zm = TravelToTheHighway(1);
+        Session.Run("click " + B + "Right/Prefight/Fight", "wait 180");
+        string book = Play("click CombatHUD/Bar/Inventory");
+        Assert.Equal(Book.State.fight, Book.state);
+        Assert.Contains("button " + B + "Right/Fight/BackToFight", book);
+        Assert.DoesNotContain("button CombatHUD/Bar/Melee", book);
+        string hud = Play("click " + B + "Right/Fight/BackToFight");
+        Assert.False(Book.bookOpen);
+        Assert.Contains("button CombatHUD/Bar/Melee", hud);
+        Assert.True(zm.combatManager.FightActive);
+    }
+
+    [Fact]
+    public void TravelToTheCampWithoutAQuestIsRefused()
+    {
+        ZombieManager zm = Session.NewGame();
+        string refused = Play("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 60");
+        Assert.Contains("label  UI Root/GuiIngameMenu(Clone)/Travel/Headline: CampDungeon", refused); // the camp chosen first
+        Assert.Contains("Line: Placeholder: there is nothing to do around the camp today.", refused);
+        Session.Run("click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", "wait 30");
+        Assert.Null(zm.adventureManager.currentDungeon);
+        Assert.Equal(0, DialogueQueue.GetInstance().GetDialogueCount());
+        Assert.False(ZombieManager.exception);
+    }
+}
