@@ -31,11 +31,14 @@ public class FightPagesTests
         return zm;
     }
 
-    static void Fight(ZombieManager zm, string skill = "Skill0")
+    static void Fight(ZombieManager zm)
     {
-        Session.Run("click " + B + "Right/Prefight/Fight", "wait 180");
-        for (int i = 0; i < 12 && zm.combatManager.FightActive; i++)
-            Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/" + skill, "click CombatHUD/Bar/Targets/Target0", "wait 900");
+        Session.Run("click " + B + "Right/Prefight/Fight", "wait 60");
+        for (int i = 0; i < 12 && zm.combatManager.FightActive; i++) // the player's turns, as the HUD's bar comes up
+        {
+            WaitForTheTurn(zm);
+            Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 60");
+        }
         Assert.Equal(Book.State.postfight, Book.state);
     }
 
@@ -86,27 +89,37 @@ public class FightPagesTests
         Assert.False(ZombieManager.exception);
     }
 
+    static void WaitForTheTurn(ZombieManager zm)
+    {
+        for (int i = 0; i < 100 && zm.combatManager.FightActive && !DeadAgeCombatHUD.Instance.IsVisible(); i++)
+            Session.Run("wait 30");
+    }
+
     [Fact]
     public void ACutMakesTheEnemyBleedAndTheHudShowsIt()
     {
         ZombieManager zm = TravelToTheHighway(1);
-        Session.Run("click " + B + "Right/Prefight/Fight", "wait 180");
+        Session.Run("click " + B + "Right/Prefight/Fight", "wait 60");
+        WaitForTheTurn(zm);
         Combatant zombie = zm.combatManager.guiBadGuys[0];
         Assert.Contains("label  CombatHUD/Bar/Skills/Skill1/Name: Skill_Schnitt", Play("click CombatHUD/Bar/Melee"));
         Session.Run("click CombatHUD/Bar/Skills/Skill1", "click CombatHUD/Bar/Targets/Target0", "wait 60");
         for (int i = 0; i < 4 && zm.buffManager.GetBuffsByTargetOnly<BuffBase>(zombie).Length == 0; i++) // a miss or a block: again
-            Session.Run("wait 840", "click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill1", "click CombatHUD/Bar/Targets/Target0", "wait 60");
+        {
+            WaitForTheTurn(zm);
+            Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill1", "click CombatHUD/Bar/Targets/Target0", "wait 60");
+        }
         BuffBase bleeding = Assert.Single(zm.buffManager.GetBuffsByTargetOnly<BuffBase>(zombie));
         Assert.Equal("Buff_Blutung", bleeding.mBuffID);
         float hp = zombie.GetCurrentHP();
-        string turn = Play("wait 840"); // the enemies' turns: the zombie bleeds as its turn begins
+        WaitForTheTurn(zm); // the enemies' turns: the zombie bleeds as its turn begins
         Assert.Equal(hp - 3, zombie.GetCurrentHP());
-        Assert.Contains("label  CombatHUD/Enemies/Buffs0/Icon0/Turns: 1", turn); // one turn left
+        Assert.Contains("label  CombatHUD/Enemies/Buffs0/Icon0/Turns: 1", Screen()); // one turn left
         // the pointer crosses the skill bar (the skill clicked last left the tooltip pending) to the icon
         string tip = Play("click CombatHUD/Bar/Melee", "hover CombatHUD/Bar/Skills/Skill0", "hover CombatHUD/Enemies/Buffs0/Icon0", "wait 60");
         Assert.Contains("Headline: Buff_Blutung", tip);
-        for (int i = 0; i < 3 && zm.combatManager.FightActive && zm.buffManager.GetBuffsByTargetOnly<BuffBase>(zombie).Length > 0; i++)
-            Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 900");
+        Session.Run("click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 60");
+        WaitForTheTurn(zm);
         Assert.Empty(zm.buffManager.GetBuffsByTargetOnly<BuffBase>(zombie)); // it wore off
         Assert.DoesNotContain("CombatHUD/Enemies/Buffs0/Icon0", Screen());
         Assert.False(ZombieManager.exception);
