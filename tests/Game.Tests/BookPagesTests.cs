@@ -239,3 +239,21 @@ public class DefenseMemberAreaTests
         Assert.False(ZombieManager.exception);
     }
 }
+
+// The open notebook follows the quest banner: a quest that starts while it is open appears on it.
+[Collection("Game")]
+public class QuestPageTests : CampSession
+{
+    [Fact]
+    public void AQuestStartedWhileTheNotebookIsOpenAppearsWithItsBanner()
+    {
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Notebook");
+        Assert.Empty(Book.Instance.Right.GetComponentsInChildren<NGUIQuestTemplate>());
+
+        ZombieManager.GetInstance().questManager.StartQuest("Quest_Placeholder");
+        Session.Run("wait 9");
+        NGUIQuestTemplate entry = Assert.Single(Book.Instance.Right.GetComponentsInChildren<NGUIQuestTemplate>());
+        Assert.Equal("Quest_Placeholder", entry.heading.text);
+        Assert.Equal("Quest_Initialized", GuiQuestNotification.GetInstance().caption.text);
+    }
+}
