@@ -79,33 +79,36 @@ public class BookPagesTests
     public void TheQuestsXpLevelsTheMembersUpAndTheirPointsBuyTalentLevels()
     {
         ZombieManager zm = Session.NewGame();
-        ZombieCombatant alex = (ZombieCombatant)zm.partyManager.party[0];
         UnityEngine.Random.InitState(3);
         NextDay();
         NextDay();
         NextDay();
         Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Notebook");   // the overview shows the XP gained and the level up
-        Assert.EndsWith("/150", Book.Instance.Left.GetComponentInChildren<MemberOverview>().experience.currentMaxLabel.text);
-        Assert.Equal(1, alex.Level);
+        MemberOverview line = Array.Find(Book.Instance.Left.GetComponentsInChildren<MemberOverview>(), m => m.memberName.text == "Trish");
+        ZombieCombatant trish = (ZombieCombatant)line.Member;
+        Assert.Equal("0/150", line.experience.currentMaxLabel.text);   // Quest_Recruit's 100 XP: level 1
+        Assert.Equal(1, trish.Level);
 
-        Session.Run("click " + B + "/Navigation/Inventory", "click " + B + "/Navigation/ActiveSkills");
+        Session.Run("click " + B + "/Navigation/Inventory", "click " + B + "/Left/Member/Next");
+        Assert.Equal("Trish", Text(B + "/Left/Member/Name"));
+        Session.Run("click " + B + "/Navigation/ActiveSkills");
         Assert.Equal("Talent points: 7", Text(B + "/Right/ActiveSkills/Points"));
         string melee = B + "/Right/ActiveSkills/Talents/Grid/TalentEntry(Clone)[0]";
         Session.Run("hover " + melee, "click " + melee + "/Plus");
         Assert.Equal("Talent_Nahkampf 2/10\n  Skill_Angriff", Entries("ActiveSkills")[0].label.text);
         Assert.Equal("Learned 2/10", Text(B + "/Right/ActiveSkills/Tooltip/Level"));
-        Assert.Equal(2, alex.mTalents[0].mTalentLevel);
+        Assert.Equal(2, trish.mTalents[0].mTalentLevel);
         Assert.Equal("Talent points: 6", Text(B + "/Right/ActiveSkills/Points"));
 
         Assert.Equal("[000000]11%[-]", Text(B + "/Left/Member/Stats/Block"));   // the stats sheet beside it, at level 1
         Session.Run("click " + B + "/Navigation/PassiveSkills", "click " + B + "/Right/PassiveSkills/Talents/Grid/TalentEntry(Clone)[3]/Plus");
         Assert.Equal("Guard 1/10", Entries("PassiveSkills")[3].label.text);
         Assert.Equal("[000000]12%[-]", Text(B + "/Left/Member/Stats/Block"));
-        Assert.Equal(5, alex.mFreeTalentPoints);
+        Assert.Equal(5, trish.mFreeTalentPoints);
 
         Session.Run("click " + B + "/Right/PassiveSkills/Revert");
-        Assert.Equal(0, alex.GetPassiveTalent(PassiveTalentID.Guard).level);
-        Assert.Equal(6, alex.mFreeTalentPoints);
+        Assert.Equal(0, trish.GetPassiveTalent(PassiveTalentID.Guard).level);
+        Assert.Equal(6, trish.mFreeTalentPoints);
         Assert.False(ZombieManager.exception);
     }
 
