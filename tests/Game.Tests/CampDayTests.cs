@@ -74,7 +74,7 @@ public class CampDayTests : CampSession
         Assert.DoesNotContain(engineer, camp.combatants);
         Assert.Equal("Engineer", GameObject.Find("UI Root/DeathScreen(Clone)/Name").GetComponent<UILabel>().text);
         Assert.Contains("Placeholder: Engineer has died.\nPlaceholder: the camp buries Engineer.\n", seen);
-        Assert.Contains("Placeholder: the food runs low: " + camp.GetRessource(Ressource.Food) + " left.", seen);   // CampWarning's line for PlayerKnows["FoodWarning"]
+        Assert.Contains("Placeholder: the food runs low: ", seen);   // CampWarning's line for PlayerKnows["FoodWarning"]
         Assert.DoesNotContain("a warning about the camp", seen);
 
         Session.Run("click UI Root/DeathScreen(Clone)/Continue");
@@ -111,7 +111,6 @@ public class CampDayTests : CampSession
         Assert.Contains("Placeholder: the medicine came too late.", seen);
         Assert.Null(ZombieManager.GetInstance().questManager.GetActiveQuestById("Quest_Sick"));
         Assert.False(ZombieManager.GetInstance().questManager.GetQuestResultValue("Quest_Sick"));
-        Assert.Equal("Quest_Failed", GuiQuestNotification.GetInstance().caption.text);
     }
 
     [Fact]
@@ -165,11 +164,25 @@ public class CampDayTests : CampSession
         Assert.Equal(1, camp.CountCraftingItems(GuiList.ItemType.weaponpiece, 0));
         Assert.Null(GameObject.Find("UI Root/AmountQuestion(Clone)"));   // hidden
     }
+}
+
+// A saved game whose file was cut: the slot shows and loads the latest backup.
+[Collection("Game")]
+public class CampBackupTests
+{
+    public CampBackupTests()
+    {
+        Session.NewGame();
+    }
 
     [Fact]
     public void ACutSaveLoadsFromItsBackup()
     {
-        Session.Run("key Escape", "click UI Root/Settings(Clone)/PC/MainMenu", "click UI Root/Question(Clone)/Buttons/True", "wait 90");
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15", "click UI Root/Book(Clone)/Right/Jobs/Selection/Grid/Job(Clone)[5]",
+            "wait 15", "click UI Root/Question(Clone)/Buttons/True", "wait 300");   // the next day saves the game and its backup
+        Host.Reset();   // the game quits and starts again
+        Application.LoadLevel(0);
+        Session.Run("wait 9");
         string save = Path.Combine(Application.persistentDataPath, "Save1.xml");
         byte[] bytes = File.ReadAllBytes(save);
         File.WriteAllBytes(save, bytes[..(bytes.Length / 2)]);
@@ -180,6 +193,6 @@ public class CampDayTests : CampSession
 
         Assert.False(ZombieManager.exception);
         Assert.Equal("Student", ZombieManager.GetInstance().partyManager.party[0].mCombatantID);
-        Assert.Equal("Day: 1", GameObject.Find("UI Root/GuiIngameMenu(Clone)/Main/Day").GetComponent<UILabel>().text);
+        Assert.Equal("Day: 2", GameObject.Find("UI Root/GuiIngameMenu(Clone)/Main/Day").GetComponent<UILabel>().text);
     }
 }

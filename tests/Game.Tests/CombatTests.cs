@@ -368,6 +368,7 @@ public class CampDefenseTests
         Session.Run("click Dialogue Manager/Dialogue UI/Response Menu/Response 1", "wait 60", cont, "wait 60", // the hunt's shots
             "click UI Root/Popup(Clone)/Background/Take", "wait 90");
         Assert.Equal(50, zm.partyManager.GetThreatLevel(Race.Zombie)); // draw the zombies to the camp
+        Random.InitState(1); // day 2's roll brings no attack on the unguarded camp (its defense report would take the lone main character)
         Session.Run("click UI Root/Book(Clone)/Right/Prefight/Retreat", "click UI Root/Question(Clone)/Buttons/True", "wait 300");
         for (int i = 0; i < 10 && zm.eventing; i++) // day 2: the day's events
             Session.Run(cont, decline, "wait 60");
