@@ -101,6 +101,7 @@ public class ManagerSama : MonoBehaviour
         zm.ZTutorial = constructor.Tutorial;
         // the scene's references of the tutorial's steps to this manager
         foreach (DungeonStarter starter in constructor.Tutorial.GetComponentsInChildren<DungeonStarter>(true)) starter.manager = this;
+        foreach (Tutorial_NurseHP nurse in constructor.Tutorial.GetComponentsInChildren<Tutorial_NurseHP>(true)) nurse.manager = this;
 
         LuaManager.GetInstance();
         zm.ZombieManagerLoadAwake();

@@ -27,6 +27,12 @@ public class MenuAndTutorialTests : IDisposable
         return o.ToString();
     }
 
+    static string Play(params string[] commands)
+    {
+        Session.Run(commands);
+        return Screen();
+    }
+
     /// <summary>The player started again on the same data folder: a new process knows no settings.</summary>
     static void Restart()
     {
@@ -120,9 +126,24 @@ public class MenuAndTutorialTests : IDisposable
         Session.Run(C, "wait 30", "click " + T + "Next", "wait 30", "click " + T + "Equip", "wait 30");
         Assert.Contains("Line: Placeholder: the tutorial's weapon is equipped.", Screen()); // the Equip_1 trigger
 
-        Session.Run(C, "wait 30", "click " + T + "Next", "wait 120");
+        Session.Run(C, "wait 30", "click " + T + "Next", "wait 60");
+        Assert.Contains("Line: Placeholder: a zombie blocks the road.", Screen()); // DialogueCreator's line, its script opens the prefight
+        string prefight = Play(C, "wait 60");
         Assert.Equal("TutorialDungeon", zm.adventureManager.currentDungeon.mDungeonID);
-        Assert.Contains("button " + T + "Camp", Screen());
+        Assert.Contains("button UI Root/Book(Clone)/Right/Prefight/Retreat (disabled)", prefight);
+        Assert.Contains("label  " + T + "Text: Placeholder tutorial: click Fight.", prefight);
+
+        Session.Run("click UI Root/Book(Clone)/Right/Prefight/Fight", "wait 180");
+        Combatant zombie = zm.combatManager.badGuys[0];
+        Assert.Equal(10, zombie.GetCurrentHP());
+        Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 3");
+        Assert.Equal(1, zombie.GetCurrentHP()); // Tutorial_NurseHP, as the first blow is on its way
+        for (int i = 0; i < 50 && zm.combatManager.FightActive; i++, Session.Run("wait 30"))
+            if (DeadAgeCombatHUD.Instance.IsVisible())
+                Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0");
+        string won = Play("wait 60");
+        Assert.Contains("button UI Root/Book(Clone)/Right/Postfight/Take", won);
+        Assert.Contains("button " + T + "Camp", won);
 
         Session.Run("click " + T + "Camp", "wait 300");
         Assert.False(zm.tutorial);

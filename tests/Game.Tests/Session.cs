@@ -38,8 +38,16 @@ public static class Session
         Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
             "click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 60");
         const string C = "click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", T = "click ZombieTutorialManager(Clone)/Hint/";
-        Run(C, "wait 30", T + "Next", "wait 30", T + "Equip", "wait 30", C, "wait 30", T + "Next", "wait 120", T + "Camp", "wait 300");
-        return ZombieManager.GetInstance();
+        Run(C, "wait 30", T + "Next", "wait 30", T + "Equip", "wait 30", C, "wait 30", T + "Next", "wait 60", C, "wait 60",
+            "click UI Root/Book(Clone)/Right/Prefight/Fight", "wait 60");
+        ZombieManager zm = ZombieManager.GetInstance();
+        for (int i = 0; i < 100 && zm.combatManager.FightActive; i++, Run("wait 30")) // the tutorial's fight: on each turn Melee, a skill, the zombie
+            if (DeadAgeCombatHUD.Instance.IsVisible())
+                Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0");
+        // the pointer crosses the threat bar to the Camp hint: the skill clicked last left its tooltip pending
+        // (the skill bar hides as the targets come), and leaving the bar clears it
+        Run("wait 60", "hover UI Root/Book(Clone)/Status/ZombieThreat", T + "Camp", "wait 300");
+        return zm;
     }
 }
 
