@@ -353,7 +353,7 @@ public class CampDefenseTests
     public void ZombiesAttackTheGuardedCampAndTheDefenseIsWon()
     {
         ZombieManager zm = Session.NewGame();
-        Random.InitState(6); // the deer at the highway's second fight, and the hunt succeeds
+        Random.InitState(10); // the deer at the highway's second fight, and the hunt succeeds
         const string fight = "click UI Root/Book(Clone)/Right/Prefight/Fight", goOn = "click UI Root/Book(Clone)/Right/Postfight/GoOn";
         const string cont = "click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", decline = "click Dialogue Manager/Dialogue UI/Response Menu/Response 2";
         Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
@@ -368,13 +368,21 @@ public class CampDefenseTests
         Session.Run("click Dialogue Manager/Dialogue UI/Response Menu/Response 1", "wait 60", cont, "wait 60", // the hunt's shots
             "click UI Root/Popup(Clone)/Background/Take", "wait 90");
         Assert.Equal(50, zm.partyManager.GetThreatLevel(Race.Zombie)); // draw the zombies to the camp
+        Random.InitState(1); // the days' rolls: no attack while the camp is unguarded, one once the main character guards
         Session.Run("click UI Root/Book(Clone)/Right/Prefight/Retreat", "click UI Root/Question(Clone)/Buttons/True", "wait 300");
         for (int i = 0; i < 10 && zm.eventing; i++) // day 2: the day's events
             Session.Run(cont, decline, "wait 60");
-        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15", "click UI Root/Book(Clone)/Right/Jobs/Selection/Grid/Job(Clone)[5]", "wait 15",
-            "click UI Root/Question(Clone)/Buttons/True", "wait 300"); // the main character guards
-        for (int i = 0; i < 10 && !zm.combatManager.FightActive; i++) // the day's events, the attack's dialogue
-            Session.Run(cont, decline, "wait 60");
+        for (int day = 0; day < 3 && !zm.combatManager.FightActive; day++) // the main character guards till the zombies come
+        {
+            const string guard = "click UI Root/Book(Clone)/Right/Jobs/Selection/Grid/Job(Clone)[5]";
+            Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15", guard, "wait 15");
+            GameObject question = GameObject.Find("Question(Clone)");
+            if (question == null || !question.activeSelf)
+                Session.Run(guard, "wait 15"); // he kept yesterday's job: the first click took him off it
+            Session.Run("click UI Root/Question(Clone)/Buttons/True", "wait 300");
+            for (int i = 0; i < 10 && !zm.combatManager.FightActive && zm.eventing; i++) // the day's events, the attack's dialogue
+                Session.Run(cont, decline, "wait 60");
+        }
         AdventureManager am = zm.adventureManager;
         CombatManager cm = zm.combatManager;
         Assert.True(cm.FightActive);

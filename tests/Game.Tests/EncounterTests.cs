@@ -34,7 +34,7 @@ public class SpecialEncounterTests
     {
         ZombieManager zm = Session.NewGame();
         AdventureManager am = zm.adventureManager;
-        Random.InitState(6);
+        Random.InitState(10);
         Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
             "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 120");
         Dungeon highway = am.currentDungeon;
