@@ -24,7 +24,7 @@ public class GuiPostfight : Page
 		Dungeon d = ZombieManager.GetInstance().adventureManager.currentDungeon;
 		// a fight's loot is handed out once: the page shown again (after the jobs or the inventory)
 		// shows what is left of it
-		if (Book.state == Book.State.postfight && d != null && (d != lootDungeon || d.Progress != lootProgress))
+		if (d != null && (d != lootDungeon || d.Progress != lootProgress))
 		{
 			lootDungeon = d;
 			lootProgress = d.Progress;
@@ -51,6 +51,7 @@ public class GuiPostfight : Page
 	public void GoOn()
 	{
 		assignLoot.loot = null;
+		lootDungeon = null;
 		ZombieManager.GetInstance().ClosePostFight(false);
 	}
 }
