@@ -93,10 +93,13 @@ public class BookPagesTests
         Assert.Equal("Trish", Text(B + "/Left/Member/Name"));
         Session.Run("click " + B + "/Navigation/ActiveSkills");
         Assert.Equal("Talent points: 7", Text(B + "/Right/ActiveSkills/Points"));
+        Assert.Equal("[000000]12[-]", Text(B + "/Left/Member/Stats/Strength"));   // base 10, level 1, talent level 1
         string melee = B + "/Right/ActiveSkills/Talents/Grid/TalentEntry(Clone)[0]";
         Session.Run("hover " + melee, "click " + melee + "/Plus");
         Assert.Equal("Talent_Nahkampf 2/10\n  Skill_Angriff", Entries("ActiveSkills")[0].label.text);
         Assert.Equal("Learned 2/10", Text(B + "/Right/ActiveSkills/Tooltip/Level"));
+        Assert.Equal("Attrib_Strength +1", Text(B + "/Right/ActiveSkills/Tooltip/Attribute"));
+        Assert.Equal("[000000]13[-]", Text(B + "/Left/Member/Stats/Strength"));
         Assert.Equal(2, trish.mTalents[0].mTalentLevel);
         Assert.Equal("Talent points: 6", Text(B + "/Right/ActiveSkills/Points"));
 
