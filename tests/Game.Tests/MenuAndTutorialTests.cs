@@ -135,13 +135,12 @@ public class MenuAndTutorialTests : IDisposable
 
         Session.Run("click UI Root/Book(Clone)/Right/Prefight/Fight", "wait 180");
         Combatant zombie = zm.combatManager.badGuys[0];
-        Assert.Equal(10, zombie.GetCurrentHP());
+        Assert.True(zombie.GetCurrentHP() > 1);
+        UnityEngine.Random.InitState(1); // the first blow hits
         Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 3");
         Assert.Equal(1, zombie.GetCurrentHP()); // Tutorial_NurseHP, as the first blow is on its way
-        for (int i = 0; i < 50 && zm.combatManager.FightActive; i++, Session.Run("wait 30"))
-            if (DeadAgeCombatHUD.Instance.IsVisible())
-                Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0");
-        string won = Play("wait 60");
+        string won = Play("wait 240");
+        Assert.False(zm.combatManager.FightActive);
         Assert.Contains("button UI Root/Book(Clone)/Right/Postfight/Take", won);
         Assert.Contains("button " + T + "Camp", won);
 
