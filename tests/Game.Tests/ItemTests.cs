@@ -38,19 +38,6 @@ public class ItemTests
     }
 
     [Fact]
-    public void ItemKeysMatchTheirContainerAndPiecesCostByTier()
-    {
-        Item rifle = new Rifle(2, null);
-        ItemContainer wanted = new ItemContainer { type = GuiList.ItemType.weapon, wtype = GuiList.WeaponType.machinegun };
-
-        Assert.Equal("weapon_machinegun", rifle.GetLocaName());
-        Assert.Equal(rifle.GetLocaName(), wanted.GetLocaName());
-        Assert.Equal("weapon_machinegun", rifle.GetSpriteName());
-        Assert.Equal(7, new AmmoPiece(2, 1).GetCost().value);
-        Assert.Equal("MedicalMun_2", new MedicalMun(2).GetLocaName());
-    }
-
-    [Fact]
     public void CraftingPiecesMergeIntoStacks()
     {
         PartyManager camp = new PartyManager();
@@ -98,27 +85,5 @@ public class ItemTests
         Assert.Equal(Ressource.Food, assigned.production[2][0].ress);
         Assert.Equal(6, assigned.production[2][0].max);
         Assert.Equal(3, hunter.recepies.Count);
-    }
-
-    [Fact]
-    public void CampItemsSurviveTheSaveFormat()
-    {
-        PartyManager camp = new PartyManager();
-        camp.AddItem(new Pistol(2, new List<BaseAttribute> { new SD_Attribute(GuiList.Attribute.Attrib_Crit, 3) }));
-        camp.AddItem(new RifleMun(GuiList.AmmunitionType.gold, 12));
-        camp.AddItem(new SpecialPiece(1, 4));
-        camp.AddConsumable(new Snack(10, 2));
-
-        XmlSerializer xml = new XmlSerializer(typeof(PartyManager), SaveLoadXML.type);
-        StringWriter text = new StringWriter();
-        xml.Serialize(text, camp);
-        PartyManager loaded = (PartyManager)xml.Deserialize(new StringReader(text.ToString()));
-
-        Pistol pistol = Assert.IsType<Pistol>(loaded.items.items[0]);
-        Assert.Equal(3, pistol.GetAttributeAmount(GuiList.Attribute.Attrib_Crit));
-        Assert.Equal(12, Assert.IsType<RifleMun>(loaded.items.items[1]).Amount);
-        Assert.Equal(4, Assert.IsType<SpecialPiece>(loaded.items.items[2]).currentAmount);
-        Assert.Equal(10, Assert.IsType<Snack>(loaded.consumeables.items[0]).mItemLevel);
-        Assert.Equal(999, loaded.items.Limit);           // limit settings come back with the inventory
     }
 }

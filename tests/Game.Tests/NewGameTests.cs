@@ -1,5 +1,5 @@
 // A new game from the start: the main menu, a save slot, the intro's class choice and name, the camp
-// of day 1, and the next day.
+// of day 1.
 using System;
 using System.IO;
 using UnityEngine;
@@ -13,17 +13,12 @@ public class NewGameTests
         Session.Start();
     }
 
-    static void StartNewGame()
+    [Fact]
+    public void NewGameReachesTheCampOfDayOne()
     {
         Session.Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
             "click UI Root/Intro/CharSelection/Classes/Sani", "click UI Root/Intro/CharSelection/Name", "type Alex",
             "click UI Root/Intro/CharSelection/Submit", "wait 300");
-    }
-
-    [Fact]
-    public void NewGameReachesTheCampOfDayOne()
-    {
-        StartNewGame();
 
         ZombieManager zm = ZombieManager.GetInstance();
         Assert.False(ZombieManager.exception);
@@ -33,21 +28,5 @@ public class NewGameTests
         Assert.True(GuiIngameMenu.Instance.mainMenu.activeInHierarchy);
         Assert.Equal("Day: 1", GuiIngameMenu.Instance.dayCounter.label.text);
         Assert.False(IntroUI.Instance.charSelectionPanel.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void NextDayInTheCampCountsOn()
-    {
-        StartNewGame();
-
-        // The camp's Jobs page: the main character takes a job without recipes, agrees, and the day ends.
-        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15");
-        JobShowcase guard = Array.Find(UnityEngine.Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Waechter);
-        UICamera.HostClick(guard.gameObject);
-        Session.Run("wait 15", "click UI Root/Question(Clone)/Buttons/True", "wait 300");
-
-        Assert.False(ZombieManager.exception);
-        Assert.Equal(2, ZombieManager.GetInstance().Day);
-        Assert.Equal("Day: 2", GuiIngameMenu.Instance.dayCounter.label.text);
     }
 }

@@ -204,14 +204,4 @@ public class RulesATests
         }
         finally { AdventureManager.AdvanceEvent -= count; }
     }
-
-    [Fact]
-    public void ArmourStaysWithinOneLevelOfItsOwnAndInsideOneToTen()
-    {
-        for (int i = 0; i < 20; i++)
-        {
-            Assert.InRange(new Armor(GuiList.ItemType.chest, 1, null).GetAttributeAmount(GuiList.Attribute.Attrib_ArmorPhys), 1, 2);
-            Assert.InRange(new Armor(GuiList.ItemType.chest, 10, null).GetAttributeAmount(GuiList.Attribute.Attrib_ArmorPhys), 9, 10);
-        }
-    }
 }

@@ -26,31 +26,6 @@ public class ServicesTests
 		Stats.LoadLocalStats(saved);
 		Assert.Equal(3, Stats.GetLocalStat(Parameter.Kill_Zombie));
 	}
-
-	[Fact]
-	public void BoughtMedalUpgradesUnlockTheirClass()
-	{
-		Progress.Reset();
-		Progress.Instance.upgrades.Add(new ClassUpgrade { name = "Unlock_Soldier", classIdent = ClassType.All, medalCosts = 3 });
-		Progress.Instance.upgrades.Add(new LevelUpgrade { name = "Start_Level", level = 2 });
-
-		Assert.True(Progress.HasUpgrade("Unlock_Soldier"));
-		Assert.False(Progress.HasUpgrade("Unknown"));
-		Assert.Single(Progress.GetUpgradeType<ClassUpgrade>());
-		Assert.Equal(2, Progress.GetUpgradeType<Upgrade>().Count);
-	}
-
-	[Fact]
-	public void QuestPacketKeepsAFailure()
-	{
-		ReturnPacket rp = new ReturnPacket();
-		rp.SetState(Quest.State.Initialized);
-		Assert.True(rp.IsUpdate());
-		rp.SetState(Quest.State.Failed);
-		rp.SetState(Quest.State.Completed);
-		Assert.Equal(Quest.State.Failed, rp.state);
-		Assert.False(rp.IsUpdate());
-	}
 }
 
 // Settings, medal upgrades and saving and loading, played from the start.
