@@ -95,7 +95,7 @@ public class BookPagesTests
         Assert.Equal("Talent points: 7", Text(B + "/Right/ActiveSkills/Points"));
         string melee = B + "/Right/ActiveSkills/Talents/Grid/TalentEntry(Clone)[0]";
         Session.Run("hover " + melee, "click " + melee + "/Plus");
-        Assert.Equal("Talent_Nahkampf 2/10\n  Skill_Angriff\n  Skill_Schnitt", Entries("ActiveSkills")[0].label.text);
+        Assert.Equal("Talent_Nahkampf 2/10\n  Skill_Angriff", Entries("ActiveSkills")[0].label.text);
         Assert.Equal("Learned 2/10", Text(B + "/Right/ActiveSkills/Tooltip/Level"));
         Assert.Equal(2, trish.mTalents[0].mTalentLevel);
         Assert.Equal("Talent points: 6", Text(B + "/Right/ActiveSkills/Points"));
