@@ -385,6 +385,7 @@ public class CampDefenseTests
         }
         AdventureManager am = zm.adventureManager;
         CombatManager cm = zm.combatManager;
+        int attackDay = zm.Day;
         Assert.True(cm.FightActive);
         Assert.True(am.IsCampDefending());
         Assert.Equal("CampDungeon", am.currentDungeon.mDungeonID);
@@ -405,7 +406,7 @@ public class CampDefenseTests
         Session.Run("click UI Root/Book(Clone)/Right/Postfight/GoOn");
         string camp = Screen();
         Assert.DoesNotContain("CombatHUD/Party/Health0", camp); // the fight's end hid the combat HUD
-        Assert.Contains("label  UI Root/GuiIngameMenu(Clone)/Main/Day: Day: 3", camp);
+        Assert.Contains("label  UI Root/GuiIngameMenu(Clone)/Main/Day: Day: " + attackDay, camp); // back to the camp's day
         Assert.Null(am.currentDungeon);
         Assert.Equal(Book.State.none, Book.state);
         Assert.True(GuiIngameMenu.Instance.mainMenu.activeInHierarchy);
