@@ -13,6 +13,7 @@ public class CombatTests
 
     public CombatTests()
     {
+        Session.Reset();
         TitleManager.gameTitle = TitleManager.GameTitle.DeadAge;
         GameObject root = new GameObject("ManagerSama");
         cm = Child<CombatManager>(root, "CombatManager");
@@ -263,76 +264,116 @@ public class CombatTests
         Assert.True(bar.target[0].button.isEnabled);
         Assert.False(bar.target[1].button.isEnabled);
     }
+
+    static T Buff<T>(string id, bool positive = false) where T : BuffBase
+    {
+        T b = new GameObject(id).AddComponent<T>();
+        b.mBuffID = id;
+        b.mImmunities = new BuffBase[0];
+        b.mPositiveBuff = positive;
+        return b;
+    }
+
+    [Fact]
+    public void ABuffReplacesItsOwnKindIsRefusedByImmunityAndAtMostSixStay()
+    {
+        Combatant hero = Fighter("Hero", Combatant.Alignment.goodGuy);
+
+        bm.InstantiateBuff(Buff<BuffOnAttribute>("Buff_Rage"), hero, hero);
+        bm.InstantiateBuff(Buff<BuffOnAttribute>("Buff_Rage"), hero, hero);
+        Assert.Single(bm.GetBuffsByTargetOnly<BuffBase>(hero));
+
+        BuffOnAttribute ward = Buff<BuffOnAttribute>("Buff_Ward", true);
+        ward.immuneToNagatives = true;
+        bm.InstantiateBuff(ward, hero, hero);
+        Assert.Null(bm.InstantiateBuff(Buff<BuffOnAttribute>("Buff_Weak"), hero, hero));   // a debuff bounces off
+        Assert.NotNull(bm.InstantiateBuff(Buff<BuffOnAttribute>("Buff_Haste", true), hero, hero));
+
+        for (int i = 0; i < 6; i++)
+            bm.InstantiateBuff(Buff<BuffOnAttribute>("Buff_" + i, true), hero, hero);
+        Assert.Equal(bm.maxBuffsPerCombatant, bm.GetBuffsByTargetOnly<BuffBase>(hero).Length);
+    }
+
+    [Fact]
+    public void LifeStealHealsTheCasterByItsShareOfTheDamage()
+    {
+        Combatant hero = Fighter("Hero", Combatant.Alignment.goodGuy);
+        Combatant zombie = Fighter("Zombie", Combatant.Alignment.badGuy);
+        BuffOnDealDmg leech = Buff<BuffOnDealDmg>("Buff_Leech", true);
+        leech.mStealLifeChance = 100;
+        leech.mStealLifePercent = 50;
+        leech = (BuffOnDealDmg)bm.InstantiateBuff(leech, hero, hero);
+        hero.healthPoints = 50;
+
+        Damage dmg = bm.CheckBuffOnDealDmg(leech, new Damage(20, 0, hero), zombie);
+        Assert.Equal(20, dmg.PhysicalDamage);
+        Assert.Equal(60, hero.GetCurrentHP());
+    }
+
+    [Fact]
+    public void TurnEndDamageReachesALoneEnemy()
+    {
+        Combatant hero = Fighter("Hero", Combatant.Alignment.goodGuy);
+        Combatant zombie = Fighter("Zombie", Combatant.Alignment.badGuy);
+        cm.goodGuys.Add(hero);
+        cm.badGuys.Add(zombie);
+        BuffOnTurnEnd storm = Buff<BuffOnTurnEnd>("Buff_Storm", true);
+        storm.mDmgRandomEnemyPercent = 100;
+        storm.mDmgRandomEnemyChance = 100;
+
+        bm.CheckBuffOnTurnEnd((BuffOnTurnEnd)bm.InstantiateBuff(storm, hero, hero));
+        Assert.Equal(90, zombie.GetCurrentHP());   // the caster's Intelligence of 10
+        Assert.Equal(100, hero.GetCurrentHP());
+    }
 }
 
 // An adventure as a player plays it from the start: travel from the camp to the highway, the fight
 // through the combat HUD, the enemy's turn, the end of the fight.
 [Collection("Game")]
-public class AdventureTests : System.IDisposable
+public class AdventureTests
 {
-    readonly string oldDataPath = System.Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-
     public AdventureTests()
     {
-        Host.Reset();
-        ZombieManager.exception = false;
-        string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "adventure-" + System.Guid.NewGuid().ToString("N"));
-        System.IO.Directory.CreateDirectory(data);
-        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
-        Host.LevelLoader = Levels.Load;
-        Application.LoadLevel(0);
-    }
-
-    public void Dispose()
-    {
-        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", oldDataPath);
-    }
-
-    static string Run(params string[] commands)
-    {
-        foreach (string c in commands) Program.Do(c);
-        var o = new System.IO.StringWriter();
-        Show.Print(o);
-        return o.ToString();
+        Session.Start();
     }
 
     [Fact]
     public void TravelToTheHighwayAndFight()
     {
-        Run("wait 9", "click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
+        Session.Play("wait 9", "click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
             "click UI Root/Intro/CharSelection/Tutorial", "click UI Root/Intro/CharSelection/Submit", "wait 90");
         Random.InitState(7);
         ZombieManager zm = ZombieManager.GetInstance();
-        string screen = Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
+        string screen = Session.Play("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
             "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 120");
         Assert.Equal("Highway_day", zm.adventureManager.currentDungeon.mDungeonID);
         Assert.Contains("label  UI Root/Book(Clone)/Right/Prefight/Progress: 1 / 4", screen);
-        Assert.Contains("button CombatHUD/Bar/Melee\n", Run("click UI Root/Book(Clone)/Right/Prefight/Fight", "wait 180"));
+        Assert.Contains("button CombatHUD/Bar/Melee\n", Session.Play("click UI Root/Book(Clone)/Right/Prefight/Fight", "wait 180"));
         Combatant zombie = zm.combatManager.badGuys[0];
-        string hud = Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0");
+        string hud = Session.Play("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0");
         Assert.Contains("label  CombatHUD/Bar/Targets/Target0/Name: Zombie", hud);
         Assert.Same(zombie, zm.combatManager.guiBadGuys[0]);
         float hp = zombie.GetCurrentHP();
-        Run("click CombatHUD/Bar/Targets/Target0", "wait 450");
+        Session.Play("click CombatHUD/Bar/Targets/Target0", "wait 450");
         Assert.True(zombie.GetCurrentHP() < hp); // the rolled hit (seeded) lands
         CombatManager cm = zm.combatManager;
         for (int i = 0; i < 12 && cm.FightActive; i++) // the first zombie left, till the fight ends
-            Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 900");
+            Session.Play("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 900");
         Assert.Empty(cm.badGuys);
         Assert.True(zm.partyManager.GetParty()[0].Exp > 0);
         Assert.Equal(Book.State.postfight, Book.state);
-        Assert.Contains("button UI Root/Book(Clone)/Right/Postfight/Take\n", Run("wait 9"));
+        Assert.Contains("button UI Root/Book(Clone)/Right/Postfight/Take\n", Session.Play("wait 9"));
         Item loot = LootManager.lastLoot; // the dungeon's drop table
         Assert.Contains(loot.getItemType(), new[] { GuiList.ItemType.weapon, GuiList.ItemType.ammunition });
-        Run("click UI Root/Book(Clone)/Right/Postfight/Take");
+        Session.Play("click UI Root/Book(Clone)/Right/Postfight/Take");
         Assert.Contains(loot, zm.partyManager.GetAllItems());
-        Run("click UI Root/Book(Clone)/Right/Postfight/GoOn");
+        Session.Play("click UI Root/Book(Clone)/Right/Postfight/GoOn");
         Assert.Equal(Book.State.prefight, Book.state);
         Assert.Equal(2, zm.adventureManager.currentDungeon.Progress);
         int day = zm.Day;
-        string q = Run("wait 90", "click UI Root/Book(Clone)/Right/Prefight/Retreat");
+        string q = Session.Play("wait 90", "click UI Root/Book(Clone)/Right/Prefight/Retreat");
         Assert.Contains("button UI Root/Question(Clone)/Buttons/True\n", q);
-        Assert.Contains("label  UI Root/GuiIngameMenu(Clone)/Main/Day: Day: " + (day + 1), Run("click UI Root/Question(Clone)/Buttons/True", "wait 180"));
+        Assert.Contains("label  UI Root/GuiIngameMenu(Clone)/Main/Day: Day: " + (day + 1), Session.Play("click UI Root/Question(Clone)/Buttons/True", "wait 180"));
         Assert.Null(zm.adventureManager.currentDungeon); // back at the camp, the next day
     }
 }
@@ -342,13 +383,6 @@ public class AdventureTests : System.IDisposable
 [Collection("Game")]
 public class CampDefenseTests
 {
-    static string Screen()
-    {
-        var o = new System.IO.StringWriter();
-        Show.Print(o);
-        return o.ToString();
-    }
-
     [Fact]
     public void ZombiesAttackTheGuardedCampAndTheDefenseIsWon()
     {
@@ -404,7 +438,7 @@ public class CampDefenseTests
         Assert.True(zm.partyManager.GetParty()[0].GetCurrentHP() > 0);
 
         Session.Run("click UI Root/Book(Clone)/Right/Postfight/GoOn");
-        string camp = Screen();
+        string camp = Session.Screen();
         Assert.DoesNotContain("CombatHUD/Party/Health0", camp); // the fight's end hid the combat HUD
         Assert.Contains("label  UI Root/GuiIngameMenu(Clone)/Main/Day: Day: " + attackDay, camp); // back to the camp's day
         Assert.Null(am.currentDungeon);

@@ -7,24 +7,9 @@ using Xunit;
 [Collection("Game")]
 public class SpecialEncounterTests
 {
-    static string Screen()
-    {
-        var o = new System.IO.StringWriter();
-        Show.Print(o);
-        return o.ToString();
-    }
-
-    static string Play(params string[] commands)
-    {
-        Session.Run(commands);
-        return Screen();
-    }
-
     static void WinTheFight(ZombieManager zm)
     {
-        Session.Run("click UI Root/Book(Clone)/Right/Prefight/Fight", "wait 180");
-        for (int i = 0; i < 12 && zm.combatManager.FightActive; i++)
-            Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 900");
+        Session.Fight(zm);
         Assert.Equal(Book.State.postfight, Book.state);
         Session.Run("click UI Root/Book(Clone)/Right/Postfight/GoOn");
     }
@@ -32,28 +17,25 @@ public class SpecialEncounterTests
     [Fact]
     public void TheDeerIsHuntedAndThePartyGoesOn()
     {
-        ZombieManager zm = Session.NewGame();
+        ZombieManager zm = Session.TravelToTheHighway(10);
         AdventureManager am = zm.adventureManager;
-        Random.InitState(10);
-        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
-            "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 120");
         Dungeon highway = am.currentDungeon;
         Assert.Equal(Encounter.EncounterType.Combat, highway.GetPreparedEncounter().mEncounterType);
         WinTheFight(zm); // the first fight: the deer comes from the second on
         Assert.Equal(Encounter.SpecialEncounter.Deer, highway.GetPreparedEncounter().mSpecial); // the seeded roll
         Assert.Equal(Encounter.EncounterType.Special, highway.GetPreparedEncounter().mEncounterType);
         WinTheFight(zm); // its end starts the deer event
-        string deer = Play("wait 15");
+        string deer = Session.Play("wait 15");
         Assert.Contains("Line: Placeholder: a deer.", deer);
         Assert.Contains("label  UI Root/Book(Clone)/Status/Food: 5", deer);
         Assert.Contains(Encounter.SpecialEncounter.Deer, am.seenEvents);
         GameObject popup = GameObject.Find("Popup(Clone)");
         Assert.True(popup.activeSelf);
 
-        string hunt = Play("click Dialogue Manager/Dialogue UI/Response Menu/Response 1", "wait 60"); // "hunt it"
+        string hunt = Session.Play("click Dialogue Manager/Dialogue UI/Response Menu/Response 1", "wait 60"); // "hunt it"
         Assert.Contains("Line: Placeholder: the hunt is over.", hunt);
         Assert.Contains("label  UI Root/Popup(Clone)/Background/Showcase/Amount: 3", hunt); // the seeded hunt succeeds
-        string after = Play("click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", "wait 60",
+        string after = Session.Play("click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", "wait 60",
             "click UI Root/Popup(Clone)/Background/Take", "wait 90");
         Assert.Contains("label  UI Root/Book(Clone)/Status/Food: 8", after);
         Assert.False(popup.activeSelf);

@@ -9,51 +9,24 @@ public class FightPagesTests
 {
     const string B = "UI Root/Book(Clone)/";
 
-    static string Screen()
-    {
-        var o = new System.IO.StringWriter();
-        Show.Print(o);
-        return o.ToString();
-    }
-
-    static string Play(params string[] commands)
-    {
-        Session.Run(commands);
-        return Screen();
-    }
-
-    static ZombieManager TravelToTheHighway(int seed)
-    {
-        ZombieManager zm = Session.NewGame();
-        Random.InitState(seed);
-        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
-            "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 120");
-        return zm;
-    }
-
     static void Fight(ZombieManager zm)
     {
-        Session.Run("click " + B + "Right/Prefight/Fight", "wait 60");
-        for (int i = 0; i < 12 && zm.combatManager.FightActive; i++) // the player's turns, as the HUD's bar comes up
-        {
-            WaitForTheTurn(zm);
-            Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 60");
-        }
+        Session.Fight(zm);
         Assert.Equal(Book.State.postfight, Book.state);
     }
 
     [Fact]
     public void ThePartyGoesOnPastAnEventToTheLocationsEndAndBackToTheCamp()
     {
-        ZombieManager zm = TravelToTheHighway(1);
+        ZombieManager zm = Session.TravelToTheHighway(1);
         Dungeon highway = zm.adventureManager.currentDungeon;
         Fight(zm);
         Item loot = LootManager.lastLoot;
         // the loot stays on the page while the player looks at the jobs
-        string back = Play("click " + B + "Navigation/Jobs", "click " + B + "FightNavigation/Postfight");
+        string back = Session.Play("click " + B + "Navigation/Jobs", "click " + B + "FightNavigation/Postfight");
         Assert.Contains("label  " + B + "Right/Postfight/Loot/ItemShowcase(Clone)/Name: ", back);
         Assert.Same(loot, Object.FindObjectOfType<GuiPostfight>().assignLoot.loot);
-        string taken = Play("click " + B + "Right/Postfight/Take");
+        string taken = Session.Play("click " + B + "Right/Postfight/Take");
         Assert.Contains("button " + B + "Right/Postfight/Take (disabled)", taken);
         Assert.DoesNotContain("Right/Postfight/Loot/ItemShowcase(Clone)/Name", taken);
         Assert.Contains(loot, zm.partyManager.GetAllItems());
@@ -61,14 +34,14 @@ public class FightPagesTests
         Session.Run("click " + B + "Right/Postfight/GoOn");
         Fight(zm);
         // the berries after the second fight: left, the page between fights leads on
-        string berries = Play("click " + B + "Right/Postfight/GoOn", "wait 15");
+        string berries = Session.Play("click " + B + "Right/Postfight/GoOn", "wait 15");
         Assert.Contains("Line: Placeholder: berry bushes.", berries);
         Assert.Contains("button " + B + "FightNavigation/MiddleFight (disabled)", berries);
         Assert.DoesNotContain("FightNavigation/Postfight", berries);
         Session.Run("click Dialogue Manager/Dialogue UI/Response Menu/Response 2", "wait 60");
         Assert.Empty(EventProcess.currentEvents);
         Assert.Equal(2, highway.Progress);
-        Assert.Contains("label  " + B + "Right/Prefight/Progress: 3 / 4", Play("click " + B + "Right/MiddleFight/GoOn", "wait 60"));
+        Assert.Contains("label  " + B + "Right/Prefight/Progress: 3 / 4", Session.Play("click " + B + "Right/MiddleFight/GoOn", "wait 60"));
 
         while (highway.Progress < 4)
         {
@@ -79,7 +52,7 @@ public class FightPagesTests
         }
         Assert.True(highway.IsBossNow());
         Fight(zm);
-        string end = Play("click " + B + "Right/Postfight/GoOn", "wait 15");
+        string end = Session.Play("click " + B + "Right/Postfight/GoOn", "wait 15");
         Assert.Contains("Line: Highway_day_Complete", end); // End_Of_Dungeon, its text set to the location's
         Assert.Contains("button " + B + "Right/MiddleFight/GoOn (disabled)", end);
         Session.Run("click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", "wait 30", "click " + B + "Right/MiddleFight/Retreat", "click UI Root/Question(Clone)/Buttons/True", "wait 180");
@@ -89,52 +62,46 @@ public class FightPagesTests
         Assert.False(ZombieManager.exception);
     }
 
-    static void WaitForTheTurn(ZombieManager zm)
-    {
-        for (int i = 0; i < 100 && zm.combatManager.FightActive && !DeadAgeCombatHUD.Instance.IsVisible(); i++)
-            Session.Run("wait 30");
-    }
-
     [Fact]
     public void ACutMakesTheEnemyBleedAndTheHudShowsIt()
     {
-        ZombieManager zm = TravelToTheHighway(1);
+        ZombieManager zm = Session.TravelToTheHighway(1);
         Session.Run("click " + B + "Right/Prefight/Fight", "wait 60");
-        WaitForTheTurn(zm);
+        Session.WaitForTheTurn(zm);
         Combatant zombie = zm.combatManager.guiBadGuys[0];
-        Assert.Contains("label  CombatHUD/Bar/Skills/Skill1/Name: Skill_Schnitt", Play("click CombatHUD/Bar/Melee"));
+        Assert.Contains("label  CombatHUD/Bar/Skills/Skill1/Name: Skill_Schnitt", Session.Play("click CombatHUD/Bar/Melee"));
         Session.Run("click CombatHUD/Bar/Skills/Skill1", "click CombatHUD/Bar/Targets/Target0", "wait 60");
         for (int i = 0; i < 4 && zm.buffManager.GetBuffsByTargetOnly<BuffBase>(zombie).Length == 0; i++) // a miss or a block: again
         {
-            WaitForTheTurn(zm);
+            Session.WaitForTheTurn(zm);
             Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill1", "click CombatHUD/Bar/Targets/Target0", "wait 60");
         }
         BuffBase bleeding = Assert.Single(zm.buffManager.GetBuffsByTargetOnly<BuffBase>(zombie));
         Assert.Equal("Buff_Blutung", bleeding.mBuffID);
         float hp = zombie.GetCurrentHP();
-        WaitForTheTurn(zm); // the enemies' turns: the zombie bleeds as its turn begins
+        Session.WaitForTheTurn(zm); // the enemies' turns: the zombie bleeds as its turn begins
         Assert.Equal(hp - 3, zombie.GetCurrentHP());
-        Assert.Contains("label  CombatHUD/Enemies/Buffs0/Icon0/Turns: 1", Screen()); // one turn left
+        Assert.Contains("label  CombatHUD/Enemies/Buffs0/Icon0/Turns: 1", Session.Screen()); // one turn left
         // the pointer crosses the skill bar (the skill clicked last left the tooltip pending) to the icon
-        string tip = Play("click CombatHUD/Bar/Melee", "hover CombatHUD/Bar/Skills/Skill0", "hover CombatHUD/Enemies/Buffs0/Icon0", "wait 60");
+        string tip = Session.Play("click CombatHUD/Bar/Melee", "hover CombatHUD/Bar/Skills/Skill0", "hover CombatHUD/Enemies/Buffs0/Icon0", "wait 60");
         Assert.Contains("Headline: Buff_Blutung", tip);
         Session.Run("click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 60");
-        WaitForTheTurn(zm);
+        Session.WaitForTheTurn(zm);
         Assert.Empty(zm.buffManager.GetBuffsByTargetOnly<BuffBase>(zombie)); // it wore off
-        Assert.DoesNotContain("CombatHUD/Enemies/Buffs0/Icon0", Screen());
+        Assert.DoesNotContain("CombatHUD/Enemies/Buffs0/Icon0", Session.Screen());
         Assert.False(ZombieManager.exception);
     }
 
     [Fact]
     public void TheBackpackInAFightOpensTheFightPageThatLeadsBack()
     {
-        ZombieManager zm = TravelToTheHighway(1);
+        ZombieManager zm = Session.TravelToTheHighway(1);
         Session.Run("click " + B + "Right/Prefight/Fight", "wait 180");
-        string book = Play("click CombatHUD/Bar/Inventory");
+        string book = Session.Play("click CombatHUD/Bar/Inventory");
         Assert.Equal(Book.State.fight, Book.state);
         Assert.Contains("button " + B + "Right/Fight/BackToFight", book);
         Assert.DoesNotContain("button CombatHUD/Bar/Melee", book);
-        string hud = Play("click " + B + "Right/Fight/BackToFight");
+        string hud = Session.Play("click " + B + "Right/Fight/BackToFight");
         Assert.False(Book.bookOpen);
         Assert.Contains("button CombatHUD/Bar/Melee", hud);
         Assert.True(zm.combatManager.FightActive);
@@ -144,7 +111,7 @@ public class FightPagesTests
     public void TravelToTheCampWithoutAQuestIsRefused()
     {
         ZombieManager zm = Session.NewGame();
-        string refused = Play("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 60");
+        string refused = Session.Play("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 60");
         Assert.Contains("label  UI Root/GuiIngameMenu(Clone)/Travel/Headline: CampDungeon", refused); // the camp chosen first
         Assert.Contains("Line: Placeholder: there is nothing to do around the camp today.", refused);
         Session.Run("click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", "wait 30");

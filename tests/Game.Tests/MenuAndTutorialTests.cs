@@ -20,19 +20,6 @@ public class MenuAndTutorialTests : IDisposable
         Settings.language = Settings.Language.English;
     }
 
-    static string Screen()
-    {
-        var o = new StringWriter();
-        Show.Print(o);
-        return o.ToString();
-    }
-
-    static string Play(params string[] commands)
-    {
-        Session.Run(commands);
-        return Screen();
-    }
-
     /// <summary>The player started again on the same data folder: a new process knows no settings.</summary>
     static void Restart()
     {
@@ -63,7 +50,7 @@ public class MenuAndTutorialTests : IDisposable
     [Fact]
     public void MainMenuHasNoUpgradesButton()
     {
-        string menu = Screen();
+        string menu = Session.Screen();
         Assert.Contains("button UI Root/MainMenu/Main/Start", menu);
         Assert.DoesNotContain("Upgrades", menu);
     }
@@ -72,12 +59,12 @@ public class MenuAndTutorialTests : IDisposable
     public void CreditsOpenAndGoBackToTheMenu()
     {
         Session.Run("click UI Root/MainMenu/Main/Credits");
-        string credits = Screen();
+        string credits = Session.Screen();
         Assert.Contains("label  UI Root/MainMenu/Credits/Scroll/Text: ", credits);
         Assert.DoesNotContain("UI Root/MainMenu/Main/", credits);
 
         Session.Run("click UI Root/MainMenu/Credits/Back");
-        string menu = Screen();
+        string menu = Session.Screen();
         Assert.Contains("button UI Root/MainMenu/Main/Credits", menu);
         Assert.DoesNotContain("UI Root/MainMenu/Credits/", menu);
     }
@@ -92,7 +79,7 @@ public class MenuAndTutorialTests : IDisposable
 
         Restart();
         Session.Run("click UI Root/MainMenu/Main/Settings");
-        string settings = Screen();
+        string settings = Session.Screen();
         Assert.Contains("slider " + S + "/PC/Music = 0.9", settings);
         Assert.Contains("label  " + S + "/PC/Language/Current: Deutsch", settings);
     }
@@ -101,7 +88,7 @@ public class MenuAndTutorialTests : IDisposable
     public void ChosenResolutionIsAppliedAndKept()
     {
         Session.Run("click UI Root/MainMenu/Main/Settings");
-        Assert.Contains("label  " + S + "/PC/Resolutions/ResolutionButton(Clone)[0]: 1280x720", Screen());
+        Assert.Contains("label  " + S + "/PC/Resolutions/ResolutionButton(Clone)[0]: 1280x720", Session.Screen());
         Session.Run("click " + S + "/PC/Resolutions/ResolutionButton(Clone)[1]");
         Assert.Equal(1600, UnityEngine.Screen.width);
         Session.Run("click " + S + "/PC/Close", "quit");
@@ -119,16 +106,16 @@ public class MenuAndTutorialTests : IDisposable
             "click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 60");
         ZombieManager zm = ZombieManager.GetInstance();
         Assert.True(zm.tutorial);
-        string welcome = Screen();
+        string welcome = Session.Screen();
         Assert.Contains("Line: Placeholder: the tutorial's welcome.", welcome); // its condition: the Submit_Name trigger
         Assert.Contains("label  " + T + "Text: Placeholder tutorial: welcome to the camp.", welcome);
 
         Session.Run(C, "wait 30", "click " + T + "Next", "wait 30", "click " + T + "Equip", "wait 30");
-        Assert.Contains("Line: Placeholder: the tutorial's weapon is equipped.", Screen()); // the Equip_1 trigger
+        Assert.Contains("Line: Placeholder: the tutorial's weapon is equipped.", Session.Screen()); // the Equip_1 trigger
 
         Session.Run(C, "wait 30", "click " + T + "Next", "wait 60");
-        Assert.Contains("Line: Placeholder: a zombie blocks the road.", Screen()); // DialogueCreator's line, its script opens the prefight
-        string prefight = Play(C, "wait 60");
+        Assert.Contains("Line: Placeholder: a zombie blocks the road.", Session.Screen()); // DialogueCreator's line, its script opens the prefight
+        string prefight = Session.Play(C, "wait 60");
         Assert.Equal("TutorialDungeon", zm.adventureManager.currentDungeon.mDungeonID);
         Assert.Contains("button UI Root/Book(Clone)/Right/Prefight/Retreat (disabled)", prefight);
         Assert.Contains("label  " + T + "Text: Placeholder tutorial: click Fight.", prefight);
@@ -139,7 +126,7 @@ public class MenuAndTutorialTests : IDisposable
         UnityEngine.Random.InitState(1); // the first blow hits
         Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 3");
         Assert.Equal(1, zombie.GetCurrentHP()); // Tutorial_NurseHP, as the first blow is on its way
-        string won = Play("wait 240");
+        string won = Session.Play("wait 240");
         Assert.False(zm.combatManager.FightActive);
         Assert.Contains("button UI Root/Book(Clone)/Right/Postfight/Take", won);
         Assert.Contains("button " + T + "Camp", won);

@@ -20,19 +20,12 @@ public class ScreenComponentsTests : IDisposable
 		Settings.soundVolume = 1f;
 	}
 
-	static string Screen()
-	{
-		var o = new StringWriter();
-		Show.Print(o);
-		return o.ToString();
-	}
-
 	[Fact]
 	public void MusicFollowsTheMusicSliderAndRestartsAtIt()
 	{
 		Session.Run("click UI Root/MainMenu/Main/Settings", "click " + S + "/PC/Music", "key LeftArrow", "key LeftArrow", "key LeftArrow",
 			"click " + S + "/PC/Sound", "key LeftArrow", "key LeftArrow");
-		string screen = Screen();
+		string screen = Session.Screen();
 		Assert.Contains("sound  AudioSystem: MainMenu (volume 0.7)\n", screen);   // SoundVolume on the music
 		Assert.Contains(": ammoReload (volume 0.8)\n", screen);                   // the test sound, AudioEffectsAdjustVolume
 
@@ -43,6 +36,6 @@ public class ScreenComponentsTests : IDisposable
 		Host.LevelLoader = Levels.Load;
 		Application.LoadLevel(0);
 		Session.Run("wait 9");
-		Assert.Contains("sound  AudioSystem: MainMenu (volume 0.7)\n", Screen());
+		Assert.Contains("sound  AudioSystem: MainMenu (volume 0.7)\n", Session.Screen());
 	}
 }

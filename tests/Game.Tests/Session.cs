@@ -7,8 +7,8 @@ using UnityEngine;
 
 public static class Session
 {
-    /// <summary>Everything destroyed, then level 0 loaded as the start loads it.</summary>
-    public static void Start()
+    /// <summary>Everything destroyed, and the statics an earlier test may leave set cleared.</summary>
+    public static void Reset()
     {
         Host.Reset();
         ZombieManager.exception = false;
@@ -18,6 +18,12 @@ public static class Session
         EventProcess.ClearAllEvents();
         DialogueQueue.CleanEvents();
         typeof(ButtonClickNotificator).GetField("ButtonClick", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+    }
+
+    /// <summary>Everything destroyed, then level 0 loaded as the start loads it.</summary>
+    public static void Start()
+    {
+        Reset();
         string data = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
@@ -29,6 +35,47 @@ public static class Session
     public static void Run(params string[] commands)
     {
         foreach (string c in commands) Program.Do(c);
+    }
+
+    /// <summary>What the start's show prints.</summary>
+    public static string Screen()
+    {
+        var o = new StringWriter();
+        Show.Print(o);
+        return o.ToString();
+    }
+
+    public static string Play(params string[] commands)
+    {
+        Run(commands);
+        return Screen();
+    }
+
+    /// <summary>A new game's party travels to the highway; the seed rolls its fights and events.</summary>
+    public static ZombieManager TravelToTheHighway(int seed)
+    {
+        ZombieManager zm = NewGame();
+        UnityEngine.Random.InitState(seed);
+        Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
+            "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 120");
+        return zm;
+    }
+
+    /// <summary>The prefight page's Fight, then the player's turns on the combat HUD till the fight ends.</summary>
+    public static void Fight(ZombieManager zm)
+    {
+        Run("click UI Root/Book(Clone)/Right/Prefight/Fight", "wait 60");
+        for (int i = 0; i < 12 && zm.combatManager.FightActive; i++) // the player's turns, as the HUD's bar comes up
+        {
+            WaitForTheTurn(zm);
+            Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 60");
+        }
+    }
+
+    public static void WaitForTheTurn(ZombieManager zm)
+    {
+        for (int i = 0; i < 100 && zm.combatManager.FightActive && !DeadAgeCombatHUD.Instance.IsVisible(); i++)
+            Run("wait 30");
     }
 
     /// <summary>A new game in slot 1 by a player named Alex, through the tutorial, up to the camp of day 1.</summary>
