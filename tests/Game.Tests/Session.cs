@@ -7,8 +7,8 @@ using UnityEngine;
 
 public static class Session
 {
-    /// <summary>Everything destroyed, then level 0 loaded as the start loads it.</summary>
-    public static void Start()
+    /// <summary>Everything destroyed, and the statics an earlier test may leave set cleared.</summary>
+    public static void Reset()
     {
         Host.Reset();
         ZombieManager.exception = false;
@@ -18,6 +18,12 @@ public static class Session
         EventProcess.ClearAllEvents();
         DialogueQueue.CleanEvents();
         typeof(ButtonClickNotificator).GetField("ButtonClick", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+    }
+
+    /// <summary>Everything destroyed, then level 0 loaded as the start loads it.</summary>
+    public static void Start()
+    {
+        Reset();
         string data = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
@@ -31,6 +37,47 @@ public static class Session
         foreach (string c in commands) Program.Do(c);
     }
 
+    /// <summary>What the start's show prints.</summary>
+    public static string Screen()
+    {
+        var o = new StringWriter();
+        Show.Print(o);
+        return o.ToString();
+    }
+
+    public static string Play(params string[] commands)
+    {
+        Run(commands);
+        return Screen();
+    }
+
+    /// <summary>A new game's party travels to the highway; the seed rolls its fights and events.</summary>
+    public static ZombieManager TravelToTheHighway(int seed)
+    {
+        ZombieManager zm = NewGame();
+        UnityEngine.Random.InitState(seed);
+        Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
+            "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 120");
+        return zm;
+    }
+
+    /// <summary>The prefight page's Fight, then the player's turns on the combat HUD till the fight ends.</summary>
+    public static void Fight(ZombieManager zm)
+    {
+        Run("click UI Root/Book(Clone)/Right/Prefight/Fight", "wait 60");
+        for (int i = 0; i < 12 && zm.combatManager.FightActive; i++) // the player's turns, as the HUD's bar comes up
+        {
+            WaitForTheTurn(zm);
+            Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 60");
+        }
+    }
+
+    public static void WaitForTheTurn(ZombieManager zm)
+    {
+        for (int i = 0; i < 100 && zm.combatManager.FightActive && !DeadAgeCombatHUD.Instance.IsVisible(); i++)
+            Run("wait 30");
+    }
+
     /// <summary>A new game in slot 1 by a player named Alex, through the tutorial, up to the camp of day 1.</summary>
     public static ZombieManager NewGame()
     {
@@ -38,8 +85,16 @@ public static class Session
         Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
             "click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 60");
         const string C = "click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", T = "click ZombieTutorialManager(Clone)/Hint/";
-        Run(C, "wait 30", T + "Next", "wait 30", T + "Equip", "wait 30", C, "wait 30", T + "Next", "wait 120", T + "Camp", "wait 300");
-        return ZombieManager.GetInstance();
+        Run(C, "wait 30", T + "Next", "wait 30", T + "Equip", "wait 30", C, "wait 30", T + "Next", "wait 60", C, "wait 60",
+            "click UI Root/Book(Clone)/Right/Prefight/Fight", "wait 60");
+        ZombieManager zm = ZombieManager.GetInstance();
+        for (int i = 0; i < 100 && zm.combatManager.FightActive; i++, Run("wait 30")) // the tutorial's fight: on each turn Melee, a skill, the zombie
+            if (DeadAgeCombatHUD.Instance.IsVisible())
+                Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0");
+        // the pointer crosses the threat bar to the Camp hint: the skill clicked last left its tooltip pending
+        // (the skill bar hides as the targets come), and leaving the bar clears it
+        Run("wait 60", "hover UI Root/Book(Clone)/Status/ZombieThreat", T + "Camp", "wait 300");
+        return zm;
     }
 }
 
