@@ -95,7 +95,6 @@ public class CampDayTests : CampSession
     [Fact]
     public void ATimedQuestMakesTrishSickAndFailsWhenItsDayHasPassed()
     {
-        ZombieCombatant trish = Companion("Trish");
         camp.UpdateRessource(Ressource.Food, 20);
         for (int day = 1; day < 4; day++)
         {
@@ -103,6 +102,7 @@ public class CampDayTests : CampSession
             PlayDialogues("decline");
         }
         Assert.Equal(4, ZombieManager.GetInstance().Day);
+        Combatant trish = camp.GetCombatantWithId("Trish");   // who joined the camp on day 3
         Assert.Equal(CombatantState.Sick, trish.state);
         Assert.Equal(Quest.State.Initialized, ZombieManager.GetInstance().questManager.GetActiveQuestById("Quest_Sick").state);
 
