@@ -21,26 +21,8 @@ public class BookPagesTests
     /// <summary>The main character takes the guard job and the day ends; the day's dialogues are declined.</summary>
     static void NextDay()
     {
-        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15");
-        JobShowcase guard = Array.Find(UnityEngine.Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Waechter);
-        UICamera.HostClick(guard.gameObject);
-        Session.Run("wait 15");
-        GameObject question = GameObject.Find("Question(Clone)");
-        if (question == null || !question.activeSelf)
-        {
-            UICamera.HostClick(guard.gameObject);   // he kept yesterday's job: the first click took him off it
-            Session.Run("wait 15");
-        }
-        Session.Run("click UI Root/Question(Clone)/Buttons/True", "wait 300");
-        NGUIDialogueUI ui = DialogueManager.Instance.dialogueUI;
-        for (int i = 0; i < 50 && (DialogueManager.IsConversationActive || DialogueQueue.GetInstance().GetDialogueCount() > 0); i++)
-        {
-            if (ui.responseMenu.activeSelf)
-                UICamera.HostClick(ui.responseButtons.Find(r => r.gameObject.activeSelf && r.label.text.Contains("decline")).gameObject);
-            else if (ui.subtitlePanel.activeSelf)
-                UICamera.HostClick(ui.continueButton);
-            Session.Run("wait 75");
-        }
+        Session.NextDay();
+        Session.PlayDialogues("decline");
     }
 
     public static GuiTalentEntry[] Entries(string page)

@@ -12,43 +12,6 @@ using Xunit;
 [Collection("Game")]
 public class CampDayTests : CampSession
 {
-    /// <summary>The main character takes the guard job and agrees, as the camp's Jobs page does it.</summary>
-    static void NextDay()
-    {
-        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15",
-            "click " + B + "/Right/Jobs/Selection/Grid/Job(Clone)[5]", "wait 15", "click UI Root/Question(Clone)/Buttons/True", "wait 300");
-    }
-
-    /// <summary>Plays the day's dialogues, choosing the response whose text holds the first choice offered; returns the lines seen.</summary>
-    static string PlayDialogues(params string[] choices)
-    {
-        NGUIDialogueUI ui = DialogueManager.Instance.dialogueUI;
-        string seen = "";
-        for (int idle = 0; idle < 3 || (ZombieManager.GetInstance().eventing && idle < 60); idle++)   // till the day's events are over
-        {
-            while (DialogueManager.IsConversationActive)
-            {
-                idle = 0;
-                if (ui.responseMenu.activeSelf)
-                {
-                    if (ui.subtitlePanel.activeSelf) seen += ui.lineLabel.text + "\n";
-                    string choice = Array.Find(choices, c => ui.responseButtons.Exists(r => r.gameObject.activeSelf && r.label.text.Contains(c))) ?? "";
-                    NGUIResponseButton b = ui.responseButtons.Find(r => r.gameObject.activeSelf && r.label.text.Contains(choice));
-                    seen += "> " + b.label.text + "\n";
-                    UICamera.HostClick(b.gameObject);
-                }
-                else if (ui.subtitlePanel.activeSelf)
-                {
-                    seen += ui.lineLabel.text + "\n";
-                    UICamera.HostClick(ui.continueButton);
-                }
-                Session.Run("wait 30");
-            }
-            Session.Run("wait 30");
-        }
-        return seen;
-    }
-
     /// <summary>A second member in the camp (not in the party), as a survivor who joins it.</summary>
     ZombieCombatant Companion(string id)
     {
@@ -66,8 +29,8 @@ public class CampDayTests : CampSession
         ZombieCombatant engineer = Companion("Engineer");
         engineer.healthPoints = 1;
         camp.UpdateRessource(Ressource.Food, 1 - camp.GetRessource(Ressource.Food));   // the guard job's cost, and no more
-        NextDay();
-        string seen = PlayDialogues();
+        Session.NextDay();
+        string seen = Session.PlayDialogues();
 
         Assert.False(ZombieManager.exception);
         Assert.Equal(CombatantState.Hungry, player.state);
@@ -84,9 +47,9 @@ public class CampDayTests : CampSession
     [Fact]
     public void TheDefenseReportEndsTheDaysJobs()
     {
-        NextDay();
+        Session.NextDay();
         Assert.Equal(Combatant.Job.Waechter, player.job.ident);   // while the day's events play
-        PlayDialogues("decline");
+        Session.PlayDialogues("decline");
 
         Assert.Null(player.job);
         Assert.False(camp.Organigram.ContainsKey(Combatant.Job.Waechter));
@@ -98,16 +61,16 @@ public class CampDayTests : CampSession
         camp.UpdateRessource(Ressource.Food, 20);
         for (int day = 1; day < 4; day++)
         {
-            NextDay();
-            PlayDialogues("decline");
+            Session.NextDay();
+            Session.PlayDialogues("decline");
         }
         Assert.Equal(4, ZombieManager.GetInstance().Day);
         Combatant trish = camp.GetCombatantWithId("Trish");   // who joined the camp on day 3
         Assert.Equal(CombatantState.Sick, trish.state);
         Assert.Equal(Quest.State.Initialized, ZombieManager.GetInstance().questManager.GetActiveQuestById("Quest_Sick").state);
 
-        NextDay();
-        string seen = PlayDialogues("decline");
+        Session.NextDay();
+        string seen = Session.PlayDialogues("decline");
         Assert.Contains("Placeholder: the medicine came too late.", seen);
         Assert.Null(ZombieManager.GetInstance().questManager.GetActiveQuestById("Quest_Sick"));
         Assert.False(ZombieManager.GetInstance().questManager.GetQuestResultValue("Quest_Sick"));
@@ -117,8 +80,8 @@ public class CampDayTests : CampSession
     public void TheTradersNextTierAndTheCampTradeOfferPiecesAndMedicine()
     {
         UnityEngine.Random.InitState(7);   // the day's trade offers a syringe
-        NextDay();
-        string seen = PlayDialogues("accept");
+        Session.NextDay();
+        string seen = Session.PlayDialogues("accept");
         Assert.Contains("Placeholder: the trade is done.", seen);
         Assert.Contains(camp.consumeables.items, i => i is Syringe);
 
@@ -140,9 +103,9 @@ public class CampDayTests : CampSession
         ZombieCombatant engineer = Companion("Engineer");
         int level = engineer.Level, playerLevel = player.Level;
         UnityEngine.Random.InitState(4);   // the day's trade is the training
-        NextDay();
+        Session.NextDay();
         int food = camp.GetRessource(Ressource.Food);
-        string seen = PlayDialogues("Engineer accepts", "accept");
+        string seen = Session.PlayDialogues("Engineer accepts", "accept");
 
         Assert.Contains("Placeholder: who is trained?\n> Engineer accepts.\nPlaceholder: Engineer is trained.\n", seen);
         Assert.Equal(level + 1, engineer.Level);

@@ -37,6 +37,52 @@ public static class Session
         foreach (string c in commands) Program.Do(c);
     }
 
+    /// <summary>The main character takes the guard job and the day ends, as the camp's Jobs page does it.</summary>
+    public static void NextDay()
+    {
+        Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15");
+        JobShowcase guard = Array.Find(UnityEngine.Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Waechter);
+        UICamera.HostClick(guard.gameObject);
+        Run("wait 15");
+        GameObject question = GameObject.Find("Question(Clone)");
+        if (question == null || !question.activeSelf)
+        {
+            UICamera.HostClick(guard.gameObject);   // he kept yesterday's job: the first click took him off it
+            Run("wait 15");
+        }
+        Run("click UI Root/Question(Clone)/Buttons/True", "wait 300");
+    }
+
+    /// <summary>Plays the day's dialogues, choosing the response whose text holds the first choice offered; returns the lines seen.</summary>
+    public static string PlayDialogues(params string[] choices)
+    {
+        PixelCrushers.DialogueSystem.NGUI.NGUIDialogueUI ui = PixelCrushers.DialogueSystem.DialogueManager.Instance.dialogueUI;
+        string seen = "";
+        for (int idle = 0; idle < 3 || (ZombieManager.GetInstance().eventing && idle < 60); idle++)   // till the day's events are over
+        {
+            while (PixelCrushers.DialogueSystem.DialogueManager.IsConversationActive)
+            {
+                idle = 0;
+                if (ui.responseMenu.activeSelf)
+                {
+                    if (ui.subtitlePanel.activeSelf) seen += ui.lineLabel.text + "\n";
+                    string choice = Array.Find(choices, c => ui.responseButtons.Exists(r => r.gameObject.activeSelf && r.label.text.Contains(c))) ?? "";
+                    PixelCrushers.DialogueSystem.NGUI.NGUIResponseButton b = ui.responseButtons.Find(r => r.gameObject.activeSelf && r.label.text.Contains(choice));
+                    seen += "> " + b.label.text + "\n";
+                    UICamera.HostClick(b.gameObject);
+                }
+                else if (ui.subtitlePanel.activeSelf)
+                {
+                    seen += ui.lineLabel.text + "\n";
+                    UICamera.HostClick(ui.continueButton);
+                }
+                Run("wait 30");
+            }
+            Run("wait 30");
+        }
+        return seen;
+    }
+
     /// <summary>What the start's show prints.</summary>
     public static string Screen()
     {

@@ -15,22 +15,6 @@ public class StoryTests
         Session.NewGame();
     }
 
-    /// <summary>The main character takes the guard job and the day ends, as the camp's Jobs page does it.</summary>
-    static void NextDay()
-    {
-        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "wait 15");
-        JobShowcase guard = Array.Find(UnityEngine.Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Waechter);
-        UICamera.HostClick(guard.gameObject);
-        Session.Run("wait 15");
-        GameObject question = GameObject.Find("Question(Clone)");
-        if (question == null || !question.activeSelf)
-        {
-            UICamera.HostClick(guard.gameObject);   // he kept yesterday's job: the first click took him off it
-            Session.Run("wait 15");
-        }
-        Session.Run("click UI Root/Question(Clone)/Buttons/True", "wait 300");
-    }
-
     static NGUIDialogueUI DialogueUI { get { return DialogueManager.Instance.dialogueUI; } }
 
     /// <summary>Plays the open dialogues line by line, choosing the response whose text holds choice.</summary>
@@ -62,7 +46,7 @@ public class StoryTests
         ZombieManager zm = ZombieManager.GetInstance();
         int mats = zm.partyManager.GetRessource(Ressource.Mats);
         UnityEngine.Random.InitState(3);   // the trader comes (half of the days he does not)
-        NextDay();
+        Session.NextDay();
         string seen = PlayDialogues("accept");
 
         Assert.False(ZombieManager.exception);
@@ -81,18 +65,18 @@ public class StoryTests
     {
         ZombieManager zm = ZombieManager.GetInstance();
         UnityEngine.Random.InitState(3);
-        NextDay();
+        Session.NextDay();
         PlayDialogues("decline");
-        NextDay();
+        Session.NextDay();
         string seen = PlayDialogues("decline");
 
         Assert.Contains("Placeholder: the quest is done.", seen);
         Assert.True(zm.questManager.GetQuestResultValue("Quest_Placeholder"));
         Assert.Equal("Quest_Completed", GuiQuestNotification.GetInstance().caption.text);
 
-        NextDay();
+        Session.NextDay();
         PlayDialogues("decline");
-        NextDay();
+        Session.NextDay();
         PlayDialogues("decline");
         Assert.True(zm.IsGameOver);
         GameEnd end = UnityEngine.Object.FindObjectOfType<GameEnd>();
