@@ -20,17 +20,6 @@ public class MenuAndTutorialTests : IDisposable
         Settings.language = Settings.Language.English;
     }
 
-    /// <summary>The player started again on the same data folder: a new process knows no settings.</summary>
-    static void Restart()
-    {
-        Settings.musicVolume = 1f;
-        Settings.language = Settings.Language.English;
-        Host.Reset();
-        Host.LevelLoader = Levels.Load;
-        Application.LoadLevel(0);
-        Session.Run("wait 9");
-    }
-
     [Fact]
     public void QuickStartAndHardcoreAreTakenIntoTheNewGame()
     {
@@ -73,11 +62,14 @@ public class MenuAndTutorialTests : IDisposable
     public void SettingsChangedInTheMenuSurviveQuitAndRestart()
     {
         Session.Run("click UI Root/MainMenu/Main/Settings", "click " + S + "/PC/Music", "key LeftArrow",
-            "click " + S + "/PC/Language", "click " + S + "/LanguagePopup/German", "click " + S + "/LanguagePopup/Close",
-            "click " + S + "/PC/Close", "click UI Root/MainMenu/Main/Quit");
+            "click " + S + "/PC/Language", "click " + S + "/LanguagePopup/German", "click " + S + "/LanguagePopup/Close");
+        Assert.Equal(0f, Time.timeScale);   // the open settings pause the game
+        Session.Run("click " + S + "/PC/Close");
+        Assert.NotEqual(0f, Time.timeScale);
+        Session.Run("click UI Root/MainMenu/Main/Quit");
         Assert.Empty(Host.Roots);
 
-        Restart();
+        Session.Restart();
         Session.Run("click UI Root/MainMenu/Main/Settings");
         string settings = Session.Screen();
         Assert.Contains("slider " + S + "/PC/Music = 0.9", settings);
@@ -93,7 +85,7 @@ public class MenuAndTutorialTests : IDisposable
         Assert.Equal(1600, UnityEngine.Screen.width);
         Session.Run("click " + S + "/PC/Close", "quit");
 
-        Restart();
+        Session.Restart();
         Assert.Equal(1600, UnityEngine.Screen.width);
         Assert.Equal(900, UnityEngine.Screen.height);
     }

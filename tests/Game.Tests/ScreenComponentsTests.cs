@@ -30,12 +30,7 @@ public class ScreenComponentsTests : IDisposable
 		Assert.Contains(": ammoReload (volume 0.8)\n", screen);                   // the test sound, AudioEffectsAdjustVolume
 
 		Session.Run("click " + S + "/PC/Close", "click UI Root/MainMenu/Main/Quit");
-		Settings.musicVolume = 1f;   // a new process on the same data folder
-		Settings.soundVolume = 1f;
-		Host.Reset();
-		Host.LevelLoader = Levels.Load;
-		Application.LoadLevel(0);
-		Session.Run("wait 9");
+		Session.Restart();
 		Assert.Contains("sound  AudioSystem: MainMenu (volume 0.7)\n", Session.Screen());
 	}
 }

@@ -28,7 +28,7 @@ public class ServicesTests
 	}
 }
 
-// Settings, medal upgrades and saving and loading, played from the start.
+// Medal upgrades and saving and loading, played from the start.
 [Collection("Game")]
 public class ServicesFromTheStartTests : IDisposable
 {
@@ -46,26 +46,6 @@ public class ServicesFromTheStartTests : IDisposable
 	{
 		GameObject go;
 		return Program.Find(path, out go) ? go.GetComponent<UILabel>().text : null;
-	}
-
-	[Fact]
-	public void SettingsChangeVolumeAndLanguageAndKeepThem()
-	{
-		const string S = "UI Root/Settings(Clone)";
-		Session.Run("click UI Root/MainMenu/Main/Settings", "click " + S + "/PC/Music", "key LeftArrow",
-			"click " + S + "/PC/Language", "click " + S + "/LanguagePopup/German", "click " + S + "/LanguagePopup/Close");
-
-		Assert.Equal(0.9f, Settings.musicVolume, 3);
-		Assert.Equal("German", Localization.language);
-		Assert.Equal("Deutsch", Label(S + "/PC/Language/Current"));
-		Assert.Equal(0f, Time.timeScale);
-
-		Session.Run("click " + S + "/PC/Close");
-		Assert.NotEqual(0f, Time.timeScale);
-		Settings.Save();
-		Settings.language = Settings.Language.English;
-		Settings.Load();
-		Assert.Equal(Settings.Language.German, Settings.language);
 	}
 
 	[Fact]

@@ -83,6 +83,18 @@ public static class Session
         return seen;
     }
 
+    /// <summary>The player starts again on the same data folder: a new process knows no settings.</summary>
+    public static void Restart()
+    {
+        Settings.musicVolume = 1f;
+        Settings.soundVolume = 1f;
+        Settings.language = Settings.Language.English;
+        Host.Reset();
+        Host.LevelLoader = Levels.Load;
+        Application.LoadLevel(0);
+        Run("wait 9");
+    }
+
     /// <summary>What the start's show prints.</summary>
     public static string Screen()
     {
