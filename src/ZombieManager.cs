@@ -1261,7 +1261,7 @@ public class ZombieManager : ManagerSama
                 break;
             }
         }
-        DeathScreen.Instance.SetCombatant (zdeath);
+        DeathScreen.ShowDeathOf(zdeath, true);
         if(zdeath.death.source == DeathSituation.DefenseCombat){
             Lua.Run ("Trigger[\"Death_Defense\"] = true");
         } else if(zdeath.death.source == DeathSituation.Adventure){

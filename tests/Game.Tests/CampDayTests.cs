@@ -30,18 +30,25 @@ public class CampDayTests : CampSession
         engineer.healthPoints = 1;
         camp.UpdateRessource(Ressource.Food, 1 - camp.GetRessource(Ressource.Food));   // the guard job's cost, and no more
         Session.NextDay();
+        Assert.Equal("Engineer", GameObject.Find("UI Root/DeathScreen(Clone)/Name").GetComponent<UILabel>().text);
+        Session.Run("click UI Root/DeathScreen(Clone)/Continue");
+        Assert.Null(GameObject.Find("UI Root/DeathScreen(Clone)"));   // hidden
         string seen = Session.PlayDialogues();
 
         Assert.False(ZombieManager.exception);
         Assert.Equal(CombatantState.Hungry, player.state);
         Assert.DoesNotContain(engineer, camp.combatants);
-        Assert.Equal("Engineer", GameObject.Find("UI Root/DeathScreen(Clone)/Name").GetComponent<UILabel>().text);
         Assert.Contains("Placeholder: Engineer has died.\nPlaceholder: the camp buries Engineer.\n", seen);
         Assert.Contains("Placeholder: the food runs low: ", seen);   // CampWarning's line for PlayerKnows["FoodWarning"]
         Assert.DoesNotContain("a warning about the camp", seen);
 
+        ZombieCombatant soldier = Companion("Soldier");   // a second death: its own screen and report
+        soldier.healthPoints = 1;
+        camp.UpdateRessource(Ressource.Food, 1 - camp.GetRessource(Ressource.Food));
+        Session.NextDay();
+        Assert.Equal("Soldier", GameObject.Find("UI Root/DeathScreen(Clone)/Name").GetComponent<UILabel>().text);
         Session.Run("click UI Root/DeathScreen(Clone)/Continue");
-        Assert.Null(GameObject.Find("UI Root/DeathScreen(Clone)"));   // hidden
+        Assert.Contains("Placeholder: Soldier has died.\n", Session.PlayDialogues());
     }
 
     [Fact]
