@@ -82,11 +82,7 @@ public class UICamera : MonoBehaviour
 	public static void HostClick(GameObject go)
 	{
 		if (!Reachable(go)) return;
-		hoveredObject = go;
-		currentTouch.delta = Vector2.zero;
-		Notify(go, "OnPress", true);
-		Select(go);
-		Notify(go, "OnPress", false);
+		HostPress(go);
 		Notify(go, "OnClick", null);
 	}
 
