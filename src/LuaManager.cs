@@ -32,7 +32,7 @@ public class LuaManager
         Lua.RegisterFunction("CampEventPossible", this, GetType().GetMethod("CampEventPossible"));
         Lua.RegisterFunction("CampEventExecute", this, GetType().GetMethod("CampEventExecute"));
         Lua.RegisterFunction("CampEventDecline", this, GetType().GetMethod("CampEventDecline"));
-        foreach (string name in new[] { "PrepareCampSelection", "NextCampSelection", "SendCampSelection", "ExecuteCampSelection", "GetCampSelIndex" })
+        foreach (string name in new[] { "PrepareCampSelection", "NextCampSelection", "SendCampSelection", "ExecuteCampSelection", "GetCampSelIndex", "CampSelectionExists" })
         {
             Lua.RegisterFunction(name, this, GetType().GetMethod(name));
         }
@@ -84,6 +84,12 @@ public class LuaManager
     public int GetCampSelIndex()
     {
         return DialogueQueue.GetInstance().GetCampSelIndex();
+    }
+
+    /// <summary>Whether the camp has the member that the selection's response i names.</summary>
+    public bool CampSelectionExists(int i)
+    {
+        return DialogueQueue.GetInstance().Numbers[i] <= ZombieManager.GetInstance().partyManager.combatants.Count;
     }
 
     public void SetPlayerKnows(string key, bool value)

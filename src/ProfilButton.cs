@@ -85,7 +85,7 @@ public class ProfilButton : MonoBehaviour {
     {
         SaveContainer save;
 
-        if (File.Exists(Application.persistentDataPath + "/Save" + profilNummer + ".xml") && SaveLoadXML.CheckFile("Save" + profilNummer) && (SaveLoadXML.Load("Save" + profilNummer, out save) || SaveLoadXML.Load(ZombieManager.LatestBackup(), out save)))
+        if (File.Exists(Application.persistentDataPath + "/Save" + profilNummer + ".xml") && (SaveLoadXML.CheckFile("Save" + profilNummer) && SaveLoadXML.Load("Save" + profilNummer, out save) || SaveLoadXML.Load(ZombieManager.LatestBackup(), out save)))
         {
             buttonReset.enabled = true;
 

@@ -232,7 +232,7 @@ public class ZombieManager : ManagerSama
         MeleeWeapon tmp = new MeleeWeapon(1);
         GetInstance().partyManager.AddItem(tmp, true,false);
         this.partyManager.party.Add(main);
-        this.partyManager.combatants.Add(main);
+        this.partyManager.AddCombatant(main);
         Progress.Instance.dead = false;
         ZombieManager.gameOver = false;
         this.ingame = true;
