@@ -127,7 +127,7 @@ public class BookPagesTests
         Session.NewGame();
         Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Achievements");
         Assert.StartsWith("Survived_days\nSurvived_waves\n", Text(B + "/Left/Statistics/Labels"));
-        Assert.StartsWith("1\n0\n", Text(B + "/Left/Statistics/Values"));
+        Assert.StartsWith("1\n0\n1\n", Text(B + "/Left/Statistics/Values"));   // Camp_Survivors: the main character
         Assert.StartsWith("Survivor_Student\nSurvivor_Soldier\n", Text(B + "/Right/Achievements/Names"));
         Assert.StartsWith("reached\nopen\n", Text(B + "/Right/Achievements/States"));
     }

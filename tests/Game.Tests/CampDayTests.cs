@@ -56,7 +56,7 @@ public class CampDayTests : CampSession
     {
         Session.NextDay();
         Assert.Equal(Combatant.Job.Waechter, player.job.ident);   // while the day's events play
-        Session.PlayDialogues("decline");
+        Assert.Contains("; crafted none; hunted food none; used food ", Session.PlayDialogues("decline"));   // the resource report
 
         Assert.Null(player.job);
         Assert.False(camp.Organigram.ContainsKey(Combatant.Job.Waechter));
@@ -91,6 +91,9 @@ public class CampDayTests : CampSession
         string seen = Session.PlayDialogues("accept");
         Assert.Contains("Placeholder: the trade is done.", seen);
         Assert.Contains(camp.consumeables.items, i => i is Syringe);
+        UnityEngine.Random.InitState(14);   // the next day's camp trade is food
+        Session.NextDay();
+        Assert.Contains("Placeholder: a trader offers 2 food for 1 materials.", Session.PlayDialogues("accept"));
 
         Assert.Equal(1, camp.currentTier);
         camp.UpdateRessource(Ressource.Mats, 100);
@@ -107,9 +110,13 @@ public class CampDayTests : CampSession
     [Fact]
     public void ATrainingTradeGivesTheLevelToTheChosenMember()
     {
+        UnityEngine.Random.InitState(4);   // the day's trade is the training, in a camp of one
+        Session.NextDay();
+        Assert.Contains("> Alex accepts.\n", Session.PlayDialogues("<NONE>", "accept"));   // no response for a second member
+        camp.UpdateRessource(Ressource.Food, 10);
         ZombieCombatant engineer = Companion("Engineer");
         int level = engineer.Level, playerLevel = player.Level;
-        UnityEngine.Random.InitState(4);   // the day's trade is the training
+        UnityEngine.Random.InitState(4);   // the next day's trade is the training
         Session.NextDay();
         int food = camp.GetRessource(Ressource.Food);
         string seen = Session.PlayDialogues("Engineer accepts", "accept");
@@ -159,6 +166,8 @@ public class CampBackupTests
 
         Session.Run("click UI Root/MainMenu/Main/Start");
         Assert.Equal("Alex", GameObject.Find("UI Root/MainMenu/SaveGame/Slot1/Name").GetComponent<UILabel>().text);
+        File.WriteAllBytes(save, new byte[0]);   // a write cut before its first byte
+        Assert.Contains("Slot1/Name: Alex", Session.Play("click UI Root/MainMenu/SaveGame/Back", "click UI Root/MainMenu/Main/Start"));
         Session.Run("click UI Root/MainMenu/SaveGame/Slot1", "wait 90");
 
         Assert.False(ZombieManager.exception);

@@ -102,7 +102,9 @@ public class MenuAndTutorialTests : IDisposable
         Assert.Contains("Line: Placeholder: the tutorial's welcome.", welcome); // its condition: the Submit_Name trigger
         Assert.Contains("label  " + T + "Text: Placeholder tutorial: welcome to the camp.", welcome);
 
-        Session.Run(C, "wait 30", "click " + T + "Next", "wait 30", "click " + T + "Equip", "wait 30");
+        Session.Run(C, "wait 30", "click " + T + "Next", "wait 30");
+        Assert.Equal(2, zm.partyManager.GetAllItems().FindAll(i => i is MeleeWeapon).Count);   // the new game's and the Equip step's
+        Session.Run("click " + T + "Equip", "wait 30");
         Assert.Contains("Line: Placeholder: the tutorial's weapon is equipped.", Session.Screen()); // the Equip_1 trigger
 
         Session.Run(C, "wait 30", "click " + T + "Next", "wait 60");

@@ -17,10 +17,11 @@ public class NewGameTests
     public void NewGameReachesTheCampOfDayOne()
     {
         Session.Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90",
-            "click UI Root/Intro/CharSelection/Classes/Sani", "click UI Root/Intro/CharSelection/Name", "type Alex",
-            "click UI Root/Intro/CharSelection/Submit", "wait 300");
-
+            "click UI Root/Intro/CharSelection/Classes/Bodyguard", "click UI Root/Intro/CharSelection/Name", "type Alex", "key Return", "wait 60");
         ZombieManager zm = ZombieManager.GetInstance();
+        Assert.Empty(zm.partyManager.party);   // a locked class: Return starts no game
+        Session.Run("click UI Root/Intro/CharSelection/Classes/Sani", "click UI Root/Intro/CharSelection/Name", "key Return", "wait 300");
+
         Assert.False(ZombieManager.exception);
         Assert.Equal(1, zm.Day);
         ZombieCombatant player = Assert.IsType<ZombieCombatant>(Assert.Single(zm.partyManager.party));

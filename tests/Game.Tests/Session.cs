@@ -60,7 +60,7 @@ public static class Session
         string seen = "";
         for (int idle = 0; idle < 3 || (ZombieManager.GetInstance().eventing && idle < 60); idle++)   // till the day's events are over
         {
-            while (PixelCrushers.DialogueSystem.DialogueManager.IsConversationActive)
+            while (PixelCrushers.DialogueSystem.DialogueManager.IsConversationActive && !ZombieManager.exception)   // an error box stops the dialogue
             {
                 idle = 0;
                 if (ui.responseMenu.activeSelf)
