@@ -3,7 +3,8 @@ using Xunit;
 
 // The Book's fight pages played from the start: the prefight page starts a fight, the postfight page hands
 // out its loot and goes on, the page between fights follows a special event and the location's end, the
-// fight's own page leads back to the fight; the camp's refusal to be travelled to; a skill's buff on the HUD.
+// fight's own page leads back to the fight; the camp's refusal to be travelled to; a skill's buff on the HUD; the
+// HUD's Defend and Ranged skills.
 [Collection("Game")]
 public class FightPagesTests
 {
@@ -89,6 +90,31 @@ public class FightPagesTests
         Session.WaitForTheTurn(zm);
         Assert.Empty(zm.buffManager.GetBuffsByTargetOnly<BuffBase>(zombie)); // it wore off
         Assert.DoesNotContain("CombatHUD/Enemies/Buffs0/Icon0", Session.Screen());
+        Assert.False(ZombieManager.exception);
+    }
+
+    [Fact]
+    public void DefendTakesCoverAndRangedShootsThePistol()
+    {
+        ZombieManager zm = Session.QuickStart();
+        const string card = "click " + B + "Right/CampInventory/Items/Grid/ItemShowcase(Clone)", equip = "click " + B + "Right/CampInventory/Equip";
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "click " + B + "Navigation/CampInventory", card + "[0]", equip, card + "[1]", equip, // the pistol, its ammunition
+            "click " + B + "Navigation/Back");
+        Session.Travel(zm, 1);
+        Session.Run("click " + B + "Right/Prefight/Fight", "wait 60");
+        Session.WaitForTheTurn(zm);
+        Combatant player = zm.partyManager.party[0], zombie = zm.combatManager.guiBadGuys[0];
+        Assert.Contains("label  CombatHUD/Bar/Skills/Skill0/Name: Skill_Deckung", Session.Play("click CombatHUD/Bar/Defend"));
+        Session.Run("click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 60");
+        Session.WaitForTheTurn(zm);
+        Assert.Contains("label  CombatHUD/Party/Buffs0/Icon0/Turns: 2", Session.Screen());
+        Assert.Equal(player.GetAttribute(GuiList.Attribute.Attrib_ArmorPhys) + 20, player.GetBuffedAttribute(GuiList.Attribute.Attrib_ArmorPhys));
+        Ammunition ammo = (Ammunition)player.mEquipment.AmmoSlot;
+        Assert.Contains("label  CombatHUD/Bar/Skills/Skill0/Cost1: 1/14", Session.Play("click CombatHUD/Bar/Ranged"));
+        float hp = zombie.GetCurrentHP();
+        Session.Run("click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 60");
+        Assert.Equal(13, ammo.Amount);
+        Assert.True(zombie.GetCurrentHP() < hp);
         Assert.False(ZombieManager.exception);
     }
 

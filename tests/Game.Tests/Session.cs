@@ -112,7 +112,12 @@ public static class Session
     /// <summary>A new game's party travels to the highway; the seed rolls its fights and events.</summary>
     public static ZombieManager TravelToTheHighway(int seed)
     {
-        ZombieManager zm = NewGame();
+        return Travel(NewGame(), seed);
+    }
+
+    /// <summary>The party travels from the camp to the highway; the seed rolls its fights and events.</summary>
+    public static ZombieManager Travel(ZombieManager zm, int seed)
+    {
         UnityEngine.Random.InitState(seed);
         Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",
             "click UI Root/GuiIngameMenu(Clone)/Travel/Targets/Target1", "click UI Root/GuiIngameMenu(Clone)/Travel/Go", "wait 120");
@@ -134,6 +139,15 @@ public static class Session
     {
         for (int i = 0; i < 100 && zm.combatManager.FightActive && !DeadAgeCombatHUD.Instance.IsVisible(); i++)
             Run("wait 30");
+    }
+
+    /// <summary>A new game in slot 1 by the Sani's quick start (level 3; a pistol, its ammunition and armour in the camp), at the camp of day 1.</summary>
+    public static ZombieManager QuickStart()
+    {
+        Start();
+        Run("click UI Root/MainMenu/Main/Start", "click UI Root/MainMenu/SaveGame/Slot1", "wait 90", "click UI Root/Intro/CharSelection/Classes/Sani",
+            "click UI Root/Intro/CharSelection/Name", "type Alex", "click UI Root/Intro/CharSelection/Submit", "wait 300");
+        return ZombieManager.GetInstance();
     }
 
     /// <summary>A new game in slot 1 by a player named Alex, through the tutorial, up to the camp of day 1.</summary>
