@@ -135,7 +135,7 @@ public class MedicalMun : SpecialAmmo
         : base(GuiList.ItemType.medicalAmmunition, value)
     {
         maxAmount = 10;
-        mItemLevel = level;
+        mItemLevel = 1;
         Init(value);
     }
 

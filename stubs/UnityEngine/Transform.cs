@@ -47,12 +47,6 @@ namespace UnityEngine
             if (newParent != null) newParent.children.Add(this);
         }
 
-        public bool IsChildOf(Transform parent)
-        {
-            for (var t = this; t != null; t = t.parentTransform) if (t == parent) return true;
-            return false;
-        }
-
         // a child by name or by a path of names ("A/B"), inactive ones included
         public Transform Find(string name)
         {

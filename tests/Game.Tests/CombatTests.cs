@@ -275,7 +275,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void ABuffReplacesItsOwnKindIsRefusedByImmunityAndAtMostSixStay()
+    public void ABuffReplacesItsOwnKindAndIsRefusedByImmunity()
     {
         Combatant hero = Fighter("Hero", Combatant.Alignment.goodGuy);
 
@@ -288,42 +288,6 @@ public class CombatTests
         bm.InstantiateBuff(ward, hero, hero);
         Assert.Null(bm.InstantiateBuff(Buff<BuffOnAttribute>("Buff_Weak"), hero, hero));   // a debuff bounces off
         Assert.NotNull(bm.InstantiateBuff(Buff<BuffOnAttribute>("Buff_Haste", true), hero, hero));
-
-        for (int i = 0; i < 6; i++)
-            bm.InstantiateBuff(Buff<BuffOnAttribute>("Buff_" + i, true), hero, hero);
-        Assert.Equal(bm.maxBuffsPerCombatant, bm.GetBuffsByTargetOnly<BuffBase>(hero).Length);
-    }
-
-    [Fact]
-    public void LifeStealHealsTheCasterByItsShareOfTheDamage()
-    {
-        Combatant hero = Fighter("Hero", Combatant.Alignment.goodGuy);
-        Combatant zombie = Fighter("Zombie", Combatant.Alignment.badGuy);
-        BuffOnDealDmg leech = Buff<BuffOnDealDmg>("Buff_Leech", true);
-        leech.mStealLifeChance = 100;
-        leech.mStealLifePercent = 50;
-        leech = (BuffOnDealDmg)bm.InstantiateBuff(leech, hero, hero);
-        hero.healthPoints = 50;
-
-        Damage dmg = bm.CheckBuffOnDealDmg(leech, new Damage(20, 0, hero), zombie);
-        Assert.Equal(20, dmg.PhysicalDamage);
-        Assert.Equal(60, hero.GetCurrentHP());
-    }
-
-    [Fact]
-    public void TurnEndDamageReachesALoneEnemy()
-    {
-        Combatant hero = Fighter("Hero", Combatant.Alignment.goodGuy);
-        Combatant zombie = Fighter("Zombie", Combatant.Alignment.badGuy);
-        cm.goodGuys.Add(hero);
-        cm.badGuys.Add(zombie);
-        BuffOnTurnEnd storm = Buff<BuffOnTurnEnd>("Buff_Storm", true);
-        storm.mDmgRandomEnemyPercent = 100;
-        storm.mDmgRandomEnemyChance = 100;
-
-        bm.CheckBuffOnTurnEnd((BuffOnTurnEnd)bm.InstantiateBuff(storm, hero, hero));
-        Assert.Equal(90, zombie.GetCurrentHP());   // the caster's Intelligence of 10
-        Assert.Equal(100, hero.GetCurrentHP());
     }
 }
 

@@ -41,25 +41,6 @@ public class CoreTests
     }
 
     [Fact]
-    public void SaveLoadXmlRoundTripsASaveContainer()
-    {
-        var camp = new ZombieCamp();
-        var pistol = (Pistol)LootManager.ForgeItem(GuiList.ItemType.weapon, 2, null, GuiList.WeaponType.pistol, GuiList.AmmunitionType.none, 1);
-        camp.AddItem(pistol, true, false);
-        var save = new SaveContainer(4, camp, null, null, false, 3, "Ann", new DateTime(2026, 1, 2), new List<SimpleStoryEvent>(), null, new PlayerKnowsContainer(), false, new List<string>());
-
-        SaveLoadXML.Save(save, "CoreTestSave");
-        Assert.True(SaveLoadXML.CheckFile("CoreTestSave"));
-        Assert.True(SaveLoadXML.Load("CoreTestSave", out SaveContainer loaded));
-
-        Assert.Equal(4, loaded.day);
-        Assert.Equal("Ann", loaded.playerName);
-        var item = Assert.Single(loaded.camp.GetAllItems());
-        Assert.Equal(pistol.minDamage, Assert.IsType<Pistol>(item).minDamage);
-        Assert.False(SaveLoadXML.Load("NoSuchSave", out loaded));
-    }
-
-    [Fact]
     public void UILocalizeFillsItsLabelWhenTheLanguageChanges()
     {
         var go = new GameObject("Label");

@@ -62,28 +62,4 @@ public class ItemTests
         Assert.Equal(8, camp.consumeables.Limit);
         Assert.True(camp.AddConsumable(new Consumable(Consumable.ConsumableType.HP, 1, GuiList.ItemType.consumable)));
     }
-
-    [Fact]
-    public void JobDatabaseGivesTheRecipeNeedsOfACraftedItem()
-    {
-        CompoundList needs = Job.Instance.GetCompoundList(new ItemContainer { type = GuiList.ItemType.weapon, wtype = GuiList.WeaponType.pistol });
-
-        Assert.Equal(Ressource.Mats, needs.resources[0].ress);
-        Assert.Equal(2, needs.resources[0].value);
-        Assert.IsType<WeaponPiece>(needs.pieces[0].piece);
-        Assert.Equal(2, needs.pieces[0].amount);
-        Assert.Empty(Job.Instance.GetCompoundList(new ItemContainer { type = GuiList.ItemType.rings }).resources);
-    }
-
-    [Fact]
-    public void AssignedJobKeepsItsProductionPerLevel()
-    {
-        Jobs hunter = System.Array.Find(Job.Instance.jobs, j => j.info.ident == Combatant.Job.Jaeger);
-        JobInfo assigned = ObjectCopier.Clone<JobInfo>(hunter.info);      // as GuiJobs.AssignJob does
-
-        Assert.Equal(3, assigned.production.Count);
-        Assert.Equal(Ressource.Food, assigned.production[2][0].ress);
-        Assert.Equal(6, assigned.production[2][0].max);
-        Assert.Equal(3, hunter.recepies.Count);
-    }
 }

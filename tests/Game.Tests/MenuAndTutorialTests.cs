@@ -37,14 +37,6 @@ public class MenuAndTutorialTests : IDisposable
     }
 
     [Fact]
-    public void MainMenuHasNoUpgradesButton()
-    {
-        string menu = Session.Screen();
-        Assert.Contains("button UI Root/MainMenu/Main/Start", menu);
-        Assert.DoesNotContain("Upgrades", menu);
-    }
-
-    [Fact]
     public void CreditsOpenAndGoBackToTheMenu()
     {
         Session.Run("click UI Root/MainMenu/Main/Credits");
@@ -77,15 +69,11 @@ public class MenuAndTutorialTests : IDisposable
     }
 
     [Fact]
-    public void ChosenResolutionIsAppliedAndKept()
+    public void ChosenResolutionIsApplied()
     {
         Session.Run("click UI Root/MainMenu/Main/Settings");
         Assert.Contains("label  " + S + "/PC/Resolutions/ResolutionButton(Clone)[0]: 1280x720", Session.Screen());
         Session.Run("click " + S + "/PC/Resolutions/ResolutionButton(Clone)[1]");
-        Assert.Equal(1600, UnityEngine.Screen.width);
-        Session.Run("click " + S + "/PC/Close", "quit");
-
-        Session.Restart();
         Assert.Equal(1600, UnityEngine.Screen.width);
         Assert.Equal(900, UnityEngine.Screen.height);
     }

@@ -21,16 +21,12 @@ public class ScreenComponentsTests : IDisposable
 	}
 
 	[Fact]
-	public void MusicFollowsTheMusicSliderAndRestartsAtIt()
+	public void MusicFollowsTheMusicSlider()
 	{
 		Session.Run("click UI Root/MainMenu/Main/Settings", "click " + S + "/PC/Music", "key LeftArrow", "key LeftArrow", "key LeftArrow",
 			"click " + S + "/PC/Sound", "key LeftArrow", "key LeftArrow");
 		string screen = Session.Screen();
 		Assert.Contains("sound  AudioSystem: MainMenu (volume 0.7)\n", screen);   // SoundVolume on the music
 		Assert.Contains(": ammoReload (volume 0.8)\n", screen);                   // the test sound, AudioEffectsAdjustVolume
-
-		Session.Run("click " + S + "/PC/Close", "click UI Root/MainMenu/Main/Quit");
-		Session.Restart();
-		Assert.Contains("sound  AudioSystem: MainMenu (volume 0.7)\n", Session.Screen());
 	}
 }

@@ -18,6 +18,7 @@ public static class Session
         EventProcess.ClearAllEvents();
         DialogueQueue.CleanEvents();
         typeof(ButtonClickNotificator).GetField("ButtonClick", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        typeof(GuiSettings).GetField("active", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);   // settings left open
     }
 
     /// <summary>Everything destroyed, then level 0 loaded as the start loads it.</summary>
