@@ -281,6 +281,7 @@ public class CombatController : MonoBehaviour
 		{
 			damage = new Damage();
 			damage.Missed = true;
+			damage.Attacker = myCombatant;
 			ZombieManager.GetInstance().combatManager.DoAText2Floater(myCombatant, Color.yellow, Localization.Get("Skill_Miss"));
 		}
 

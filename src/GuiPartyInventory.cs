@@ -615,7 +615,7 @@ public class GuiPartyInventory : Page, ISetItem
 
 	private GameObject GetNextShowcase()
 	{
-		List<Transform> allshow = scrollview.GetComponentInChildren<UIGrid>().GetChildList();
+		List<Transform> allshow = mGrid.GetChildList();
 		if (allshow.Count > 0 && nextIndex < allshow.Count && nextIndex >= 0)
 		{
 			return allshow[nextIndex].gameObject;

@@ -4,7 +4,7 @@ using Xunit;
 // The Book's fight pages played from the start: the prefight page starts a fight, the postfight page hands
 // out its loot and goes on, the page between fights follows a special event and the location's end, the
 // fight's own page leads back to the fight; the camp's refusal to be travelled to; a skill's buff on the HUD; the
-// HUD's Defend and Ranged skills.
+// HUD's Defend and Ranged skills; the Moxie's trap.
 [Collection("Game")]
 public class FightPagesTests
 {
@@ -109,12 +109,37 @@ public class FightPagesTests
         Session.WaitForTheTurn(zm);
         Assert.Contains("label  CombatHUD/Party/Buffs0/Icon0/Turns: 2", Session.Screen());
         Assert.Equal(player.GetAttribute(GuiList.Attribute.Attrib_ArmorPhys) + 20, player.GetBuffedAttribute(GuiList.Attribute.Attrib_ArmorPhys));
+        // the backpack's fight page: the gear slots filter the camp inventory, hidden since it was opened
+        Session.Run("click CombatHUD/Bar/Inventory", "click " + B + "Left/Inventory/Gear/Ammo", "click " + B + "Left/Inventory/Gear/Range", "click " + B + "Right/Fight/BackToFight");
+        Assert.False(ZombieManager.exception);
         Ammunition ammo = (Ammunition)player.mEquipment.AmmoSlot;
         Assert.Contains("label  CombatHUD/Bar/Skills/Skill0/Cost1: 1/14", Session.Play("click CombatHUD/Bar/Ranged"));
         float hp = zombie.GetCurrentHP();
         Session.Run("click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0", "wait 60");
         Assert.Equal(13, ammo.Amount);
         Assert.True(zombie.GetCurrentHP() < hp);
+        Assert.False(ZombieManager.exception);
+    }
+
+    [Fact]
+    public void TheTrapHitsTheZombieWhoseBlowMissed()
+    {
+        ZombieManager zm = Session.QuickStart();
+        zm.partyManager.AddItem(new TrapMun(1)); // as the trader sells it
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "click " + B + "Navigation/CampInventory");
+        UICamera.HostClick(System.Array.Find(Object.FindObjectsOfType<ItemShowcase>(), c => c.Item is TrapMun).gameObject);
+        Session.Run("click " + B + "Right/CampInventory/Equip", "click " + B + "Navigation/Back");
+        Session.Travel(zm, 1);
+        Session.Run("click " + B + "Right/Prefight/Fight", "wait 60");
+        Session.WaitForTheTurn(zm);
+        Combatant player = zm.partyManager.party[0], zombie = zm.combatManager.guiBadGuys[0];
+        float hp = player.GetCurrentHP();
+        Assert.Contains("label  CombatHUD/Bar/Skills/Skill0/Name: Skill_Falle", Session.Play("click CombatHUD/Bar/Moxie"));
+        Session.Run("click CombatHUD/Bar/Skills/Skill0", "click CombatHUD/Bar/Targets/Target0");
+        Random.InitState(6); // the zombie's blow misses
+        Session.WaitForTheTurn(zm);
+        Assert.Equal(hp, player.GetCurrentHP());
+        Assert.True(zombie.GetCurrentHP() <= 0);
         Assert.False(ZombieManager.exception);
     }
 

@@ -93,7 +93,7 @@ public class MenuAndTutorialTests : IDisposable
         Session.Run(C, "wait 30", "click " + T + "Next", "wait 30");
         Assert.Equal(2, zm.partyManager.GetAllItems().FindAll(i => i is MeleeWeapon).Count);   // the new game's and the Equip step's
         Session.Run("click " + T + "Equip", "wait 30");
-        Assert.Contains("Line: Placeholder: the tutorial's weapon is equipped.", Session.Screen()); // the Equip_1 trigger
+        Assert.Contains("Line: Placeholder: the tutorial's weapon lies in the camp inventory.", Session.Screen()); // the Equip_1 trigger
 
         Session.Run(C, "wait 30", "click " + T + "Next", "wait 60");
         Assert.Contains("Line: Placeholder: a zombie blocks the road.", Session.Screen()); // DialogueCreator's line, its script opens the prefight
