@@ -619,6 +619,8 @@ public class AdventureManager {
 		this.noSpecials = info.noSpecials;
 		this.specialOverride = info.specialOverride;
 		this.activeDungeons = info.dungeons;
+		if (info.seenEvents != null)
+			this.seenEvents = info.seenEvents;
 
 		if(info.dungeon != null && info.dungeon.afterFight)
 		{
