@@ -116,6 +116,7 @@ public class GuiEndUpgradeChain : MonoBehaviour
     public void Increase()
     {
         if(  level+1 < chain.upgrades.Count 
+        &&  level+1 < upgrades.Length
         &&  upgrades[ level+1 ].TryUnlock() )
         {
             AudioSystem.Instance.StartCoroutine(AudioSystem.Instance.PlayEffect(AudioSystem.SoundFX.guiButtonClick));
@@ -321,7 +322,7 @@ public class GuiGearButton : MonoBehaviour
     {
         if (extraType > 0)
         {
-            GuiPartyInventory.SetAdvancedFilter(filterType, extraType,false);
+            GuiPartyInventory.SetAdvancedFilter(filterType, extraType,true);
         }
         else
         {
