@@ -46,6 +46,11 @@ public class AttackEndSEMTrigger : MonoBehaviour
             }
         }
 
+        if (safetyCounter == 0 || !animState.IsTag("attack"))
+        {
+            myEvent.FinishHim();
+        }
+
         LOG.Info("Combatant has started an attack animation");
     }
 }
