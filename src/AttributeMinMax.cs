@@ -23,6 +23,6 @@ public class AttributeMinMax : BaseAttribute {
 
     public override int value
     {
-        get { return Random.Range(minValue, maxValue); }
+        get { return Random.Range(minValue, maxValue + 1); }
     }
 }
