@@ -44,7 +44,7 @@ public class AutotypedLabel : MonoBehaviour
 	void FixedUpdate () 
 	{
 		// running stays false until RunText, so origText is never read while it is still null.
-		if(running && index < origText.Length - 1)
+		if(running && index < origText.Length)
 		{
 			step++;
 			if(step >= stepDelay)
@@ -162,11 +162,13 @@ public class AutotypedLabel : MonoBehaviour
                 if (NGUIText.CalculatePrintedSize(curLine).x + NGUIText.CalculatePrintedSize(foo).x > label.width)
                 {
                     curText += "\n";
+                    curLine = string.Empty;
                     offset++;
                 }
                
                 if (foo.Length > 0)
                 {
+                    curLine += foo[0];
                     curText += foo[0];
                 }
 
