@@ -178,7 +178,7 @@ public class BuffManager : MonoBehaviour
 
 
         // Limit number of buffs per combatant
-		if (GetBuffsByTargetOnly<BuffBase>(pTarget).Length > maxBuffsPerCombatant)
+		if (GetBuffsByTargetOnly<BuffBase>(pTarget).Length >= maxBuffsPerCombatant)
 		{
 		    BuffBase oldest = GetOldestBuff(pTarget);
 		    Destroy(oldest.gameObject);
@@ -733,11 +733,11 @@ public class BuffManager : MonoBehaviour
 
         if (UnityEngine.Random.Range(0, 100) < pBuff.mStealLifeChance)
         {
-            float stolenLife = finalDamage * pBuff.mStealLifePercent;
+            float stolenLife = finalDamage * pBuff.mStealLifePercent / 100f;
 
             if (stolenLife > 0f)
             {
-                pBuff.Caster.HealCurrentHP((int)finalDamage);
+                pBuff.Caster.HealCurrentHP((int)stolenLife);
             }
         }
 
@@ -846,11 +846,11 @@ public class BuffManager : MonoBehaviour
             {
                 if (pBuff.Caster.alignment == Combatant.Alignment.badGuy)
                 {
-                    int whichPlayer = UnityEngine.Random.Range(1, mSama.combatManager.goodGuys.Count);
+                    int whichPlayer = UnityEngine.Random.Range(0, mSama.combatManager.goodGuys.Count);
                     mSama.combatManager.goodGuys[whichPlayer].DealDmgToCurrentHP(new Damage(dmg,0,pBuff.Caster));
                 } else
                 {
-                    int whichPlayer = UnityEngine.Random.Range(1,mSama.combatManager.badGuys.Count);
+                    int whichPlayer = UnityEngine.Random.Range(0,mSama.combatManager.badGuys.Count);
                     mSama.combatManager.badGuys[whichPlayer].DealDmgToCurrentHP(new Damage(dmg, 0, pBuff.Caster));
                 }
             }
@@ -860,12 +860,12 @@ public class BuffManager : MonoBehaviour
                 {
                     if (pBuff.Caster.alignment == Combatant.Alignment.goodGuy)
                     {
-                        int whichPlayer = UnityEngine.Random.Range(1, mSama.combatManager.goodGuys.Count);
+                        int whichPlayer = UnityEngine.Random.Range(0, mSama.combatManager.goodGuys.Count);
                         mSama.combatManager.goodGuys[whichPlayer].DealDmgToCurrentHP(new Damage(dmg, 0, pBuff.Caster));
                     }
                     else
                     {
-                        int whichPlayer = UnityEngine.Random.Range(1, mSama.combatManager.badGuys.Count);
+                        int whichPlayer = UnityEngine.Random.Range(0, mSama.combatManager.badGuys.Count);
                         mSama.combatManager.badGuys[whichPlayer].DealDmgToCurrentHP(new Damage(dmg, 0, pBuff.Caster));
                     }
                 }
