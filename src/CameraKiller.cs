@@ -12,6 +12,15 @@ public class CameraKiller : MonoBehaviour {
         }
     }
 
+    void OnDisable()
+    {
+        if (task != null)
+        {
+            StopCoroutine(task);
+            task = null;
+        }
+    }
+
     private IEnumerator Kill()
     {
         while (true)

@@ -34,6 +34,11 @@ public class DeadAgeHudTooltipHelper : MonoBehaviour {
 			}
 		}
 	}		
+
+	void OnDisable()
+	{
+		delayFunction = null;
+	}
 		
 	/// <summary>
 	/// Activates the tooltip of the parent skill
