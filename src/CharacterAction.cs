@@ -84,6 +84,7 @@ public class CharacterAction : MonoBehaviour
             if ((myCombatant.alignment == Combatant.Alignment.goodGuy && cManager.badGuys.Count == 0) || (myCombatant.alignment == Combatant.Alignment.badGuy && cManager.goodGuys.Count == 0))
             {
                 transform.parent.GetComponent<SequentialEvent>().FinishHim();
+                return;
             }
 
             if (combatGUI == null)
@@ -108,11 +109,11 @@ public class CharacterAction : MonoBehaviour
                     {
                         foreach (Combatant victim in myCombatant.ForceSkillTarget.mFighters)
                         {
-                            LogAI(myCombatant.mCombatantID + " is being forced to do " + myCombatant.ForceSkill.mSkillID + " on " + victim.mCombatantID);
+                            LogAI(myCombatant.mCombatantID + " is being forced to do " + myCombatant.ForceSkill.mSkillID + " on " + victim);
                         }
                     }
 
-                    Debug.Log(myCombatant + " will be forced to do " + myCombatant.ForceSkill.mSkillID + " to " + myCombatant.ForceSkillTarget.mFighters[0].mCombatantID);
+                    Debug.Log(myCombatant + " will be forced to do " + myCombatant.ForceSkill.mSkillID + " to " + myCombatant.ForceSkillTarget.mFighters[0]);
                     
                     if (myCombatant.ForceSkillTarget.mFighters[0] == null)
                     {
@@ -326,7 +327,7 @@ public class CharacterAction : MonoBehaviour
 
         Debug.LogWarning("Choosen Skill is: " + pickedSkill);
 
-        if (!MakesSense(pickedSkill, locals.Targets))
+        if (pickedSkill == null || !MakesSense(pickedSkill, locals.Targets))
         {
             if (myCombatant.debugAI)
             {
@@ -463,6 +464,11 @@ public class CharacterAction : MonoBehaviour
             }
         }
 
+        if (pSkills.Count == 0)
+        {
+            return pSkills;
+        }
+
         List<SkillActive> finalSelection = new List<SkillActive> { pSkills[0] };
 
         //------------must pick one of the most-likely-ly good candidates
@@ -547,7 +553,7 @@ public class CharacterAction : MonoBehaviour
                 for (int i = 0; i < _tempfighters.Length; i++)
                 {
                     Encounter _target = new Encounter();
-                    _target = PickRandomTarget(targetGroup);
+                    _target = PickRandomTarget(new Encounter(targetGroup.mFighters));
                     _tempfighters[i] = _target.mFighters[0];
                 }
 
@@ -783,7 +789,14 @@ public class CharacterAction : MonoBehaviour
         //doublebuffs
         if (skill.mBuffs.Length > 0)
         {
-            return CheckSensicalBuffTarget(skill);
+            Encounter _storedTargets = locals.Targets;
+            locals.Targets = targets;
+            bool _sensical = CheckSensicalBuffTarget(skill);
+            locals.Targets = _storedTargets;
+            if (!_sensical)
+            {
+                return false;
+            }
         }
         
         //wont heal equal or above max
@@ -903,7 +916,7 @@ public class CharacterAction : MonoBehaviour
         {
             for (int y = 0; y < tempOverlord.Count - (1 + x); y++)
             {
-                if (tempOverlord[y].GetCurrentHP() < tempOverlord[y + 1].GetCurrentHP())
+                if (tempOverlord[y].GetCurrentHP() > tempOverlord[y + 1].GetCurrentHP())
                 {
                     Combatant z = tempOverlord[y];
                     tempOverlord[y] = tempOverlord[y + 1];
