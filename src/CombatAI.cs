@@ -262,7 +262,7 @@ public class CombatAI : MonoBehaviour
 				for(int i = 0; i < tempCombatant.Length; i++)
 				{
 					Encounter tempEnc = new Encounter();
-					tempEnc = PickRandomTarget(targetGroup);
+					tempEnc = PickRandomTarget(new Encounter(targetGroup.mFighters));
 					tempCombatant[i] = tempEnc.mFighters[0];
 				}
 				toUse.mFighters = tempCombatant;
@@ -524,7 +524,7 @@ public class CombatAI : MonoBehaviour
 			
 			for(int j=0; j<cList.Count-(1+i); j++)
 			{
-				if(cList[j].GetCurrentHP() < cList[j+1].GetCurrentHP())
+				if(cList[j].GetCurrentHP() > cList[j+1].GetCurrentHP())
 				{
 					cTemp = cList[j];
 					cList[j] = cList[j+1];
