@@ -74,7 +74,7 @@ public class CombatAction : MonoBehaviour
         }
 
         GetComponent<SequentialEventManager>().SetManager();
-        GetComponent<SequentialEventManager>().manager.combatManager.GetComponent<CombatManager>().UptoBat = myCombatant;
+        GetComponent<SequentialEventManager>().manager.combatManager.GetComponent<CombatManager>().UptoBat = GetCombatant();
         ZombieManager.GetInstance().gameManager.Globals.SetVariable("attack", "not now");
         ZombieManager.GetInstance().gameManager.Globals.SetVariable("item", "not now");
         ZombieManager.GetInstance().gameManager.Globals.SetVariable("defense", "not now");
