@@ -15,8 +15,10 @@ public class CombatBuffCheck : MonoBehaviour {
 		{
 			if(transform.parent.parent.GetComponent<LocalVariables>().Target == null)
 			{
+				var baseDamage = transform.parent.parent.GetComponent<LocalVariables>().Damage;
 				foreach(Combatant c in transform.parent.parent.GetComponent<LocalVariables>().Targets.mFighters)
 				{
+					transform.parent.parent.GetComponent<LocalVariables>().Damage = baseDamage.CloneCopy();
 					foreach(BuffOnDealDmg bodd in mBuffer.GetBuffsByTarget<BuffOnDealDmg>(transform.root.GetComponent<Combatant>(), BuffBase.BuffBehaviour.OnDealDmg))
 					{
 						transform.parent.parent.GetComponent<LocalVariables>().Damage = mBuffer.CheckBuffOnDealDmg(bodd, transform.parent.parent.GetComponent<LocalVariables>().Damage, c);
