@@ -42,10 +42,13 @@ public class CombatController : MonoBehaviour
 		if(myCombatant == null)
 		{
 			myCombatant = transform.root.GetComponent<Combatant>();
-			ai = GetComponent<CombatAI>();
-			timerList = new List<Timer>();
-			hitList = new List<IncomingHit>();
 		}
+		if(ai == null)
+			ai = GetComponent<CombatAI>();
+		if(timerList == null)
+			timerList = new List<Timer>();
+		if(hitList == null)
+			hitList = new List<IncomingHit>();
 	}
 
 	void Update()
@@ -73,7 +76,7 @@ public class CombatController : MonoBehaviour
 
 		if(waitForIdle)
 		{
-			if(myCombatant.GetCurrentHP() < 0 || ZombieManager.GetInstance().buffManager.GetCombatantState(myCombatant) > 0)
+			if(myCombatant.GetCurrentHP() <= 0 || ZombieManager.GetInstance().buffManager.GetCombatantState(myCombatant) > 0)
 			{
 				EndTurn();
 				waitForIdle = false;
@@ -414,7 +417,7 @@ public class CombatController : MonoBehaviour
 				z.HideWeapon();
 		}
 		
-		var newTarget = UnityEngine.Random.Range(0, targets.mFighters.Length - 1);
+		var newTarget = targets.mFighters.Length > 1 ? UnityEngine.Random.Range(0, targets.mFighters.Length) : 0;
 		if (targets.mFighters[newTarget] != dude)
 		{
 			if (skill == null || skill.dontRotate == false)
@@ -1043,10 +1046,11 @@ public class CombatController : MonoBehaviour
 					}
 					Combatant[] Erratic = new Combatant[skill.mHitFrames.Length];
 					target.mFighters = Fights;
-					for(int i = 0;i < Fights.Length;i++)
+					for(int i = 0;i < Erratic.Length;i++)
 					{
 						Encounter enc = new Encounter();
-						enc = PickRandomTarget(target);
+						enc.mFighters = Fights;
+						enc = PickRandomTarget(enc);
 						Erratic[i] = enc.mFighters[0];
 					}
 					target.mFighters = Erratic;

@@ -94,6 +94,26 @@ public class FightPagesTests
     }
 
     [Fact]
+    public void AZombieThatBleedsToExactlyNothingEndsItsTurn()
+    {
+        ZombieManager zm = Session.TravelToTheHighway(4); // two zombies: the fight goes on past the first
+        Session.Run("click " + B + "Right/Prefight/Fight", "wait 60");
+        Combatant zombie = zm.combatManager.guiBadGuys[0];
+        for (int i = 0; i < 5 && zm.buffManager.GetBuffsByTargetOnly<BuffBase>(zombie).Length == 0; i++) // a miss or a block: again
+        {
+            Session.WaitForTheTurn(zm);
+            Session.Run("click CombatHUD/Bar/Melee", "click CombatHUD/Bar/Skills/Skill1", "click CombatHUD/Bar/Targets/Target0", "wait 60");
+        }
+        Assert.Equal("Buff_Blutung", Assert.Single(zm.buffManager.GetBuffsByTargetOnly<BuffBase>(zombie)).mBuffID);
+        zombie.SetCurrentHP(3); // what the bleed takes
+        Session.WaitForTheTurn(zm);
+        Assert.Equal(0, zombie.GetCurrentHP());
+        Assert.True(zm.combatManager.FightActive);
+        Assert.True(DeadAgeCombatHUD.Instance.IsVisible()); // the player's turn comes back
+        Assert.False(ZombieManager.exception);
+    }
+
+    [Fact]
     public void DefendTakesCoverAndRangedShootsThePistol()
     {
         ZombieManager zm = Session.QuickStart();
