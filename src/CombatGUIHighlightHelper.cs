@@ -52,6 +52,11 @@ public class CombatGUIHighlightHelper : MonoBehaviour, IHudHighlight
                 highlighter.gameObject.SetActive(true);
                 if (PlatformSimulator.Instance.SimulateAndroid() && ZombieManager.GetInstance().tutorial)
                 {
+                    if (zombiePointer == null)
+                    {
+                        zombiePointer = NGUITools.AddChild(base.gameObject, (GameObject)Resources.Load("ZombieHandPointer"));
+                        zombiePointer.GetComponent<UIWidget>().SetAnchor(base.transform);
+                    }
                     zombiePointer.gameObject.SetActive(true);
                 }
             }
