@@ -266,11 +266,15 @@ public class CombatManager : MonoBehaviour {
 		
 			preparerationPhase = false;
 			fightActive = true;
+			if(FadeScreenBlocker.GetInstance().fade == FadeState.None)
+				StartFirstTurn();
 		}
 	}
 	
 	void OnDestroy(){
 		FadeScreenBlocker.OnFadeFinished -= StartNextCombatant;
+		FadeScreenBlocker.OnFadeFinished -= StartFirstTurn;
+		FadeScreenBlocker.OnFadeHalfwayFinished -= CombatFadeFinished;
 	}
 	
 	public static void CleanEvents() {
