@@ -478,7 +478,7 @@ public class Combatant : MonoBehaviour
 				if (!string.IsNullOrEmpty(AIAgressionDialog))
 				{
 					ZombieManager.GetInstance().combatManager.Pause = true;
-					PixelCrushers.DialogueSystem.DialogueManager.Instance.GetComponent<DialogueQueue>().AddDialogue("Angry", false);
+					PixelCrushers.DialogueSystem.DialogueManager.Instance.GetComponent<DialogueQueue>().AddDialogue(AIAgressionDialog, false);
 				}
 				isAngry = value;
 			}
@@ -771,6 +771,11 @@ public class Combatant : MonoBehaviour
 		healthPoints -= dmg;
 		if(healthPoints <= 0) 
 		{
+			if (invincible)
+			{
+				healthPoints = 1;
+				return;
+			}
 			Damage d = new Damage();
 			d.Attacker = buff.Caster;
 			WasKilled(d);
