@@ -458,6 +458,10 @@ public class CombatantEquipment
 
         if (HandsSlot != null) allItems.Add(HandsSlot);
 
+        if (PetSlot != null) allItems.Add(PetSlot);
+
+        if (AmmoSlot != null) allItems.Add(AmmoSlot);
+
         if (TechSlot != null) allItems.Add(TechSlot);
 
         if (SaniSlot != null) allItems.Add(SaniSlot);
