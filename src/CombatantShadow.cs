@@ -179,9 +179,10 @@ public class CombatantShadow : MonoBehaviour {
     IEnumerator KeepShadowOnDaddyMiddle()
     {
         var mDaddy = daddy.GetComponent<DeadAgeModel>();
+        Transform follow = mDaddy != null ? mDaddy.eMiddle : daddy;
         while (daddy != null)
         {
-            Vector3 fixedPosition = new Vector3(mDaddy.eMiddle.position.x, transform.position.y, mDaddy.eMiddle.position.z);
+            Vector3 fixedPosition = new Vector3(follow.position.x, transform.position.y, follow.position.z);
             transform.position = fixedPosition;
             yield return null;
         }
