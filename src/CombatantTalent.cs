@@ -88,7 +88,7 @@ public class CombatantTalent : MonoBehaviour
     public SkillActive[] GetActiveSkillObjects()
     {
         Debug.Log("GetActiveSkillObjects() called");
-        SkillActive[] returnActives = new SkillActive[5];
+        SkillActive[] returnActives = new SkillActive[Math.Max(5, mInstantiatedSkills.Length)];
         for (int i = 0; i < mInstantiatedSkills.Length; i++)
         {
             returnActives[i] = mInstantiatedSkills[i].GetComponent<SkillActive>();
