@@ -49,7 +49,7 @@ public class CombatantTalentAB {
 		mInstantiatedSkills = new List<SkillActive>();
 		for (int i=0; i<mSkills.Length; i++){
 			SkillActive s =  MonoBehaviour.Instantiate(mSkills[i]) as SkillActive;
-			s.name = s.mSkillID;
+			if (s != null) s.name = s.mSkillID;
 			if (s is SkillActive){
 				bool found = false;
 				SkillActive sa = (SkillActive)s;
