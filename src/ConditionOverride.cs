@@ -35,30 +35,39 @@ public class ConditionOverride : MonoBehaviour
 
 	private void OnEnable()
 	{
+		if (this.myEvent == null)
+		{
+			this.localConditionPrefix = this.mySEM.GetComponent<CombatAction>().GetCombatant().name;
+			this.myEvent = base.GetComponent<SequentialEvent>();
+		}
+		string goName = this.goConditionName;
+		string goValue = this.goConditionValue;
+		string setName = this.setConditionName;
+		string setValue = this.setConditionValue;
 		if (this.usePrefix)
 		{
 			// Values are prefixed as well as names, so both the key and the expected value become
 			// specific to the combatant.
-			this.goConditionName = string.Concat(this.localConditionPrefix, this.goConditionName);
-			this.goConditionValue = string.Concat(this.localConditionPrefix, this.goConditionValue);
-			this.setConditionName = string.Concat(this.localConditionPrefix, this.setConditionName);
-			this.setConditionValue = string.Concat(this.localConditionPrefix, this.setConditionValue);
+			goName = string.Concat(this.localConditionPrefix, this.goConditionName);
+			goValue = string.Concat(this.localConditionPrefix, this.goConditionValue);
+			setName = string.Concat(this.localConditionPrefix, this.setConditionName);
+			setValue = string.Concat(this.localConditionPrefix, this.setConditionValue);
 		}
 		// An empty name leaves the event's existing gating untouched; a non-empty one turns gating
 		// on and replaces the name and value.
 		if (this.goConditionName != string.Empty)
 		{
 			this.myEvent.ConditionalEvent = true;
-			this.myEvent.ConditionName = this.goConditionName;
-			this.myEvent.ConditionValue = this.goConditionValue;
+			this.myEvent.ConditionName = goName;
+			this.myEvent.ConditionValue = goValue;
 		}
 		// The same rule applies to the condition the event sets: empty keeps the event's own
 		// settings.
 		if (this.setConditionName != string.Empty)
 		{
 			this.myEvent.SetsCondition = true;
-			this.myEvent.SetCondition = this.setConditionName;
-			this.myEvent.SetValue = this.setConditionValue;
+			this.myEvent.SetCondition = setName;
+			this.myEvent.SetValue = setValue;
 		}
 	}
 }
