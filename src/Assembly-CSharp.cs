@@ -468,6 +468,11 @@ public class GuiTooltipCaller : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        JoystickManager.toolTippButtonPressed -= OnButton4Active;
+    }
+
     /// <summary>
     /// Works as a toggle: it shows at once when no tooltip is pending or shown and the object is
     /// active; otherwise it cancels and hides.

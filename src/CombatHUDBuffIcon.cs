@@ -60,6 +60,11 @@ public class CombatHUDBuffIcon : MonoBehaviour {
         }
 	}
 
+    void OnDestroy()
+    {
+        JoystickManager.toolTippButtonPressed -= OnControllerActive;
+    }
+
 	private void OnClick() {
 		if(!PlatformSimulator.Instance.SimulateAndroid())
 			return;

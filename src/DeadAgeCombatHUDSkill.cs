@@ -148,6 +148,12 @@ public class DeadAgeCombatHUDSkill : MonoBehaviour, IHudHighlight
                 highlighter.gameObject.SetActive(true);
                 if (PlatformSimulator.Instance.SimulateAndroid() && ZombieManager.GetInstance().tutorial)
                 {
+                    if (zombiePointer == null)
+                    {
+                        zombiePointer = NGUITools.AddChild(gameObject, (GameObject)Resources.Load("ZombieHandPointer"));
+                        UIWidget zomb = (UIWidget)zombiePointer.GetComponent<UIWidget>();
+                        zomb.SetAnchor(this.transform);
+                    }
                     zombiePointer.gameObject.SetActive(true);
                 }
             }
@@ -206,6 +212,11 @@ public class DeadAgeCombatHUDSkill : MonoBehaviour, IHudHighlight
         {
             Highlight(hover);
         }
+    }
+
+    void OnDisable()
+    {
+        JoystickManager.toolTippButtonPressed -= OnButton4Active;
     }
 
     void OnPress(bool isDown)
