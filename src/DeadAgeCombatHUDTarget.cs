@@ -90,6 +90,12 @@ public class DeadAgeCombatHUDTarget : MonoBehaviour, IHudHighlight
                 highlighter.gameObject.SetActive(true);
                 if (PlatformSimulator.Instance.SimulateAndroid() && ZombieManager.GetInstance().tutorial)
                 {
+                    if (zombiePointer == null)
+                    {
+                        zombiePointer = NGUITools.AddChild(gameObject, (GameObject)Resources.Load("ZombieHandPointer"));
+                        UIWidget zomb = (UIWidget)zombiePointer.GetComponent<UIWidget>();
+                        zomb.SetAnchor(this.transform);
+                    }
                     zombiePointer.gameObject.SetActive(true);
                 }
             }
@@ -152,7 +158,7 @@ public class DeadAgeCombatHUDTarget : MonoBehaviour, IHudHighlight
                     rend.enabled = true;
                 }
             }
-            else if (highlighted)
+            else if (!inside && highlighted)
             {
                 highlighted = false;
                 foreach (Combatant thing in buttonTarget.mFighters)
