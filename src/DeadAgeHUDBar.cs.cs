@@ -56,9 +56,11 @@ public class DeadAgeHUDBar : MonoBehaviour
 	public void StartCombatHud()
 	{
 		//Reset stuff
+		CombatantTalentAB lastTalent = activeTalent;
 		BlankAllSkillButtons();
 		HideTargetButtons();
 		UpdateSkillbar(null);
+		activeTalent = lastTalent;
 		foreach(DeadAgeCombatHUDSkill s in skill)
 		{
 			s.MyButton.isEnabled = false;
@@ -131,10 +133,10 @@ public class DeadAgeHUDBar : MonoBehaviour
 		if(CombatHUDRemote.Instance() != null) //CombatHUDRemote script in scene
 		{
 			melee.isEnabled = CombatHUDRemote.Instance().GetButton(CombatHUDRemote.HUDButtons.attack);
-			ranged.isEnabled = CombatHUDRemote.Instance().GetButton(CombatHUDRemote.HUDButtons.ranged);
+			ranged.isEnabled = CombatHUDRemote.Instance().GetButton(CombatHUDRemote.HUDButtons.ranged) && (GetCurrentRangedTalent() != null);
 			inventory.isEnabled = CombatHUDRemote.Instance().GetButton(CombatHUDRemote.HUDButtons.backpack);
-			moxie.isEnabled = CombatHUDRemote.Instance().GetButton(CombatHUDRemote.HUDButtons.invention);
-			defend.isEnabled = CombatHUDRemote.Instance().GetButton(CombatHUDRemote.HUDButtons.basics);
+			moxie.isEnabled = CombatHUDRemote.Instance().GetButton(CombatHUDRemote.HUDButtons.invention) && hud.whosTurnIsIt.FindTalent("Talent_Erfindung").mTalentLevel > 0;
+			defend.isEnabled = CombatHUDRemote.Instance().GetButton(CombatHUDRemote.HUDButtons.basics) && hud.whosTurnIsIt.FindTalent("Talent_Ausbildung").mTalentLevel > 0;
 		}
 	}
 	
@@ -272,7 +274,8 @@ public class DeadAgeHUDBar : MonoBehaviour
 					}
 					else
 					{
-						skill[i].Disable(0);
+						skill[buttonCounter].Disable(0);
+						buttonCounter++;
 					}
 				}
 		}
