@@ -93,6 +93,7 @@ public class DialogueQueue : MonoBehaviour {
 			}
 
 			dialogueActive = true;
+			dialogActive = true;
 			if (newStart) 
 			{ 
 				if(ConversationStartEvent != null)
