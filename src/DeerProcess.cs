@@ -51,7 +51,7 @@ public class DeerProcess : EventProcess
         {
             if(states["Result"] == "1")
             {
-                Item tmpFood = new ZombieResource(Ressource.Food, Random.Range(3,4));
+                Item tmpFood = new ZombieResource(Ressource.Food, Random.Range(3,5));
                 GuiPopup.ShowPopup(PopupType.Text, "Berry_Popup", "Berry_Popup_Text", tmpFood);
             }
             else

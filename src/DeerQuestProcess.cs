@@ -45,7 +45,7 @@ public class DeerQuestProcess : EventProcess
 		{
 			if (this.states["Result"] == "1")
 			{
-				ZombieResource item = new ZombieResource(Ressource.Food, UnityEngine.Random.Range(3, 4));
+				ZombieResource item = new ZombieResource(Ressource.Food, UnityEngine.Random.Range(3, 5));
 				GuiPopup.ShowPopup(PopupType.Text, "Berry_Popup", "Berry_Popup_Text", item, false);
 			}
 			else

@@ -94,7 +94,7 @@ public class DogProcess : EventProcess
         }
         else if(states["Result"] == "1")
         {
-            Item tmpFood = new ZombieResource(Ressource.Food, Random.Range(3, 4));
+            Item tmpFood = new ZombieResource(Ressource.Food, Random.Range(3, 5));
             GuiPopup.ShowPopup(PopupType.Text, "Berry_Popup", "Berry_Popup_Text", tmpFood);
         }
         else if(states["Result"] == "2")

@@ -160,7 +160,7 @@ public class RulesBTests : CampSession
 		Session.Run("wait 9");
 		ZombieResource food = Assert.IsType<ZombieResource>(UnityEngine.Object.FindObjectOfType<GuiPopup>().showcase.Item);
 		Assert.Equal(Ressource.Food, food.type);
-		Assert.Equal(3, food.currentAmount);
+		Assert.InRange(food.currentAmount, 3, 4);
 
 		player.GetPassiveTalent(PassiveTalentID.Body).level = -8;       // no chance at all
 		int failed = Stats.GetStat(Parameter.FailedEvents);
