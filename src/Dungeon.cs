@@ -417,7 +417,7 @@ public class Dungeon : MonoBehaviour {
 						lChanceMax += spec.mChance;
 					}
 				}
-				int lRand = UnityEngine.Random.Range(1, lChanceMax);
+				int lRand = UnityEngine.Random.Range(0, lChanceMax);
 				lChanceMax = 0;
 				Encounter.SpecialEncounter lFoundSpecial = Encounter.SpecialEncounter.None;
 				foreach(var def in lPossibleDefinitions){

@@ -351,7 +351,7 @@ public class CampDefenseTests
     public void ZombiesAttackTheGuardedCampAndTheDefenseIsWon()
     {
         ZombieManager zm = Session.NewGame();
-        Random.InitState(10); // the deer at the highway's second fight, and the hunt succeeds
+        Random.InitState(1); // the deer at the highway's second fight, and the hunt succeeds
         const string fight = "click UI Root/Book(Clone)/Right/Prefight/Fight", goOn = "click UI Root/Book(Clone)/Right/Postfight/GoOn";
         const string cont = "click Dialogue Manager/Dialogue UI/NPC Subtitle/Continue", decline = "click Dialogue Manager/Dialogue UI/Response Menu/Response 2";
         Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Travel", "wait 9",

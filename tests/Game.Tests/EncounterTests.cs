@@ -17,7 +17,7 @@ public class SpecialEncounterTests
     [Fact]
     public void TheDeerIsHuntedAndThePartyGoesOn()
     {
-        ZombieManager zm = Session.TravelToTheHighway(10);
+        ZombieManager zm = Session.TravelToTheHighway(1);
         AdventureManager am = zm.adventureManager;
         Dungeon highway = am.currentDungeon;
         Assert.Equal(Encounter.EncounterType.Combat, highway.GetPreparedEncounter().mEncounterType);

@@ -19,7 +19,7 @@ public class FightPagesTests
     [Fact]
     public void ThePartyGoesOnPastAnEventToTheLocationsEndAndBackToTheCamp()
     {
-        ZombieManager zm = Session.TravelToTheHighway(1);
+        ZombieManager zm = Session.TravelToTheHighway(2);
         Dungeon highway = zm.adventureManager.currentDungeon;
         Fight(zm);
         Item loot = LootManager.lastLoot;
