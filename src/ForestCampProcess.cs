@@ -40,7 +40,7 @@ public class ForestCampProcess : EventProcess
 			}
 			else if (rnd < 50)
 			{
-				Item item = new AmmoPiece(UnityEngine.Random.Range(0, 3), UnityEngine.Random.Range(2, 3));
+				Item item = new AmmoPiece(UnityEngine.Random.Range(0, 3), UnityEngine.Random.Range(2, 4));
 				GuiPopup.ShowPopup(PopupType.Text, "Berry_Popup", "Berry_Popup_Text", item);
 			}
 			else if (rnd < 75)
