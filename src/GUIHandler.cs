@@ -740,12 +740,12 @@ public class GUIHandler : MonoBehaviour {
 			    mQuestDisplayB.mBackground.color = new Color(0.4f,0.4f,0.4f);
             }
             pDisplay.mBackground.color = new Color(1,1,1);
-            if (mAdvQuest.mQuestGiver.Equals("Jessica"))
+            if (mAdvQuest != null && mAdvQuest.mQuestGiver.Equals("Jessica"))
             {
                 mAdvMapHouse.color = new Color(1,1,1);
                 mAdvMapHospital.color = new Color(0.4f,0.4f,0.4f);
             }
-            else
+            else if (mAdvQuest != null)
             {
                 mAdvMapHouse.color = new Color(0.4f,0.4f,0.4f);
                 mAdvMapHospital.color = new Color(1,1,1);
