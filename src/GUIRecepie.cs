@@ -48,6 +48,7 @@ public class GUIRecepie : MonoBehaviour {
 		ZombieCamp cp = ZombieManager.GetInstance().partyManager;
 		int have = 0;
 		int j = 0;
+		possible = true;
 		hlightMouseOver.SetActive(false);
 		for(int i = 0; i < rec.costs.Count; i++){
 			have = cp.GetRessource(rec.costs[i].ress);
