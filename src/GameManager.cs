@@ -87,6 +87,7 @@ public class GameManager : MonoBehaviour {
     }
 
     void Start(){
+        InitializeMusic();
         GameManagerLoadStart ();
     }
 
@@ -124,6 +125,7 @@ public class GameManager : MonoBehaviour {
 
     public void PlayBaseMusic()
     {
+        mFight.Stop();
         // The guard keeps a repeated call from restarting the track from the beginning.
         if (!mainMenuMusic.isPlaying)
         {
