@@ -76,7 +76,7 @@ public class GuiAmountQuestion : MonoBehaviour {
 		}
 		buttontrueLabel.text = Localization.Get (buttonTrue);
 
-		JoystickManager.Instance.OpenLayer(4);
+		if(JoystickManager.Instance != null) JoystickManager.Instance.OpenLayer(4);
 	}
 
 	public void SendFalse()
@@ -102,7 +102,7 @@ public class GuiAmountQuestion : MonoBehaviour {
 	{
 		gameObject.SetActive (false);
 		
-		JoystickManager.Instance.CloseLayer(4);
+		if(JoystickManager.Instance != null) JoystickManager.Instance.CloseLayer(4);
 	}
 
 	void OnDisable()
