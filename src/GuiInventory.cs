@@ -186,6 +186,7 @@ public class GuiInventory : Page, ISetItem {
                 return;
             }
 
+            GuiList.ItemType unequippedType = activeType;
             Gear gear = LeftSide.GetActiveCombatant.mEquipment.UnEquipSlot(activeType);
             if (gear != null)
             {
@@ -206,7 +207,7 @@ public class GuiInventory : Page, ISetItem {
                 Book.ChangedInCombat();
             }
 
-            InventoryNotification.FireEvent(InventoryState.Unequiped, activeType);
+            InventoryNotification.FireEvent(InventoryState.Unequiped, unequippedType);
 
             Book.UpdateData();
         }
@@ -286,9 +287,9 @@ public class GuiInventory : Page, ISetItem {
         GuiGearButton[] list = GetComponentsInChildren<GuiGearButton>();
         foreach (GuiGearButton button in list)
         {
-            if (!gearButtons.ContainsKey(button.slotType))
+            if (!gearButtons.ContainsKey(button.slotType) || gearButtons[button.slotType] == null)
             {
-                gearButtons.Add(button.slotType, button);
+                gearButtons[button.slotType] = button;
             }
         }
     }
