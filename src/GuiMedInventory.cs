@@ -454,6 +454,7 @@ public class GuiMedInventory : Page, ISetItem
             {
                 AudioSystem.Instance.StartCoroutine(AudioSystem.Instance.PlayEffect(AudioSystem.SoundFX.guiGold));
                 ZombieManager.GetInstance().partyManager.UpdateRessource(activeItem.GetCost().ress, activeItem.GetCost().value * amount, false);
+                ZombieManager.GetInstance().questManager.CheckQuestTrigger(SDQuestTrigger.TriggerEvent.ItemSold, new object[] { item.mItemType, item.mItemLevel, GuiList.WeaponType.none, GuiList.AmmunitionType.none, stack.type, 0 }, false);
             }
             else
             {
