@@ -109,7 +109,10 @@ public class GuiPopup : MonoBehaviour
 			{
 				GuiPopup.instance.showcase.gameObject.SetActive(false);
 			}
-			JoystickManager.Instance.OpenLayer(4);
+			if (JoystickManager.Instance != null)
+			{
+				JoystickManager.Instance.OpenLayer(4);
+			}
 			break;
 		default:
 			UnityEngine.Debug.Log("Unknown Type");
@@ -146,7 +149,7 @@ public class GuiPopup : MonoBehaviour
 				GuiPopup.instance.gameObject.SetActive(false);
 				if (GuiPopup.instance.lastType == PopupType.Text)
 				{
-					JoystickManager.Instance.CloseLayer(4);
+					if (JoystickManager.Instance != null) JoystickManager.Instance.CloseLayer(4);
 				}
 			}
 		}
@@ -154,7 +157,7 @@ public class GuiPopup : MonoBehaviour
 
 	public static void HidePopup(bool instant = true)
 	{
-		JoystickManager.Instance.EnableNavElements(true, false);
+		if (JoystickManager.Instance != null) JoystickManager.Instance.EnableNavElements(true, false);
 		if (GuiPopup.instance != null)
 		{
 			if (instant)
@@ -163,7 +166,7 @@ public class GuiPopup : MonoBehaviour
 				GuiPopup.instance.gameObject.SetActive(false);
 				if (GuiPopup.instance.lastType == PopupType.Text)
 				{
-					JoystickManager.Instance.CloseLayer(4);
+					if (JoystickManager.Instance != null) JoystickManager.Instance.CloseLayer(4);
 				}
 			}
 			else
@@ -225,7 +228,7 @@ public class GuiPopup : MonoBehaviour
 		}
 		if (this.lastType == PopupType.Text)
 		{
-			JoystickManager.Instance.CloseLayer(4);
+			if (JoystickManager.Instance != null) JoystickManager.Instance.CloseLayer(4);
 		}
 	}
 }
