@@ -102,7 +102,7 @@ public class GuiQuestNotification : MonoBehaviour
             string parent = DialogueLua.GetQuestField(pQuest, "ParentQuest").AsString;
             string[] split = pQuest.Split(new string[] { "*" }, System.StringSplitOptions.None);
             int nr = int.Parse(split[1]) + 1;
-            string next = parent + nr.ToString();
+            string next = split[0] + "*" + nr.ToString();
             if (PixelCrushers.DialogueSystem.QuestLog.GetQuestTitle(next) != null)
             {
                 PixelCrushers.DialogueSystem.QuestLog.StartQuest(next);
