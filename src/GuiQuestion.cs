@@ -69,7 +69,8 @@ public class GuiQuestion : MonoBehaviour {
 		
 		buttontrueLabel.text = Localization.Get(buttonTrue);
 
-		JoystickManager.Instance.OpenLayer(Layer.GuiQuestion);
+		if(JoystickManager.Instance != null)
+			JoystickManager.Instance.OpenLayer(Layer.GuiQuestion);
 	}
 	
 	
@@ -97,7 +98,8 @@ public class GuiQuestion : MonoBehaviour {
 	
 	public void Disable(){
 		gameObject.SetActive(false);
-		JoystickManager.Instance.CloseLayer(Layer.GuiQuestion);
+		if(JoystickManager.Instance != null)
+			JoystickManager.Instance.CloseLayer(Layer.GuiQuestion);
 	}
 
 	void OnDisable(){
