@@ -28,6 +28,11 @@ public class GuiSelectLocation : MonoBehaviour
 	{
 		locatons.Add(this);
 	}
+
+	void OnDestroy()
+	{
+		locatons.Remove(this);
+	}
 	
 	void OnEnable()
 	{
