@@ -48,6 +48,7 @@ public class GuiCombatTooltip : GuiTooltip {
 
 
         steps = 0.2f;
+        target = 1;
 
         for (int i = 0; i < columns.Length; ++i )
         {

@@ -47,6 +47,7 @@ public class GuiTooltip : MonoBehaviour {
         text.text = "[000000]" + string.Format(Localization.Get(locatext), args.ToArray()) + "[-]" + additional;
         //Set steps to be positive, 
         steps = 0.2f;
+        target = 1;
         //if x == 0, do nothing. else allign to the side. same with Y. 
         if (offset.x != 0f)
         {
@@ -75,6 +76,7 @@ public class GuiTooltip : MonoBehaviour {
         if (gameObject.activeSelf)
         {
             steps = -0.2f;
+            target = 0;
             StartCoroutine(TooltipAnimation());
         }
         else
