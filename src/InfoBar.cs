@@ -63,7 +63,7 @@ public class InfoBar : MonoBehaviour
             overflowIndicator.SetActive(true);
         }
 
-        if (curr != newCurrent || max != newMax)
+        if (curr != newCurrent || (newMax != 0 && max != newMax))
         {
             // A new nonzero maximum becomes the divisor and the label's max; otherwise the stored
             // max is used for both.
