@@ -63,6 +63,7 @@ public class ItemNotificationManager : MonoBehaviour
 		// the frame.
 		n.gameObject.SetActive(false);
 		Destroy(n.gameObject);
+		Reposition();
 	}
 
 	public static void Reposition()
