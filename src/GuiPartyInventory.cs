@@ -242,7 +242,7 @@ public class GuiPartyInventory : Page, ISetItem
 					}
 				}
 				
-				if(filter == GuiList.ItemType.none || items[i].getItemType() == filter)
+				if(isc[i].Item != null && (filter == GuiList.ItemType.none || items[i].getItemType() == filter))
 				{
 					if (extraType == 0 || extraType == items[i].GetSubType())
 					{

@@ -241,7 +241,9 @@ public class ItemShowcase : MonoBehaviour
 
                 if (i.Amount <= 0)
                 {
+                    realItem = item;
                     DestroyItem();
+                    return;
                 }
             }
             else if (item is SpecialAmmo)
@@ -255,7 +257,9 @@ public class ItemShowcase : MonoBehaviour
 
                 if (i.currentAmount <= 0)
                 {
+                    realItem = item;
                     DestroyItem();
+                    return;
                 }
             }
             else if (item is ItemStack)
@@ -428,7 +432,7 @@ public class ItemShowcase : MonoBehaviour
             Gear w = (Gear)item;
             return w.GetQuality();
         }
-        else if (Item is Syringe)
+        else if (item is Syringe)
         {
             return 2;
         }

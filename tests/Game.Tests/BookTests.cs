@@ -77,6 +77,9 @@ public class BookCampTests : CampSession
 	{
 		Item knife = LootManager.ForgeItem(GuiList.ItemType.weapon, 1, null, GuiList.WeaponType.melee);
 		camp.AddItem(knife, true, false);
+		Ammunition ammo = new Ammunition(GuiList.WeaponType.pistol, GuiList.AmmunitionType.none) { Amount = 1 };
+		camp.AddItem(ammo, true, false);
+		camp.AddItem(new WeaponPiece(0, 4));   // listed after the ammunition
 		Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "click " + B + "/Navigation/CampInventory");
 		UIButton equip = GuiPartyInventory.Instance.GetButton(SD_ButtonState.Equip);
 		Assert.False(equip.isEnabled);
@@ -90,6 +93,17 @@ public class BookCampTests : CampSession
 		Session.Run("click " + B + "/Left/Inventory/Gear/Melee", "click " + B + "/Left/Inventory/Unequip");
 		Assert.Null(player.mEquipment.Melee);
 		Assert.Contains(knife, camp.GetAllItems());
+
+		// ammunition shot empty and taken off is dropped as the page shows it, and no other item with it
+		Click(Card(GuiPartyInventory.Instance, ammo).gameObject);
+		Session.Run("click " + B + "/Right/CampInventory/Equip");
+		Assert.Same(ammo, player.mEquipment.AmmoSlot);
+		List<Item> others = new List<Item>(camp.GetAllItems());
+		ammo.Amount = 0;
+		Session.Run("click " + B + "/Left/Inventory/Gear/Ammo", "click " + B + "/Left/Inventory/Unequip");
+		Assert.Null(player.mEquipment.AmmoSlot);
+		Assert.Equal(others, camp.GetAllItems());
+		Assert.False(ZombieManager.exception);
 	}
 
 	[Fact]
