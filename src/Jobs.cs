@@ -91,10 +91,12 @@ public class Jobs  {
 			if(result)
 			for(int i = 0; i < requirements.Count; i++)
 			{
+				bool found = false;
 				for(int j = 0; j < LeftSide.GetActiveCombatant.passiveSkills.Count;j++)
 				{
 					if(requirements[i].id == LeftSide.GetActiveCombatant.passiveSkills[j].id)
 					{
+						found = true;
 						if(requirements[i].lvl > LeftSide.GetActiveCombatant.passiveSkills[j].level)
 						{
 							if(result)
@@ -106,6 +108,8 @@ public class Jobs  {
 						}
 					}
 				}
+				if(!found)
+					result = false;
 			}
 
 			return result;
