@@ -256,14 +256,13 @@ public class JoystickManager : MonoBehaviour
                 SelectButton(rightTrigger.ToArray(), ButtonCodes.RightTrigger);
             }
 
-            // A screen fade in progress disables controller input. This assignment runs every
-            // frame after the Action1 check above, so it sets the flag's value for the rest of the
-            // frame.
+            // A screen fade in progress disables controller input. Without a fade, the flag is
+            // only cleared once the Action1 interval has passed 0.25 s.
             if (FadeScreenBlocker.GetInstance() != null && FadeScreenBlocker.GetInstance().fade != FadeState.None)
             {
                 UICamera.disableController = true;
             }
-            else
+            else if (clickTime > 0.25f)
             {
                 UICamera.disableController = false;
             } 
