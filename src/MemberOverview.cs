@@ -34,6 +34,7 @@ public class MemberOverview : MonoBehaviour {
         jobIcon.gameObject.SetActive(false);
         partyindicator.gameObject.SetActive(false);
         partyPos.text = string.Empty;
+        maxlevel.enabled = false;
 
         if (combatant.MainCharacter)
         {
