@@ -530,8 +530,18 @@ public class QuestManager
     //for conditions..
     public Quest.State GetQuestState(string id)
     {
-        Quest q = GetQuestById(id);
-        return q.state;
+        Quest q = GetActiveQuestById(id);
+        if (q != null)
+        {
+            return q.state;
+        }
+        QuestResult qr = GetQuestResult(id);
+        if (qr != null)
+        {
+            return qr.questResult ? Quest.State.Completed : Quest.State.Failed;
+        }
+        q = GetQuestById(id);
+        return q != null ? q.state : Quest.State.Uninitialized;
     }
     class QuestTriggerCheckEntry
     {
