@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using PixelCrushers.DialogueSystem;
 
 [System.Serializable]
@@ -313,7 +314,7 @@ public class Reaction
                 Debug.Log(args[0]);
                 break;
             case Type.HealParty:
-                ZombieManager.GetInstance().partyManager.HealParty(args.Length >= 1 ? float.Parse(args[0]) : 100);
+                ZombieManager.GetInstance().partyManager.HealParty(args.Length >= 1 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 100);
                 AudioSystem.Instance.StartCoroutine(AudioSystem.Instance.PlayEffect(AudioSystem.SoundFX.heal));
                 break;
             case Type.CastBuff:
@@ -373,7 +374,7 @@ public class Reaction
                 LuaManager.GetInstance().SetPlayerKnows(args[0],bool.Parse(args[1]));
                 break;
             case Type.DoDamage:
-                ZombieManager.GetInstance().partyManager.GetCombatantWithId(args[0]).DealDmgToCurrentHP(new Damage(float.Parse(args[1]),0,null));
+                ZombieManager.GetInstance().partyManager.GetCombatantWithId(args[0]).DealDmgToCurrentHP(new Damage(float.Parse(args[1], CultureInfo.InvariantCulture),0,null));
                 break;
             case Type.EndGame:
                 if (args.Length >= 1) ZombieManager.GetInstance().DoEAGameOver((GameEnd.EndType)(int.Parse(args[0])));
