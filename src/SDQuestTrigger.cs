@@ -133,7 +133,7 @@ public class SDQuestTrigger {
 				bool check = true;
 				for(int i = 0; i < args.Length; i++)
 				{
-					if(args[i] != "[all]" && args[i] != pArgs[i].ToString())
+					if(args[i] != "[all]" && (i >= pArgs.Length || args[i] != pArgs[i].ToString()))
 					{
                         check = false;
 						break;
