@@ -51,20 +51,26 @@ public class SaveLoadXML : MonoBehaviour
 
         //The path to where we wish to save our .xml file to 
         FileStream fileStream = new FileStream(Application.persistentDataPath + "/" + filename + ".xml", FileMode.Create);
-
-        //Prepare to save our XmlFile
-        XmlWriter xmlWriter = XmlWriter.Create(fileStream, xmlWriterSettings);
-        xmlWriter.WriteStartDocument();
-        //Write the file
-        xmlSerializer.Serialize(xmlWriter, save);
-        //Prepare XmlFile to be ended
-        xmlWriter.WriteEndDocument();
-
-        //Close the file
-        xmlWriter.Close();
-        // The writer is closed first so its buffered output is flushed into the stream before the
-        // stream itself closes.
-        fileStream.Close();    
+        XmlWriter xmlWriter = null;
+        try
+        {
+            //Prepare to save our XmlFile
+            xmlWriter = XmlWriter.Create(fileStream, xmlWriterSettings);
+            xmlWriter.WriteStartDocument();
+            //Write the file
+            xmlSerializer.Serialize(xmlWriter, save);
+            //Prepare XmlFile to be ended
+            xmlWriter.WriteEndDocument();
+        }
+        finally
+        {
+            //Close the file
+            if (xmlWriter != null)
+                xmlWriter.Close();
+            // The writer is closed first so its buffered output is flushed into the stream before the
+            // stream itself closes.
+            fileStream.Close();
+        }
     }
 
     /// <summary>
