@@ -63,9 +63,12 @@ public class SceneConstructor : MonoBehaviour {
 			yield return StartCoroutine(LoadSingleObject(g));
 		}
 		
-		if (debug)
-			yield return StartCoroutine(WaitForButton("Destroy Scene Constructor"));
-		Destroy(gameObject);
+		if (sceneObjectNames.Length == 0)
+		{
+			if (debug)
+				yield return StartCoroutine(WaitForButton("Destroy Scene Constructor"));
+			Destroy(gameObject);
+		}
 		yield return null;
 	}
 	
