@@ -299,11 +299,11 @@ public class LkwProcess : EventProcess {
 			else if(rand < 95)
 				loot = LootManager.ForgeItem(GuiList.ItemType.weapon,UnityEngine.Random.Range(2,5),null as AttributeDefinition[],(GuiList.WeaponType)UnityEngine.Random.Range(2,5),GuiList.AmmunitionType.none,UnityEngine.Random.Range(1,3));								
 			else if(rand < 105)
-				loot = new TrapAmmoPiece(1, UnityEngine.Random.Range(1,3));
+				loot = new TrapAmmoPiece(0, UnityEngine.Random.Range(1,3));
 			else if(rand < 115)
 				loot = new TrapAmmoPiece(1, UnityEngine.Random.Range(1,3));
 			else if(rand < 125)
-				loot = new TrapAmmoPiece(1, UnityEngine.Random.Range(1,3));
+				loot = new TrapAmmoPiece(2, UnityEngine.Random.Range(1,3));
 			else if(rand < 135)
 				loot = new KitPiece(0, UnityEngine.Random.Range(1,3));
 			else if(rand < 145)
@@ -418,11 +418,11 @@ public class BusProcess : EventProcess {
 			else if(rand < 225)
 				loot = new WeaponPiece(1, UnityEngine.Random.Range(2,5));
 			else if(rand < 235)
-				loot = new TrapAmmoPiece(1, UnityEngine.Random.Range(1,3));
+				loot = new TrapAmmoPiece(0, UnityEngine.Random.Range(1,3));
 			else if(rand < 245)
 				loot = new TrapAmmoPiece(1, UnityEngine.Random.Range(1,3));
 			else if(rand < 255)
-				loot = new TrapAmmoPiece(1, UnityEngine.Random.Range(1,3));
+				loot = new TrapAmmoPiece(2, UnityEngine.Random.Range(1,3));
 			else if(rand < 265)
 				loot = LootManager.ForgeItem(GuiList.ItemType.clothing,-1,null as AttributeDefinition[],GuiList.WeaponType.none,GuiList.AmmunitionType.none, UnityEngine.Random.Range(1,3));
 			else if(rand < 275)
