@@ -428,6 +428,7 @@ public class SequentialEvent : MonoBehaviour
 		else
 		{
 			finished = true;
+			eventComplete = true;
 		}
 	}
 
@@ -517,7 +518,7 @@ public class SequentialEvent : MonoBehaviour
                 {
                     Debug.LogError(name + " event is trying to display text with no label");
                 }
-				if (node == 0)
+				else if (node == 0)
 				{
 					targetLabel.text = Localization.Get(nodeName);
 				}
@@ -525,7 +526,10 @@ public class SequentialEvent : MonoBehaviour
 				{
 					targetLabel.text = GetComponent<TextDisplayList>().DoDisplay(node.ToString());
 				}
-				targetLabel.gameObject.SetActive(true);
+				if (targetLabel != null)
+				{
+					targetLabel.gameObject.SetActive(true);
+				}
 				if (portrait != null)
 				{
 					portrait.ShowPortrait(emote);
