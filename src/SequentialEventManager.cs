@@ -98,6 +98,7 @@ public class SequentialEventManager : MonoBehaviour{
 			if(debugStartHere != 0){
 				executeDebugEvents = true;
 				i = debugStartHere - 1;//start right away at this event, and do not execute
+				debugStartHere = 0;
 				for(int j = 0; j < i; ++j){//furthermore; for all events before this one, thake it that they are official finished
 					sEvent[j].Finished = true;
 				}
