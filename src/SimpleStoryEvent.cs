@@ -295,6 +295,7 @@ public class Quest
         {
             if (state != State.Failed)
             {
+                state = State.Initialized;
                 Fail();
                 if (!hidden)
                     packet.SetState(State.Failed);
@@ -306,6 +307,7 @@ public class Quest
         {
             if (state != State.Completed)
             {
+                state = State.Initialized;
                 Complete();
                 if (!hidden)
                 {
@@ -321,6 +323,8 @@ public class Quest
         {
             if (state != State.Failed)
             {
+                if (state == State.MasterFail)
+                    state = State.Initialized;
                 Fail();
                 packet.masterFail = true;
                 if (!hidden)
@@ -333,6 +337,8 @@ public class Quest
         {
             if (state != State.Completed)
             {
+                if (state == State.MasterComplete)
+                    state = State.Initialized;
                 Complete();
                 packet.masterComplete = true;
                 if (!hidden)
