@@ -87,7 +87,7 @@ public class TriggerManager : MonoBehaviour {
 		string syntax = pTrigger.conditionSyntax;
 		 
 		//replace all condition evaluations with true of false
-		for(int i = 0; i < conditions.Length; i++)
+		for(int i = conditions.Length - 1; i >= 0; i--)
 		{
 			syntax = syntax.Replace( i.ToString(), ResolveCondition(conditions[i]).ToString() );
 		}
