@@ -139,7 +139,7 @@ public class DeadAgeCombatHUDSkill : MonoBehaviour, IHudHighlight
                 if (PlatformSimulator.Instance.SimulateAndroid() && ZombieManager.GetInstance().tutorial)
                 {
                     zombiePointer = NGUITools.AddChild(gameObject, (GameObject)Resources.Load("ZombieHandPointer"));
-                    UIWidget zomb = (UIWidget)zombiePointer.GetComponent<UIWidget>();
+                    UIWidget zomb = zombiePointer.GetComponent<UIWidget>();
                     zomb.SetAnchor(this.transform);
                 }
             }
@@ -151,7 +151,7 @@ public class DeadAgeCombatHUDSkill : MonoBehaviour, IHudHighlight
                     if (zombiePointer == null)
                     {
                         zombiePointer = NGUITools.AddChild(gameObject, (GameObject)Resources.Load("ZombieHandPointer"));
-                        UIWidget zomb = (UIWidget)zombiePointer.GetComponent<UIWidget>();
+                        UIWidget zomb = zombiePointer.GetComponent<UIWidget>();
                         zomb.SetAnchor(this.transform);
                     }
                     zombiePointer.gameObject.SetActive(true);

@@ -81,7 +81,7 @@ public class DeadAgeCombatHUDTarget : MonoBehaviour, IHudHighlight
                 if (PlatformSimulator.Instance.SimulateAndroid() && ZombieManager.GetInstance().tutorial)
                 {
                     zombiePointer = NGUITools.AddChild(gameObject, (GameObject)Resources.Load("ZombieHandPointer"));
-                    UIWidget zomb = (UIWidget)zombiePointer.GetComponent<UIWidget>();
+                    UIWidget zomb = zombiePointer.GetComponent<UIWidget>();
                     zomb.SetAnchor(this.transform);
                 }
             }
@@ -93,7 +93,7 @@ public class DeadAgeCombatHUDTarget : MonoBehaviour, IHudHighlight
                     if (zombiePointer == null)
                     {
                         zombiePointer = NGUITools.AddChild(gameObject, (GameObject)Resources.Load("ZombieHandPointer"));
-                        UIWidget zomb = (UIWidget)zombiePointer.GetComponent<UIWidget>();
+                        UIWidget zomb = zombiePointer.GetComponent<UIWidget>();
                         zomb.SetAnchor(this.transform);
                     }
                     zombiePointer.gameObject.SetActive(true);

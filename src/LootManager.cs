@@ -517,7 +517,7 @@ public class LootManager{
 			if(pl < 10){
 				newLevel = UnityEngine.Random.Range(1, 4);
 			}else{
-				pl = Mathf.Clamp((int)(pl/3),1,11);
+				pl = Mathf.Clamp(pl/3,1,11);
 				newLevel =  UnityEngine.Random.Range(3, 7);
 			}
 		}
