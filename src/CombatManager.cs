@@ -436,7 +436,7 @@ public class CombatManager : MonoBehaviour {
 		ManagerSama.GetInstance().adventureManager.SurpriseEncounter = false;
 		if (RoundStart != null)
 			RoundStart();
-		if(FadeScreenBlocker.GetInstance().fade != 0)
+		if(FadeScreenBlocker.GetInstance().fade != FadeState.None)
 			FadeScreenBlocker.OnFadeFinished += StartFirstTurn;
 		else
 			StartNextCombatant();

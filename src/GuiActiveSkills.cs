@@ -52,13 +52,13 @@ public class GuiActiveSkills : Page, ITalentTooltip
 		{
 			if (i >= entries.Count)
 				entries.Add(NGUITools.AddChild(grid.gameObject, (GameObject)Resources.Load("TalentEntry")).GetComponent<GuiTalentEntry>());
-			string text = Localization.Get(talents[i].mTalentID) + " " + talents[i].mTalentLevel + "/10";
+			string text = Localization.Get(talents[i].mTalentID) + " " + talents[i].mTalentLevel + "/" + GUITalentKnods.MaxTalentLevel;
 			foreach (SkillActive skill in talents[i].GetActiveSkillObjects())
 				text += "\n  " + Localization.Get(skill.mSkillID);
 			entries[i].gameObject.SetActive(true);
 			entries[i].number = i;
 			entries[i].label.text = text;
-			entries[i].plus.isEnabled = member.mFreeTalentPoints > 0 && talents[i].mTalentLevel < 10;
+			entries[i].plus.isEnabled = member.mFreeTalentPoints > 0 && talents[i].mTalentLevel < GUITalentKnods.MaxTalentLevel;
 		}
 		for (int i = talents.Count; i < entries.Count; i++)
 			entries[i].gameObject.SetActive(false);
