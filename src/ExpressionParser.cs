@@ -31,24 +31,24 @@ public class ExpressionParser : MonoBehaviour
 	public bool Parse(string input)
 	{
 		List<ExpressionParser.Token> list = this.Tokenize(input);
-		int num = 0;
+		int depth = 0;
 		foreach (ExpressionParser.Token current in list)
 		{
 			if (current.type == ExpressionParser.TokenType.Open)
 			{
-				num++;
+				depth++;
 			}
 			if (current.type == ExpressionParser.TokenType.Close)
 			{
-				num--;
+				depth--;
 			}
 		}
-		if (num > 0)
+		if (depth > 0)
 		{
 			UnityEngine.Debug.LogError("ExpressionParserError: Öffnende Klammer ohne schließende Klammer");
 			return false;
 		}
-		if (num < 0)
+		if (depth < 0)
 		{
 			UnityEngine.Debug.LogError("ExpressionParserError: Schließende Klammer zu viel");
 			return false;
@@ -70,8 +70,8 @@ public class ExpressionParser : MonoBehaviour
 			return false;
 		}
 		bool result = false;
-		bool flag = bool.TryParse(list[0].value, out result);
-		if (!flag)
+		bool parsed = bool.TryParse(list[0].value, out result);
+		if (!parsed)
 		{
 			UnityEngine.Debug.LogError("ExpressionParserError: Konnte nicht in bool umwandeln");
 			return false;
@@ -81,48 +81,47 @@ public class ExpressionParser : MonoBehaviour
 
 	private void Parse(List<ExpressionParser.Token> formula, int offset)
 	{
-		bool flag = formula[offset].type == ExpressionParser.TokenType.Open;
-		if (flag)
+		if (formula[offset].type == ExpressionParser.TokenType.Open)
 		{
 			formula.RemoveAt(offset);
 		}
-		int num = offset;
-		int num2 = 0;
-		bool flag2 = false;
-		while (num + num2 < formula.Count)
+		int start = offset;
+		int runLength = 0;
+		bool closed = false;
+		while (start + runLength < formula.Count)
 		{
-			ExpressionParser.Token token = formula[num + num2];
+			ExpressionParser.Token token = formula[start + runLength];
 			if (token.type == ExpressionParser.TokenType.Open)
 			{
-				this.Parse(formula, num + num2);
+				this.Parse(formula, start + runLength);
 			}
 			else if (token.type == ExpressionParser.TokenType.Close)
 			{
-				if (num2 == 0)
+				if (runLength == 0)
 				{
 					UnityEngine.Debug.LogError("ExpressionParserError: Fehlende Ausdrücke, zB leere Klammer");
 					return;
 				}
-				this.Parse(formula, num, num2);
-				formula.RemoveAt(num + 1);
-				num++;
-				num2 = 0;
+				this.Parse(formula, start, runLength);
+				formula.RemoveAt(start + 1);
+				start++;
+				runLength = 0;
 				if (token.type == ExpressionParser.TokenType.Close)
 				{
-					flag2 = true;
+					closed = true;
 					break;
 				}
 			}
 			else
 			{
-				num2++;
+				runLength++;
 			}
 		}
-		if (!flag2 && num + num2 == formula.Count)
+		if (!closed && start + runLength == formula.Count)
 		{
-			this.Parse(formula, num, num2);
-			num++;
-			num2 = 0;
+			this.Parse(formula, start, runLength);
+			start++;
+			runLength = 0;
 		}
 	}
 
@@ -136,10 +135,10 @@ public class ExpressionParser : MonoBehaviour
 				UnityEngine.Debug.Log("Recognizing a NOT operator");
 				if (i == offset || formula[i - 1].type != ExpressionParser.TokenType.Value)
 				{
-					ExpressionParser.Token token2 = formula[i + 1];
+					ExpressionParser.Token operand = formula[i + 1];
 					bool result = false;
-					bool flag = bool.TryParse(token2.value, out result);
-					if (!flag)
+					bool parsed = bool.TryParse(operand.value, out result);
+					if (!parsed)
 					{
 						UnityEngine.Debug.LogError("ExpressionParserError: Argument konnte nicht in bool umgewandelt werden");
 						return;
@@ -153,57 +152,57 @@ public class ExpressionParser : MonoBehaviour
 		}
 		while (length > 1)
 		{
-			int num = length;
-			int num2 = int.MinValue;
+			int lengthBefore = length;
+			int highestPriority = int.MinValue;
 			for (int j = offset; j < offset + length; j++)
 			{
-				ExpressionParser.Token token3 = formula[j];
-				if (token3.type == ExpressionParser.TokenType.And || token3.type == ExpressionParser.TokenType.Or)
+				ExpressionParser.Token op = formula[j];
+				if (op.type == ExpressionParser.TokenType.And || op.type == ExpressionParser.TokenType.Or)
 				{
-					num2 = Mathf.Max(num2, this.Priority(token3.type));
+					highestPriority = Mathf.Max(highestPriority, this.Priority(op.type));
 				}
 			}
 			for (int k = offset + 1; k < offset + length - 1; k++)
 			{
-				ExpressionParser.Token token4 = formula[k];
-				if (token4.type == ExpressionParser.TokenType.And || token4.type == ExpressionParser.TokenType.Or)
+				ExpressionParser.Token op = formula[k];
+				if (op.type == ExpressionParser.TokenType.And || op.type == ExpressionParser.TokenType.Or)
 				{
-					if (this.Priority(token4.type) == num2)
+					if (this.Priority(op.type) == highestPriority)
 					{
-						ExpressionParser.Token token5 = formula[k - 1];
-						ExpressionParser.Token token6 = formula[k + 1];
-						if (token5.type != ExpressionParser.TokenType.Value)
+						ExpressionParser.Token left = formula[k - 1];
+						ExpressionParser.Token right = formula[k + 1];
+						if (left.type != ExpressionParser.TokenType.Value)
 						{
 							UnityEngine.Debug.LogError("ExpressionParserError: Linker Operand ist kein Wert");
 							return;
 						}
-						if (token6.type != ExpressionParser.TokenType.Value)
+						if (right.type != ExpressionParser.TokenType.Value)
 						{
 							UnityEngine.Debug.LogError("ExpressionParserError: Rechter Operand ist kein Wert");
 							return;
 						}
 						bool value = false;
-						bool result = false;
-						bool result2 = false;
-						bool flag2 = bool.TryParse(token5.value, out result);
-						if (!flag2)
+						bool leftValue = false;
+						bool rightValue = false;
+						bool parsed = bool.TryParse(left.value, out leftValue);
+						if (!parsed)
 						{
 							UnityEngine.Debug.LogError("ExpressionParserError: Argument konnte nicht in bool umgewandelt werden");
 							return;
 						}
-						flag2 = bool.TryParse(token6.value, out result2);
-						if (!flag2)
+						parsed = bool.TryParse(right.value, out rightValue);
+						if (!parsed)
 						{
 							UnityEngine.Debug.LogError("ExpressionParserError: Argument konnte nicht in bool umgewandelt werden");
 							return;
 						}
-						if (token4.type == ExpressionParser.TokenType.And)
+						if (op.type == ExpressionParser.TokenType.And)
 						{
-							value = (result && result2);
+							value = (leftValue && rightValue);
 						}
-						else if (token4.type == ExpressionParser.TokenType.Or)
+						else if (op.type == ExpressionParser.TokenType.Or)
 						{
-							value = (result || result2);
+							value = (leftValue || rightValue);
 						}
 						formula[k] = new ExpressionParser.Token(ExpressionParser.TokenType.Value, value.ToString());
 						formula.RemoveAt(k + 1);
@@ -213,7 +212,7 @@ public class ExpressionParser : MonoBehaviour
 					}
 				}
 			}
-			if (length == num)
+			if (length == lengthBefore)
 			{
 				UnityEngine.Debug.LogError("ExpressionParserError: Formel kann nicht aufgelöst werden");
 				return;
@@ -223,54 +222,54 @@ public class ExpressionParser : MonoBehaviour
 
 	private List<ExpressionParser.Token> Tokenize(string input)
 	{
-		int num = 0;
+		int pos = 0;
 		int length = input.Length;
 		List<ExpressionParser.Token> list = new List<ExpressionParser.Token>();
-		HashSet<string> hashSet = new HashSet<string>();
-		hashSet.Add("(");
-		hashSet.Add(")");
-		hashSet.Add("!");
-		hashSet.Add("&");
-		hashSet.Add("|");
+		HashSet<string> operators = new HashSet<string>();
+		operators.Add("(");
+		operators.Add(")");
+		operators.Add("!");
+		operators.Add("&");
+		operators.Add("|");
 		input = input.Replace(" ", string.Empty);
 		length = input.Length;
-		while (num < length)
+		while (pos < length)
 		{
-			string item = input.Substring(num, 1);
+			string item = input.Substring(pos, 1);
 			if (item == "(")
 			{
 				list.Add(new ExpressionParser.Token(ExpressionParser.TokenType.Open, "("));
-				num++;
+				pos++;
 			}
 			else if (item == ")")
 			{
 				list.Add(new ExpressionParser.Token(ExpressionParser.TokenType.Close, ")"));
-				num++;
+				pos++;
 			}
 			else if (item == "!")
 			{
 				list.Add(new ExpressionParser.Token(ExpressionParser.TokenType.Not, "!"));
-				num++;
+				pos++;
 			}
 			else if (item == "&")
 			{
 				list.Add(new ExpressionParser.Token(ExpressionParser.TokenType.And, "&"));
-				num++;
+				pos++;
 			}
 			else if (item == "|")
 			{
 				list.Add(new ExpressionParser.Token(ExpressionParser.TokenType.Or, "|"));
-				num++;
+				pos++;
 			}
 			else
 			{
-				int num2 = num + 1;
-				while (num2 < length && !hashSet.Contains(input.Substring(num2, 1)))
+				int end = pos + 1;
+				while (end < length && !operators.Contains(input.Substring(end, 1)))
 				{
-					num2++;
+					end++;
 				}
-				list.Add(new ExpressionParser.Token(ExpressionParser.TokenType.Value, input.Substring(num, num2 - num)));
-				num = num2;
+				list.Add(new ExpressionParser.Token(ExpressionParser.TokenType.Value, input.Substring(pos, end - pos)));
+				pos = end;
 			}
 		}
 		return list;
