@@ -309,28 +309,28 @@ public class ZombieCombatant : Combatant
 			if (this.job.itemToCraft != null && this.job.itemToCraft.result.type != GuiList.ItemType.none)
 			{
 				Debug.Log("Job craftet jetzt was: " + this.job.itemToCraft.result.GetLocaName());
-				int num = 0;
-				int num2 = 1;
-				int num3 = 3;
+				int craftedLevel = 0;
+				int lowestLevel = 1;
+				int highestLevel = 3;
 				if (this.job.lvl == 2)
 				{
-					num2 = 3;
-					num3 = 5;
+					lowestLevel = 3;
+					highestLevel = 5;
 				}
 				else if (this.job.lvl == 3)
 				{
-					num2 = 5;
-					num3 = 7;
+					lowestLevel = 5;
+					highestLevel = 7;
 				}
-				num = UnityEngine.Random.Range(num2, num3 + 1);
+				craftedLevel = UnityEngine.Random.Range(lowestLevel, highestLevel + 1);
 				if (this.job.itemToCraft.result.type == GuiList.ItemType.specialAmmunition || this.job.itemToCraft.result.type == GuiList.ItemType.medicalAmmunition)
 				{
-					num = this.job.itemToCraft.result.level;
+					craftedLevel = this.job.itemToCraft.result.level;
 				}
 				Debug.Log("planned Item: name: " + this.job.itemToCraft.result.GetItemName());
-				Item item = ZombieManager.GetInstance().lootManager.createItem(this.job.itemToCraft.result.type, num, this.job.itemToCraft.result.attrib.ToArray(), this.job.itemToCraft.result.wtype, this.job.itemToCraft.result.ammoType, this.job.itemToCraft.result.quality);
+				Item item = ZombieManager.GetInstance().lootManager.createItem(this.job.itemToCraft.result.type, craftedLevel, this.job.itemToCraft.result.attrib.ToArray(), this.job.itemToCraft.result.wtype, this.job.itemToCraft.result.ammoType, this.job.itemToCraft.result.quality);
 				Debug.Log("Crafted Item: name: " + item.GetName());
-				int num4 = 0;
+				int craftedQuality = 0;
 				GuiList.AmmunitionType ammunitionType = GuiList.AmmunitionType.none;
 				GuiList.WeaponType weaponType = GuiList.WeaponType.none;
 				Consumable.ConsumableType consumableType = Consumable.ConsumableType.none;
@@ -349,12 +349,12 @@ public class ZombieCombatant : Combatant
 					if (item is Consumable)
 					{
 						consumableType = ((Consumable)item).type;
-						num4 = ((Consumable)item).quality;
+						craftedQuality = ((Consumable)item).quality;
 					}
 				}
 				if (item is Gear)
 				{
-					num4 = ((Gear)item).GetQuality();
+					craftedQuality = ((Gear)item).GetQuality();
 				}
 				ZombieManager.GetInstance().questManager.CheckQuestTrigger(SDQuestTrigger.TriggerEvent.ItemCrafted, new object[]
 				{
@@ -363,7 +363,7 @@ public class ZombieCombatant : Combatant
 					weaponType,
 					ammunitionType,
 					consumableType,
-					num4
+					craftedQuality
 				}, false);
 				partyManager.AddItem(item, true, false);
 				Stats.IncreaseStat(new Statistic(Parameter.Crafted_Items, 1, false), true);
