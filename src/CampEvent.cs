@@ -53,58 +53,58 @@ public class CampEvent
 	public void Prepare()
 	{
 		this.tradeChoice = UnityEngine.Random.Range(0, this.gives.Length);
-		int num = 1;
-		int value = 1;
+		int takeKind = 1;
+		int giveKind = 1;
 		if (this.takeType == ExchangeType.Clothes)
 		{
-			num = UnityEngine.Random.Range(1, 6);
+			takeKind = UnityEngine.Random.Range(1, 6);
 		}
 		if (this.gives[this.tradeChoice].giveType == ExchangeType.Clothes)
 		{
-			value = UnityEngine.Random.Range(1, 6);
+			giveKind = UnityEngine.Random.Range(1, 6);
 		}
 		if (this.takeType == ExchangeType.Weapon || this.takeType == ExchangeType.Ammo)
 		{
-			num = UnityEngine.Random.Range(1, 5);
+			takeKind = UnityEngine.Random.Range(1, 5);
 		}
 		if (this.gives[this.tradeChoice].giveType == ExchangeType.Weapon)
 		{
-			value = UnityEngine.Random.Range(1, 5);
+			giveKind = UnityEngine.Random.Range(1, 5);
 		}
 		if (this.gives[this.tradeChoice].giveType == ExchangeType.Ammo)
 		{
-			value = UnityEngine.Random.Range(2, 5);
+			giveKind = UnityEngine.Random.Range(2, 5);
 		}
 
 		if (this.takeType == ExchangeType.Weapon)
 		{
-			this.mTakeItem = LootManager.ForgeItem(GuiList.ItemType.weapon, 0, null, (GuiList.WeaponType)num, GuiList.AmmunitionType.none, this.mTakingAmount);
+			this.mTakeItem = LootManager.ForgeItem(GuiList.ItemType.weapon, 0, null, (GuiList.WeaponType)takeKind, GuiList.AmmunitionType.none, this.mTakingAmount);
 			this.mTakeItemNull = false;
 		}
 		else if (this.takeType == ExchangeType.Clothes)
 		{
-			this.mTakeItem = LootManager.ForgeItem((GuiList.ItemType)num, 0, null, GuiList.WeaponType.none, GuiList.AmmunitionType.none, this.mTakingAmount);
+			this.mTakeItem = LootManager.ForgeItem((GuiList.ItemType)takeKind, 0, null, GuiList.WeaponType.none, GuiList.AmmunitionType.none, this.mTakingAmount);
 			this.mTakeItemNull = false;
 		}
 		else if (this.takeType == ExchangeType.Ammo)
 		{
-			this.mTakeItem = LootManager.ForgeItem(GuiList.ItemType.ammunition, 0, null, (GuiList.WeaponType)num, (GuiList.AmmunitionType)UnityEngine.Random.Range(1, 5), 0);
+			this.mTakeItem = LootManager.ForgeItem(GuiList.ItemType.ammunition, 0, null, (GuiList.WeaponType)takeKind, (GuiList.AmmunitionType)UnityEngine.Random.Range(1, 5), 0);
 			this.mTakeItemNull = false;
 		}
 
 		if (this.gives[this.tradeChoice].giveType == ExchangeType.Weapon)
 		{
-			this.mGiveItem = LootManager.ForgeItem(GuiList.ItemType.weapon, 0, null, (GuiList.WeaponType)value, GuiList.AmmunitionType.none, this.mGivingAmount);
+			this.mGiveItem = LootManager.ForgeItem(GuiList.ItemType.weapon, 0, null, (GuiList.WeaponType)giveKind, GuiList.AmmunitionType.none, this.mGivingAmount);
 			this.mGiveItemNull = false;
 		}
 		else if (this.gives[this.tradeChoice].giveType == ExchangeType.Clothes)
 		{
-			this.mGiveItem = LootManager.ForgeItem((GuiList.ItemType)value, 0, null, GuiList.WeaponType.none, GuiList.AmmunitionType.none, this.mGivingAmount);
+			this.mGiveItem = LootManager.ForgeItem((GuiList.ItemType)giveKind, 0, null, GuiList.WeaponType.none, GuiList.AmmunitionType.none, this.mGivingAmount);
 			this.mGiveItemNull = false;
 		}
 		else if (this.gives[this.tradeChoice].giveType == ExchangeType.Ammo)
 		{
-			this.mGiveItem = LootManager.ForgeItem(GuiList.ItemType.ammunition, 0, null, (GuiList.WeaponType)value, (GuiList.AmmunitionType)UnityEngine.Random.Range(1, 5), 0);
+			this.mGiveItem = LootManager.ForgeItem(GuiList.ItemType.ammunition, 0, null, (GuiList.WeaponType)giveKind, (GuiList.AmmunitionType)UnityEngine.Random.Range(1, 5), 0);
 			this.mGiveItemNull = false;
 		}
 		else if (this.gives[this.tradeChoice].giveType == ExchangeType.GeneralItem)
@@ -208,7 +208,7 @@ public class CampEvent
 
 	public void Execute()
 	{
-		bool flag = true;
+		bool given = true;
 		switch (this.gives[this.tradeChoice].giveType)
 		{
 		case ExchangeType.Materials:
@@ -222,7 +222,7 @@ public class CampEvent
 		case ExchangeType.Consumable:
 		case ExchangeType.Syringe:
 		case ExchangeType.GeneralItem:
-			flag = ZombieManager.GetInstance().partyManager.AddItem(this.mGiveItem, false, true);
+			given = ZombieManager.GetInstance().partyManager.AddItem(this.mGiveItem, false, true);
 			break;
 		case ExchangeType.ExperienceLevel:
 			ZombieManager.GetInstance().partyManager.combatants[this.partyChoice].LevelUpTo(ZombieManager.GetInstance().partyManager.combatants[this.partyChoice].Level + this.mGivingAmount);
@@ -234,7 +234,7 @@ public class CampEvent
 			ZombieManager.GetInstance().partyManager.GetParty()[this.partyChoice].healthPoints += this.mGivingAmount;
 			break;
 		}
-		if (flag)
+		if (given)
 		{
 			switch (this.takeType)
 			{
