@@ -31,11 +31,11 @@ public class GuiPopup : MonoBehaviour
 		{
 			if (GuiPopup.instance == null)
 			{
-				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Popup"));
-				GameObject gameObject2 = UnityEngine.Object.FindObjectOfType<UIRoot>().gameObject;
-				gameObject.transform.parent = gameObject2.transform;
-				gameObject.transform.localScale = Vector3.one;
-				GuiPopup.instance = gameObject.GetComponent<GuiPopup>();
+				GameObject popup = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Popup"));
+				GameObject uiRoot = UnityEngine.Object.FindObjectOfType<UIRoot>().gameObject;
+				popup.transform.parent = uiRoot.transform;
+				popup.transform.localScale = Vector3.one;
+				GuiPopup.instance = popup.GetComponent<GuiPopup>();
 				if (PlatformSimulator.Instance.SimulateAndroid())
 				{
 					GuiPopup.instance.foreground.transform.localPosition += new Vector3(0f, 110f, 0f);
@@ -128,7 +128,7 @@ public class GuiPopup : MonoBehaviour
 	{
 		if (this.fade == 1)
 		{
-			if ((double)this.panel.alpha < 1.0)
+			if (this.panel.alpha < 1.0)
 			{
 				this.panel.alpha += this.fadeSpeed;
 			}
