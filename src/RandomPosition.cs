@@ -36,10 +36,9 @@ public class RandomPosition : MonoBehaviour
 
 	private void Update()
 	{
-		Vector3 vector3 = new Vector3(Time.deltaTime * Mathf.Sin(Time.time + this.rangeX) * this.x, Time.deltaTime * Mathf.Sin(Time.time + this.rangeY) * this.y, Time.deltaTime * Mathf.Sin(Time.time + this.rangeZ) * this.z);
-		Transform transforms = base.transform;
+		Vector3 step = new Vector3(Time.deltaTime * Mathf.Sin(Time.time + this.rangeX) * this.x, Time.deltaTime * Mathf.Sin(Time.time + this.rangeY) * this.y, Time.deltaTime * Mathf.Sin(Time.time + this.rangeZ) * this.z);
 		// deltaTime is applied once. At 30 fps (about 0.033) with x = 1, the largest x step is
 		// about 0.033 units per frame.
-		transforms.position = transforms.position + vector3;
+		base.transform.position = base.transform.position + step;
 	}
 }
