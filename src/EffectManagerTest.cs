@@ -22,20 +22,19 @@ public class EffectManagerTest : MonoBehaviour
 		// argument throws FormatException.
 		this.effectList.Add("Add", new EffectManagerTest.EffectTemplate(delegate(string[] args)
 		{
-			int num = 0;
-			string[] strArrays = args;
-			for (int i = 0; i < strArrays.Length; i++)
+			int sum = 0;
+			for (int i = 0; i < args.Length; i++)
 			{
-				num = num + int.Parse(strArrays[i]);
+				sum = sum + int.Parse(args[i]);
 			}
-			Debug.Log(num);
+			Debug.Log(sum);
 		}));
 		// Compares the first two arguments as ints; the call below with "3","1" returns true.
 		this.conditionList.Add("GreaterThan", new EffectManagerTest.ConditionTemplate((string[] args) => {
-			int num = int.Parse(args[0]);
-			return num > int.Parse(args[1]);
+			int left = int.Parse(args[0]);
+			return left > int.Parse(args[1]);
 		}));
-		bool flag = this.CheckCondition("GreaterThan", new string[] { "3", "1" });
+		this.CheckCondition("GreaterThan", new string[] { "3", "1" });
 	}
 
 	/// <summary>
