@@ -853,15 +853,15 @@ public class ZombieManager : ManagerSama
                     }
                         break;
                     case 3:
-                        int starving = this.partyManager.GetCampGuards().Count;
-                        int badseller = 0;
+                        int guardCount = this.partyManager.GetCampGuards().Count;
+                        int betterGuardCount = 0;
                         foreach (Combatant c in this.partyManager.GetCampGuards()) {
                             if (c.job.lvl > 1) {
-                                badseller++;
+                                betterGuardCount++;
                             }
                         }
 
-                        if (starving == 0) {
+                        if (guardCount == 0) {
                             int mats = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Mats) / 4f);
                             int food = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Food) / 4f);
                             int tools = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Tools) / 4f);
@@ -872,11 +872,11 @@ public class ZombieManager : ManagerSama
                             this.reportState = 0;
                             DialogueQueue.GetInstance().AddDialogue("Camp_Smuggler");
                             GuiPopup.ShowPopup(PopupType.Icon, "Camp_Smuggler");
-                        } else if (badseller >= 1) {
+                        } else if (betterGuardCount >= 1) {
                             this.reportState = 4;
                             DialogueQueue.GetInstance().AddDialogue("Camp_Smuggler");
                             GuiPopup.ShowPopup(PopupType.Icon, "Camp_Smuggler");
-                        } else if (starving == 1) {
+                        } else if (guardCount == 1) {
                             int mats = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Mats) / 10f);
                             int food = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Food) / 10f);
                             int tools = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Tools) / 10f);
@@ -893,7 +893,7 @@ public class ZombieManager : ManagerSama
                             this.reportState = 1;
                             DialogueQueue.GetInstance().AddDialogue("Camp_Smuggler");
                             GuiPopup.ShowPopup(PopupType.Icon, "Camp_Smuggler");
-                        } else if (starving == 2) {
+                        } else if (guardCount == 2) {
                             int mats = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Mats) / 10f);
                             int food = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Food) / 10f);
                             int tools = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Tools) / 10f);
@@ -904,36 +904,36 @@ public class ZombieManager : ManagerSama
                             this.reportState = 2;
                             DialogueQueue.GetInstance().AddDialogue("Camp_Smuggler");
                             GuiPopup.ShowPopup(PopupType.Icon, "Camp_Smuggler");
-                        } else if (starving == 3) {
+                        } else if (guardCount == 3) {
                             this.reportState = 3;
                             DialogueQueue.GetInstance().AddDialogue("Camp_Smuggler");
                             GuiPopup.ShowPopup(PopupType.Icon, "Camp_Smuggler");
                         }
                         break;
                     case 4:
-                        int starving2 = this.partyManager.GetCampGuards().Count;
-                        int badseller2 = 0;
-                        int badseller3 = 0;
+                        int guards = this.partyManager.GetCampGuards().Count;
+                        int betterGuards = 0;
+                        int bestGuards = 0;
                         foreach (Combatant c in this.partyManager.GetCampGuards()) {
                             if (c.job.lvl > 1) {
-                                badseller2++;
+                                betterGuards++;
                             }
                             if (c.job.lvl > 2) {
-                                badseller3++;
+                                bestGuards++;
                             }
                         }
 
-                        Debug.Log("guards: " + starving2 + " better: " + badseller2 + " best: " + badseller3);
+                        Debug.Log("guards: " + guards + " better: " + betterGuards + " best: " + bestGuards);
 
-                        if (badseller3 >= 1) {
+                        if (bestGuards >= 1) {
                             this.reportState = 4;
                             DialogueQueue.GetInstance().AddDialogue("Camp_Punks");
                             GuiPopup.ShowPopup(PopupType.Icon, "Camp_Punks");
-                        } else if (badseller2 == 3) {
+                        } else if (betterGuards == 3) {
                             this.reportState = 3;
                             DialogueQueue.GetInstance().AddDialogue("Camp_Punks");
                             GuiPopup.ShowPopup(PopupType.Icon, "Camp_Punks");
-                        } else if (badseller2 == 2) {
+                        } else if (betterGuards == 2) {
                             int mats = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Mats) / 10f);
                             int food = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Food) / 10f);
                             int tools = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Tools) / 10f);
@@ -944,7 +944,7 @@ public class ZombieManager : ManagerSama
                             this.reportState = 2;
                             DialogueQueue.GetInstance().AddDialogue("Camp_Punks");
                             GuiPopup.ShowPopup(PopupType.Icon, "Camp_Punks");
-                        } else if (badseller2 == 1) {
+                        } else if (betterGuards == 1) {
                             int mats = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Mats) / 10f);
                             int food = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Food) / 10f);
                             int tools = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Tools) / 10f);
@@ -962,7 +962,7 @@ public class ZombieManager : ManagerSama
                             this.reportState = 1;
                             DialogueQueue.GetInstance().AddDialogue("Camp_Punks");
                             GuiPopup.ShowPopup(PopupType.Icon, "Camp_Punks");
-                        } else if (badseller2 == 0) {
+                        } else if (betterGuards == 0) {
                             int mats = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Mats) / 4f);
                             int food = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Food) / 4f);
                             int tools = Mathf.CeilToInt(this.partyManager.GetRessource(Ressource.Tools) / 4f);
