@@ -598,10 +598,10 @@ public class PartyManager
 	public virtual bool AddItem( Item item, bool force = false ) {
         if (item is ConsumableStack) {
             int curAmount = ((ConsumableStack)item).currentAmount;
-            List<Item> steaks = this.GetConsumableStacks(item.mItemType, item.mItemLevel);
-            for (int i = 0; i < steaks.Count; i++) {
-                ConsumableStack curSteak = (ConsumableStack)steaks[i];
-                curAmount = curSteak.AddItem(curAmount);
+            List<Item> stacks = this.GetConsumableStacks(item.mItemType, item.mItemLevel);
+            for (int i = 0; i < stacks.Count; i++) {
+                ConsumableStack curStack = (ConsumableStack)stacks[i];
+                curAmount = curStack.AddItem(curAmount);
                 ((ConsumableStack)item).currentAmount = curAmount;
                 if (curAmount == 0) {
                     return true;
@@ -615,10 +615,10 @@ public class PartyManager
         }
         else if (item is ItemStack) {
             int curAmount = ((ItemStack)item).currentAmount;
-            List<Item> steaks = this.GetCraftingItems(item.mItemType, item.mItemLevel);
-            for (int i = 0; i < steaks.Count; i++) {
-                ItemStack curSteak = (ItemStack)steaks[i];
-                curAmount = curSteak.AddItem(curAmount);
+            List<Item> stacks = this.GetCraftingItems(item.mItemType, item.mItemLevel);
+            for (int i = 0; i < stacks.Count; i++) {
+                ItemStack curStack = (ItemStack)stacks[i];
+                curAmount = curStack.AddItem(curAmount);
                 if (curAmount == 0) {
                     return true;
                 }
