@@ -819,8 +819,8 @@ public class PartyManager
                     continue;
                 if (allItems[i] is ItemStack)
                 {
-                    ItemStack thi = (ItemStack)allItems[i];
-                    count += thi.currentAmount;
+                    ItemStack stack = (ItemStack)allItems[i];
+                    count += stack.currentAmount;
                 }
                 else if (allItems[i] is SpecialAmmo)
                 {
@@ -865,8 +865,8 @@ public class PartyManager
                     if (!(allItems[i] is Gear) && allItems[i].mItemLevel != quality)
                         continue;
                     if (allItems[i] is ItemStack) {
-                        ItemStack thi = (ItemStack)allItems[i];
-                        count += thi.currentAmount;
+                        ItemStack stack = (ItemStack)allItems[i];
+                        count += stack.currentAmount;
                     }
                     else if (allItems[i] is SpecialAmmo)
                     {
@@ -894,31 +894,31 @@ public class PartyManager
             {
                 if (allItems[i] is ItemStack)
                 {
-                    ItemStack thi = (ItemStack)allItems[i];
-                    int tem = amount - count;
-                    if (thi.currentAmount > tem)
+                    ItemStack stack = (ItemStack)allItems[i];
+                    int missing = amount - count;
+                    if (stack.currentAmount > missing)
                     {
-                        thi.currentAmount -= tem;
-                        count += tem;
+                        stack.currentAmount -= missing;
+                        count += missing;
                     }
                     else
                     {
-                        count += thi.currentAmount;
+                        count += stack.currentAmount;
                         this.RemoveItem(allItems[i]);
                     }
                 }
                 else if (allItems[i] is SpecialAmmo)
                 {
-                    SpecialAmmo thi = (SpecialAmmo)allItems[i];
-                    int tem = amount - count;
-                    if (thi.currentAmount > tem)
+                    SpecialAmmo sp = (SpecialAmmo)allItems[i];
+                    int missing = amount - count;
+                    if (sp.currentAmount > missing)
                     {
-                        thi.currentAmount -= tem;
-                        count += tem;
+                        sp.currentAmount -= missing;
+                        count += missing;
                     }
                     else
                     {
-                        count += thi.currentAmount;
+                        count += sp.currentAmount;
                         this.RemoveItem(allItems[i]);
                     }
                 }
