@@ -84,21 +84,20 @@ public class TrapMun : SpecialAmmo
             }
         }
 
-        TrapMun tsMun = (TrapMun)oldAmmo;
-        TrapMun trapEye = (TrapMun)this;
+        TrapMun mun = (TrapMun)oldAmmo;
 
-        if (tsMun.currentAmount != tsMun.maxAmount && trapEye.currentAmount != trapEye.maxAmount)
+        if (mun.currentAmount != mun.maxAmount && currentAmount != maxAmount)
         {
             Debug.Log("Compatible ammos");
 
-            int difference = tsMun.maxAmount - tsMun.currentAmount;
+            int difference = mun.maxAmount - mun.currentAmount;
 
-            if (trapEye.currentAmount < difference)
+            if (currentAmount < difference)
             {
-                difference = trapEye.currentAmount;
+                difference = currentAmount;
             }
-            trapEye.currentAmount -= difference;
-            tsMun.currentAmount += difference;
+            currentAmount -= difference;
+            mun.currentAmount += difference;
 
             AudioSystem.Instance.StartCoroutine(AudioSystem.Instance.PlayEffect(AudioSystem.SoundFX.ammoReload));
             Debug.Log("Mergen ammo use");
@@ -164,19 +163,18 @@ public class MedicalMun : SpecialAmmo
         }
 
         MedicalMun mun = (MedicalMun)old;
-        MedicalMun me = (MedicalMun)this;
 
-        if (mun.currentAmount != mun.maxAmount && me.currentAmount != me.maxAmount)
+        if (mun.currentAmount != mun.maxAmount && currentAmount != maxAmount)
         {
             Debug.Log("Compatible ammos");
 
             int difference = mun.maxAmount - mun.currentAmount;
 
-            if (me.currentAmount < difference)
+            if (currentAmount < difference)
             {
-                difference = me.currentAmount;
+                difference = currentAmount;
             }
-            me.currentAmount -= difference;
+            currentAmount -= difference;
             mun.currentAmount += difference;
 
             AudioSystem.Instance.StartCoroutine(AudioSystem.Instance.PlayEffect(AudioSystem.SoundFX.ammoReload));
