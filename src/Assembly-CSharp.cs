@@ -569,11 +569,11 @@ public class GuiSettings : MonoBehaviour
         {
             if (instance == null)
             {
-                GameObject bla = (GameObject)Instantiate(Resources.Load("Settings"));
-                bla.transform.parent = FindObjectOfType<UIRoot>().transform;
-                bla.transform.localScale = Vector3.one;
+                GameObject go = (GameObject)Instantiate(Resources.Load("Settings"));
+                go.transform.parent = FindObjectOfType<UIRoot>().transform;
+                go.transform.localScale = Vector3.one;
 
-                instance = bla.GetComponent< GuiSettings >();
+                instance = go.GetComponent< GuiSettings >();
             }
 
             return instance;

@@ -301,16 +301,16 @@ public class CombatController : MonoBehaviour
 		myCombatant.AdjustMana(-skill.mNeededMana);
 		myCombatant.IncreaseStamina(-skill.stamina, false);
 		
-		Ammunition bla = null;
+		Ammunition myAmmo = null;
 		if (myCombatant.mEquipment.AmmoSlot is Ammunition)
 		{
-			bla = (Ammunition)myCombatant.mEquipment.AmmoSlot;
+			myAmmo = (Ammunition)myCombatant.mEquipment.AmmoSlot;
 		}
 		
-		if (bla != null)
+		if (myAmmo != null)
 		{
-			bla.Amount -= skill.mNeededAmmo;
-			if (bla.Amount <= 0)
+			myAmmo.Amount -= skill.mNeededAmmo;
+			if (myAmmo.Amount <= 0)
 			{
 				myCombatant.mEquipment.AmmoSlot = null;
 			}
