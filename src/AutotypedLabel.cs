@@ -153,23 +153,23 @@ public class AutotypedLabel : MonoBehaviour
         {
             try
             {
-                string foo = string.Empty;
+                string nextChars = string.Empty;
                 // curText.Length - offset skips the inserted newlines; for example, curText
                 // 'AB\nC' with offset 1 reads from origText index 3.
-                foo = origText.Substring(curText.Length - offset, Mathf.Min(3, restText.Length));
+                nextChars = origText.Substring(curText.Length - offset, Mathf.Min(3, restText.Length));
 
                 label.UpdateNGUIText();
-                if (NGUIText.CalculatePrintedSize(curLine).x + NGUIText.CalculatePrintedSize(foo).x > label.width)
+                if (NGUIText.CalculatePrintedSize(curLine).x + NGUIText.CalculatePrintedSize(nextChars).x > label.width)
                 {
                     curText += "\n";
                     curLine = string.Empty;
                     offset++;
                 }
                
-                if (foo.Length > 0)
+                if (nextChars.Length > 0)
                 {
-                    curLine += foo[0];
-                    curText += foo[0];
+                    curLine += nextChars[0];
+                    curText += nextChars[0];
                 }
 
                 restText = restText.Substring(1, restText.Length - 1);
