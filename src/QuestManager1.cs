@@ -182,11 +182,11 @@ public class QuestManager1 : MonoBehaviour {
 		if(storyQuestFound) return result;
 		//if not, check all quests available...
 		
-		QuestBase1[] bead = finds.ToArray(typeof(QuestBase1)) as QuestBase1[];
+		QuestBase1[] candidates = finds.ToArray(typeof(QuestBase1)) as QuestBase1[];
 		
 		if(finds.Count == 0) return null;
-		int iBeadChance = Random.Range(0, finds.Count);
-		return bead[iBeadChance];
+		int pick = Random.Range(0, finds.Count);
+		return candidates[pick];
 		
 		
 	}
