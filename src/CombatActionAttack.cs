@@ -91,18 +91,18 @@ public class CombatActionAttack : MonoBehaviour {
 
 	void SpawnBuffs()
 	{
-		bool crittin = false;
+		bool buffRolled = false;
 		int critChanceFactor = Random.Range(1, 100);
 
 		if (locals.Damage.Critical)
 		{
 			if (critChanceFactor < locals.Skill.mBuffChanceOnCritical)
-				crittin = true;
+				buffRolled = true;
 		}
 		else
 		{
 			if (critChanceFactor < locals.Skill.mBuffChanceOnNormal)
-				crittin = true;
+				buffRolled = true;
 		}
 	}
 }
