@@ -130,9 +130,9 @@ public class GuiMedInventory : Page, ISetItem
                 }
                 else {
                     GameObject obj = NGUITools.AddChild(mGrid.gameObject, slot);
-                    ItemShowcase itmshwc = obj.GetComponent<ItemShowcase>();
-                    itmshwc.SetItem(items[i], this, true, false);
-                    isc.Add(itmshwc);
+                    ItemShowcase showcase = obj.GetComponent<ItemShowcase>();
+                    showcase.SetItem(items[i], this, true, false);
+                    isc.Add(showcase);
                 }
             }
             if (isc.Count > items.Length)
@@ -486,8 +486,8 @@ public class GuiMedInventory : Page, ISetItem
     {
         foreach (ItemShowcase sc in isc)
         {
-            Highlight[] hiLis = sc.GetComponentsInChildren<Highlight>();
-            foreach (Highlight h in hiLis)
+            Highlight[] highlights = sc.GetComponentsInChildren<Highlight>();
+            foreach (Highlight h in highlights)
             {
                 Destroy(h.gameObject);
             }
@@ -534,8 +534,8 @@ public class GuiMedInventory : Page, ISetItem
             }
             else
             {
-                Highlight[] hiLis = sc.GetComponentsInChildren<Highlight>();
-                foreach (Highlight h in hiLis)
+                Highlight[] highlights = sc.GetComponentsInChildren<Highlight>();
+                foreach (Highlight h in highlights)
                 {
                     Destroy(h.gameObject);
                 }

@@ -225,9 +225,9 @@ public class GuiPartyInventory : Page, ISetItem
 				else
 				{
 					GameObject childA = NGUITools.AddChild(mGrid.gameObject, prefab);
-					ItemShowcase iscS = childA.GetComponent<ItemShowcase>();
-					iscS.SetItem(items[i], this, true);
-					isc.Add(iscS);
+					ItemShowcase showcase = childA.GetComponent<ItemShowcase>();
+					showcase.SetItem(items[i], this, true);
+					isc.Add(showcase);
 				}
 				
 				if (isc[i].GetComponent<UIDragDropItem>())
