@@ -63,13 +63,13 @@ public class ButtonEventCall : MonoBehaviour
                 GuiCombatTooltip.Instance.DeactivateTooltip();
                 break;
             case ButtonEvent.DAHUDTraining:
-                CombatantTalentAB cata = DeadAgeCombatHUD.Instance.WhosTurnIsIt.FindTalent("Talent_Ausbildung");
-                DeadAgeCombatHUD.Instance.GetHUDBar().UpdateSkillbar(cata);
+                CombatantTalentAB trainingTalent = DeadAgeCombatHUD.Instance.WhosTurnIsIt.FindTalent("Talent_Ausbildung");
+                DeadAgeCombatHUD.Instance.GetHUDBar().UpdateSkillbar(trainingTalent);
                 ButtonClickNotificator.FireEvent(AllButtons.Combat_Help, string.Empty);
                 break;
             case ButtonEvent.DATalentMoxie:
-                CombatantTalentAB cat2 = DeadAgeCombatHUD.Instance.WhosTurnIsIt.FindTalent("Talent_Erfindung");
-                DeadAgeCombatHUD.Instance.GetHUDBar().UpdateSkillbar(cat2);
+                CombatantTalentAB inventionTalent = DeadAgeCombatHUD.Instance.WhosTurnIsIt.FindTalent("Talent_Erfindung");
+                DeadAgeCombatHUD.Instance.GetHUDBar().UpdateSkillbar(inventionTalent);
                 ButtonClickNotificator.FireEvent(AllButtons.Combat_Trap, string.Empty);
                 break;
             case ButtonEvent.PickTarget:
