@@ -943,12 +943,12 @@ public class CombatController : MonoBehaviour
 				if(GUILayout.Button(Localization.Get("Target_AllAllied")))
 				{
 					Encounter target = new Encounter();
-					Combatant[] Fights = new Combatant[m.badGuys.Count];
+					Combatant[] fighters = new Combatant[m.badGuys.Count];
 					for(int i = 0;i < m.badGuys.Count;i++)
 					{
-						Fights[i] = m.badGuys[i];
+						fighters[i] = m.badGuys[i];
 					}
-					target.mFighters = Fights;
+					target.mFighters = fighters;
 					SetTarget(target);
 					DoAction();
 					showBadGuyTargetHUD = false;
@@ -958,12 +958,12 @@ public class CombatController : MonoBehaviour
 				if(GUILayout.Button(Localization.Get("Target_AllAlliedWithOneSelf")))
 				{
 					Encounter target = new Encounter();
-					Combatant[] Fights = new Combatant[m.badGuys.Count];
+					Combatant[] fighters = new Combatant[m.badGuys.Count];
 					for(int i = 0;i < m.badGuys.Count;i++)
 					{
-						Fights[i] = m.badGuys[i];
+						fighters[i] = m.badGuys[i];
 					}
-					target.mFighters = Fights;
+					target.mFighters = fighters;
 					SetTarget(target);
 					DoAction();
 					showBadGuyTargetHUD = false;
@@ -973,12 +973,12 @@ public class CombatController : MonoBehaviour
 				if(GUILayout.Button(Localization.Get("Target_AllEnemies")))
 				{
 					Encounter target = new Encounter();
-					Combatant[] Fights = new Combatant[m.goodGuys.Count];
+					Combatant[] fighters = new Combatant[m.goodGuys.Count];
 					for(int i = 0;i < m.goodGuys.Count;i++)
 					{
-						Fights[i] = m.goodGuys[i];
+						fighters[i] = m.goodGuys[i];
 					}
-					target.mFighters = Fights;
+					target.mFighters = fighters;
 					SetTarget(target);
 					DoAction();
 					showBadGuyTargetHUD = false;
@@ -988,18 +988,18 @@ public class CombatController : MonoBehaviour
 				if(GUILayout.Button(Localization.Get("Target_Erratic")))
 				{
 					Encounter target = new Encounter();
-					Combatant[] Fights = new Combatant[m.goodGuys.Count + m.badGuys.Count];
+					Combatant[] fighters = new Combatant[m.goodGuys.Count + m.badGuys.Count];
 					for(int i = 0;i < m.goodGuys.Count;i++)
 					{
-						Fights[i] = m.goodGuys[i];
+						fighters[i] = m.goodGuys[i];
 					}
 					int count = m.goodGuys.Count;
 					for(int i = 0;i < m.badGuys.Count;i++)
 					{
-						Fights[count] = m.badGuys[i];
+						fighters[count] = m.badGuys[i];
 						count++;
 					}
-					target.mFighters = Fights;
+					target.mFighters = fighters;
 					SetTarget(PickRandomTarget(target));
 					DoAction();
 					showBadGuyTargetHUD = false;
@@ -1009,12 +1009,12 @@ public class CombatController : MonoBehaviour
 				if(GUILayout.Button(Localization.Get("Target_ErraticAlly")))
 				{
 					Encounter target = new Encounter();
-					Combatant[] Fights = new Combatant[m.badGuys.Count];
-					for(int i = 0;i < Fights.Length;i++)
+					Combatant[] fighters = new Combatant[m.badGuys.Count];
+					for(int i = 0;i < fighters.Length;i++)
 					{
-						Fights[i] = m.badGuys[i];
+						fighters[i] = m.badGuys[i];
 					}
-					target.mFighters = Fights;
+					target.mFighters = fighters;
 					SetTarget(PickRandomTarget(target));
 					DoAction();
 					showBadGuyTargetHUD = false;
@@ -1024,12 +1024,12 @@ public class CombatController : MonoBehaviour
 				if(GUILayout.Button(Localization.Get("Target_ErraticEnemy")))
 				{
 					Encounter target = new Encounter();
-					Combatant[] Fights = new Combatant[m.goodGuys.Count];
-					for(int i = 0;i < Fights.Length;i++)
+					Combatant[] fighters = new Combatant[m.goodGuys.Count];
+					for(int i = 0;i < fighters.Length;i++)
 					{
-						Fights[i] = m.goodGuys[i];
+						fighters[i] = m.goodGuys[i];
 					}
-					target.mFighters = Fights;
+					target.mFighters = fighters;
 					SetTarget(PickRandomTarget(target));
 					DoAction();
 					showBadGuyTargetHUD = false;
@@ -1039,17 +1039,17 @@ public class CombatController : MonoBehaviour
 				if(GUILayout.Button(Localization.Get("Target_ErraticEnemyGroup")))
 				{
 					Encounter target = new Encounter();
-					Combatant[] Fights = new Combatant[m.goodGuys.Count];
-					for(int i = 0;i < Fights.Length;i++)
+					Combatant[] fighters = new Combatant[m.goodGuys.Count];
+					for(int i = 0;i < fighters.Length;i++)
 					{
-						Fights[i] = m.goodGuys[i];
+						fighters[i] = m.goodGuys[i];
 					}
 					Combatant[] Erratic = new Combatant[skill.mHitFrames.Length];
-					target.mFighters = Fights;
+					target.mFighters = fighters;
 					for(int i = 0;i < Erratic.Length;i++)
 					{
 						Encounter enc = new Encounter();
-						enc.mFighters = Fights;
+						enc.mFighters = fighters;
 						enc = PickRandomTarget(enc);
 						Erratic[i] = enc.mFighters[0];
 					}
@@ -1063,19 +1063,19 @@ public class CombatController : MonoBehaviour
 				if(GUILayout.Button(Localization.Get("Target_Everyone")))
 				{
 					Encounter target = new Encounter();
-					Combatant[] Fights = new Combatant[m.goodGuys.Count + m.badGuys.Count];
+					Combatant[] fighters = new Combatant[m.goodGuys.Count + m.badGuys.Count];
 					for(int i = 0;i < m.goodGuys.Count;i++)
 					{
-						Fights[i] = m.goodGuys[i];
+						fighters[i] = m.goodGuys[i];
 					}
 					int count = m.goodGuys.Count;
 					for(int i = 0;i < m.badGuys.Count;i++)
 					{
-						Fights[count] = m.badGuys[i];
+						fighters[count] = m.badGuys[i];
 						count++;
 					}
-					target.mFighters = new Combatant[Fights.Length];
-					target.mFighters = Fights;
+					target.mFighters = new Combatant[fighters.Length];
+					target.mFighters = fighters;
 					SetTarget(target);
 					DoAction();
 					showBadGuyTargetHUD = false;
@@ -1085,9 +1085,9 @@ public class CombatController : MonoBehaviour
 				if(GUILayout.Button(Localization.Get(myCombatant.mCombatantID)))
 				{
 					Encounter target = new Encounter();
-					Combatant[] Fights = new Combatant[1];
-					Fights[0] = myCombatant;
-					target.mFighters = Fights;
+					Combatant[] fighters = new Combatant[1];
+					fighters[0] = myCombatant;
+					target.mFighters = fighters;
 					SetTarget(target);
 					DoAction();
 					showBadGuyTargetHUD = false;
@@ -1095,12 +1095,12 @@ public class CombatController : MonoBehaviour
 				break;
 			case SkillActive.SkillTarget.SingleAllied:
 				Encounter tgt = new Encounter();
-				Combatant[] HasFights = new Combatant[m.badGuys.Count];
-				for(int i = 0;i < HasFights.Length;i++)
+				Combatant[] allies = new Combatant[m.badGuys.Count];
+				for(int i = 0;i < allies.Length;i++)
 				{
-					HasFights[i] = m.badGuys[i];
+					allies[i] = m.badGuys[i];
 				}
-				tgt.mFighters = HasFights;
+				tgt.mFighters = allies;
 				tgt = FilterSelfOutOfGroup(tgt);
 				foreach(Combatant c in tgt.mFighters)
 				{
@@ -1117,12 +1117,12 @@ public class CombatController : MonoBehaviour
 				break;
 			case SkillActive.SkillTarget.SingleAlliedWithOneSelf:
 				Encounter target2 = new Encounter();
-				Combatant[] Fights2 = new Combatant[m.badGuys.Count];
-				for(int i = 0;i < Fights2.Length;i++)
+				Combatant[] alliesAndSelf = new Combatant[m.badGuys.Count];
+				for(int i = 0;i < alliesAndSelf.Length;i++)
 				{
-					Fights2[i] = m.badGuys[i];
+					alliesAndSelf[i] = m.badGuys[i];
 				}
-				target2.mFighters = Fights2;
+				target2.mFighters = alliesAndSelf;
 				foreach(Combatant c in target2.mFighters)
 				{
 					if(GUILayout.Button(Localization.Get(c.mCombatantID)))
@@ -1138,12 +1138,12 @@ public class CombatController : MonoBehaviour
 				break;
 			case SkillActive.SkillTarget.SingleEnemy:
 				Encounter target3 = new Encounter();
-				Combatant[] Fights3 = new Combatant[m.goodGuys.Count];
-				for(int i = 0;i < Fights3.Length;i++)
+				Combatant[] enemies = new Combatant[m.goodGuys.Count];
+				for(int i = 0;i < enemies.Length;i++)
 				{
-					Fights3[i] = m.goodGuys[i];
+					enemies[i] = m.goodGuys[i];
 				}
-				foreach(Combatant c in Fights3)
+				foreach(Combatant c in enemies)
 				{
 					if(GUILayout.Button(Localization.Get(c.mCombatantID)))
 					{
