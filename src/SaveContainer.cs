@@ -31,7 +31,7 @@ public class SaveContainer
     public bool didDie;
     public List<string> rawDeads = new List<string>();
 
-    public SaveContainer(int dayCount, ZombieCamp party, QuestManager tasks, AdventureInfo adventureInfo, bool pTut, int pShop, string player, DateTime date, List<SimpleStoryEvent> events, Progress progress, PlayerKnowsContainer pkc, bool didDie, List<string> rawded)
+    public SaveContainer(int dayCount, ZombieCamp party, QuestManager tasks, AdventureInfo adventureInfo, bool pTut, int pShop, string player, DateTime date, List<SimpleStoryEvent> events, Progress progress, PlayerKnowsContainer pkc, bool didDie, List<string> rawDeads)
     {
         this.day = dayCount;
         this.camp = party;
@@ -43,13 +43,13 @@ public class SaveContainer
         this.tutorial = pTut;
         this.playerName = player;
         this.date = date;
-        // The event references are copied into this object's own list, while pkc and rawded below
+        // The event references are copied into this object's own list, while pkc and rawDeads below
         // are kept by reference.
         this.eventList.AddRange(events);
         this.progress = progress;
         this.pkContainer = pkc;
         this.didDie = didDie;
-        this.rawDeads = rawded;
+        this.rawDeads = rawDeads;
     }
 
     /// <summary>

@@ -572,7 +572,7 @@ public class Quest
         return null;
     }
 
-    private string IndetString(int j)
+    private string IndentString(int j)
     {
         string s = string.Empty;
         for (int i = 0; i < j; i++)
@@ -619,12 +619,12 @@ public class Quest
 
     private bool GetTodo(ref string s, int indent)
     {
-        int sIndet = indent;
+        int subIndent = indent;
         if (!hidden && state != State.Uninitialized)
         {
             if (!String.IsNullOrEmpty(text))
             {
-                s += IndetString(indent);
+                s += IndentString(indent);
                 if (state == State.Completed)
                 {
                     s += "\\ ";
@@ -687,14 +687,14 @@ public class Quest
 
                 s += "\n";
 
-                sIndet++;
+                subIndent++;
             }
 
             foreach (var list in subQuests)
             {
                 for (int i = 0; i < list.Count; i++)
                 {
-                    list[i].GetTodo(ref s, sIndet);
+                    list[i].GetTodo(ref s, subIndent);
                 }
             }
         }

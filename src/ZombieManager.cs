@@ -531,18 +531,18 @@ public class ZombieManager : ManagerSama
 
     private void RemoveDoubleCharacters() {
         List<string> tmp = new List<string>();
-        List<Combatant> olds = new List<Combatant>();
+        List<Combatant> doubleCombatants = new List<Combatant>();
 
         //Remove double survivors
         foreach (Combatant c in partyManager.combatants) {
             if (tmp.Contains(c.mCombatantID)) {
-                olds.Add(c);
+                doubleCombatants.Add(c);
             } else {
                 tmp.Add(c.mCombatantID);
             }
         }
 
-        foreach (Combatant c in olds) {
+        foreach (Combatant c in doubleCombatants) {
             partyManager.combatants.Remove(c);
             if (partyManager.party.Contains(c)) {
                 partyManager.party.Remove(c);
@@ -551,7 +551,7 @@ public class ZombieManager : ManagerSama
             Destroy(c);
         }
 
-        List<Quest> qolds = new List<Quest>();
+        List<Quest> doubleQuests = new List<Quest>();
         tmp.Clear();
 
         //Remove double active quests
@@ -562,13 +562,13 @@ public class ZombieManager : ManagerSama
         }
         foreach (Quest q in questManager.ActiveList) {
             if (tmp.Contains(q.identifier)) {
-                qolds.Add(q);
+                doubleQuests.Add(q);
             } else {
                 tmp.Add(q.identifier);
             }
         }
 
-        foreach (Quest q in qolds) {
+        foreach (Quest q in doubleQuests) {
             this.questManager.ActiveList.Remove(q);
             Debug.Log("*QuestCheck* " + q.identifier + " was there twice!");
         }
