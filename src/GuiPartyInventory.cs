@@ -740,25 +740,7 @@ public class GuiPartyInventory : Page, ISetItem
 				Consumable.ConsumableType cT = Consumable.ConsumableType.none;
 				
 				int oldAmt = stack.currentAmount;
-				int type = 0;
-				if (item is Ammunition)
-				{
-					aT = ((Ammunition)item).mAmmoType;
-					wT = ((Ammunition)item).weaponType;
-				}
-				else if (item is Weapon)
-				{
-					wT = ((Weapon)item).weaponType;
-				}
-				else if (item is Consumable)
-				{
-					cT = ((Consumable)item).type;
-				}
-				if (item is Gear)
-				{
-					type = ((Gear)item).GetQuality();
-				}
-				ZombieManager.GetInstance().questManager.CheckQuestTrigger(SDQuestTrigger.TriggerEvent.ItemSold, new object[]{item.mItemType, item.mItemLevel, wT, aT, cT, type});
+				ZombieManager.GetInstance().questManager.CheckQuestTrigger(SDQuestTrigger.TriggerEvent.ItemSold, new object[]{item.mItemType, item.mItemLevel, wT, aT, cT, 0});
 			}
 			else
 			{
