@@ -168,7 +168,6 @@ public class GuiJobs : Page {
 	public void SetRecepie(Recepie rec)
 	{
         Debug.Log("Recipe Set: " + rec.result.GetItemName());
-		tempRec = rec;
 		if(Book.state != Book.State.none)
 		{
 			NotificationManager.DisplayNotification("JobRetreat","JobRetreat_Text", 2);
@@ -184,6 +183,7 @@ public class GuiJobs : Page {
 			}
 		}
 
+		tempRec = rec;
 		if(LeftSide.GetActiveCombatant.MainCharacter || ZombieManager.GetInstance().partyManager.IsInParty(LeftSide.GetActiveCombatant))
 		{
 			Question();

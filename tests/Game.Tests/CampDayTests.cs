@@ -1,6 +1,6 @@
 // The camp's day from the start: its reports (starvation and death, warnings, failed quests, the defense
-// report), items that the trader and the camp trade offer, a trade given to a chosen member, an amount
-// question, and a cut save that loads from its backup.
+// report), items that the trader and the camp trade offer, a trade given to a chosen member, a recipe
+// refused for a full medical kit, an amount question, and a cut save that loads from its backup.
 using System;
 using System.IO;
 using System.Linq;
@@ -125,6 +125,26 @@ public class CampDayTests : CampSession
         Assert.Equal(level + 1, engineer.Level);
         Assert.Equal(playerLevel, player.Level);
         Assert.Equal(food - 2, camp.GetRessource(Ressource.Food));
+    }
+
+    [Fact]
+    public void ARecipeRefusedForAFullMedicalKitIsNotCraftedByTheNextJob()
+    {
+        ZombieCombatant engineer = Companion("Engineer");
+        camp.AddItem(new SpecialPiece(0, 1));
+        while (camp.consumeables.items.Count < camp.consumeables.Limit)
+            camp.AddConsumable(new Consumable(Consumable.ConsumableType.HP, 1, GuiList.ItemType.consumable));
+        int mats = camp.GetRessource(Ressource.Mats);
+        Session.Run("click UI Root/GuiIngameMenu(Clone)/Main/Camp", "click " + B + "/Left/Member/Next");
+        Assert.Same(engineer, LeftSide.GetActiveCombatant);
+        Click(Array.Find(UnityEngine.Object.FindObjectsOfType<JobShowcase>(), j => j.GetJob.info.ident == Combatant.Job.Arzt).gameObject);
+        Click(Book.Instance.Right.GetComponentInChildren<GUIRecepie>().gameObject);
+        Session.Run("click UI Root/Question(Clone)/Buttons/True", "wait 9");   // craft a medkit: the kit is full
+        Session.Run("click " + B + "/Right/Jobs/Selection/Grid/Job(Clone)[5]", "wait 9");   // the guard job instead
+
+        Assert.Equal(Combatant.Job.Waechter, engineer.job.ident);
+        Assert.Null(engineer.job.itemToCraft);
+        Assert.Equal(mats, camp.GetRessource(Ressource.Mats));
     }
 
     [Fact]
