@@ -1139,9 +1139,11 @@ public class ZombieManager : ManagerSama
                     this.survivorWarning = true;
                     doDialogue = true;
                 } else if (partyManager.GetThreatLevel(Race.Zombie) >= 20 && !this.zombieWarning) {
+                    LuaManager.GetInstance().SetPlayerKnows("ZombieWarning", true);
                     this.zombieWarning = true;
                     doDialogue = true;
                 } else if (partyManager.GetThreatLevel(Race.Punk) >= 20 && !this.punkWarning) {
+                    LuaManager.GetInstance().SetPlayerKnows("PunkWarning", true);
                     this.punkWarning = true;
                     doDialogue = true;
                 }

@@ -1,4 +1,4 @@
-// The camp's day from the start: its reports (starvation and death, warnings, failed quests, the defense
+// The camp's day from the start: its reports (starvation and death, food and threat warnings, failed quests, the defense
 // report), items that the trader and the camp trade offer, a trade given to a chosen member, a recipe
 // refused for a full medical kit, an amount question, and a cut save that loads from its backup.
 using System;
@@ -49,6 +49,19 @@ public class CampDayTests : CampSession
         Assert.Equal("Soldier", GameObject.Find("UI Root/DeathScreen(Clone)/Name").GetComponent<UILabel>().text);
         Session.Run("click UI Root/DeathScreen(Clone)/Continue");
         Assert.Contains("Placeholder: Soldier has died.\n", Session.PlayDialogues());
+    }
+
+    [Fact]
+    public void ARisenZombieThreatIsWarnedOf()
+    {
+        Companion("Engineer");   // two members: no survivor warning
+        camp.UpdateRessource(Ressource.Food, 10);   // no food warning
+        camp.IncreaseThreat(Race.Zombie, 20, true);
+        Session.NextDay();
+        string seen = Session.PlayDialogues("decline");
+
+        Assert.Contains("Placeholder: the zombie threat rises.", seen);
+        Assert.DoesNotContain("a warning about the camp", seen);
     }
 
     [Fact]
