@@ -62,6 +62,7 @@ public class ZombieCombatant : Combatant
 		while (this.model != null && this.myModel == null)
 		{
 			this.LoadModel();
+			yield return 0;
 		}
 		if (!this.model)
 		{
