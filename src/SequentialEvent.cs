@@ -562,10 +562,7 @@ public class SequentialEvent : MonoBehaviour
 				}
 			}
 			StartTimer();
-			if (!externalTrigger)
-			{
-				eventComplete = true;
-			}
+			eventComplete = true;
 		}
 		else if (skipIfUnmet)
 		{
