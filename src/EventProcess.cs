@@ -32,7 +32,7 @@ public abstract class EventProcess {
     /// </value>
 	[XmlArray("states")]
     [XmlArrayItem("state")]
-    protected List<string[]> stateSaver;
+    public List<string[]> stateSaver;
 
     public static int GetTalentChance(Combatant c, PassiveTalentID talent)
     {
