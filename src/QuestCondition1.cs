@@ -7,4 +7,5 @@ public class QuestCondition1
     public QuestBase1.ActivationCriteria mCriteria;
     public string mConditionGlobalVar;
     public bool mConditionVarState;
+    public string mConditionQuest;
 }

@@ -61,7 +61,7 @@ public class QuestManager1 : MonoBehaviour {
 					}
 					else if(iQc.mCriteria == QuestBase1.ActivationCriteria.QuestCompleted)
 					{
-						if(!IsQuestDone(pQuest)) result = false;
+						if(!IsQuestDone(iQc.mConditionQuest)) result = false;
 					}
 				}
 				return result;
